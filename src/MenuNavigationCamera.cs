@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public partial class MenuNavigationCamera : MonoBehaviour
+{
+    /// <summary>
+    /// Fog and ambient colour are turned off only for this camera's render and restored in
+    /// OnPostRender; the ambient colour is saved before it is overwritten.
+    /// </summary>
+    void OnPreRender()
+    {
+        revertFogState = RenderSettings.fog;
+        acolor = RenderSettings.ambientLight;
+        RenderSettings.fog = false;
+        RenderSettings.ambientLight = bcolor;
+        RenderSettings.ambientSkyColor = bcolor;
+    }
+
+    void OnPostRender()
+    {
+        RenderSettings.fog = revertFogState;
+        RenderSettings.ambientLight = acolor;
+        RenderSettings.ambientSkyColor = acolor;
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+///Realistic Car Controller Settings
+/// </summary>
+[System.Serializable]
+public partial class RCC_Settings : ScriptableObject {
+
+    // Singleton.
+    public static RCC_Settings Instance {
+
+        get {
+
+            // Loaded lazily from Resources. If the asset is missing, this returns null and tries
+            // again next time.
+            if (instance == null)
+                instance = Resources.Load("RCCAssets/RCC_Settings") as RCC_Settings;
+
+            return instance;
+
+        }
+
+    }
+
+}

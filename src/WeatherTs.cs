@@ -1,0 +1,206 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class WeatherTs : MonoBehaviour
+{
+    private void Awake()
+    {
+        sky = GameObject.Find("Assets/Sky Dome")
+            .GetComponent<TOD_Sky>();
+        rainParticle = GameObject.Find("Assets")
+            .transform
+            .Find("Rain")
+            .GetComponent<DigitalRuby.RainMaker.RainScript>();
+        ligtning = rainParticle.transform.Find("Ligtning")
+            .GetComponent<Ligtning>();
+
+        orjCoverage = sky.Clouds.Coverage;
+        orjAttenuation = sky.Clouds.Attenuation;
+        orjBrightness = sky.Atmosphere.Brightness;
+        orjCloudBrightness = sky.Clouds.Brightness;
+        orjFog = RenderSettings.fogEndDistance;
+
+        foreach (Material material in RoadMaterials)
+        {
+            material.SetFloat("_GlossMapScale", 0.7f);
+            material.SetFloat("_OcclusionStrength", 0.5f);
+        }
+
+        rainMinute = Random.Range(rainMinuteMin, rainMinuteMax);
+        duration = Random.Range(durationMin, durationMax);
+
+        intensity = Random.Range(0.6f, 1f);
+
+        StartCoroutine(Update1());
+    }
+
+    private void Start()
+    {
+        SetWipers();
+    }
+
+    public void SetWipers()
+    {
+        wipers = FindObjectOfType<RCC_CarControllerV3>()
+            .transform.Find("Chassis/Head/Interior/Wiper");
+        rainDrops = wipers.Find("Rain")
+            .GetComponent<MeshRenderer>()
+            .sharedMaterial;
+        anim = wipers.Find("Wiper1")
+            .GetComponent<WiperAnim>();
+        anim1 = wipers.Find("Wiper2")
+            .GetComponent<WiperAnim>();
+        anmtr1 = wipers.Find("Wiper1")
+            .GetComponent<Animator>();
+        anmtr2 = wipers.Find("Wiper2")
+            .GetComponent<Animator>();
+    }
+
+    private void Update()
+    {
+        if (startRain && currentIntensity != intensity)
+        {
+            currentIntensity = Mathf.Lerp(
+                currentIntensity, intensity,
+                Time.deltaTime * 0.1f);
+            SetRain(currentIntensity);
+            if (currentIntensity == intensity)
+            {
+                startRain = false;
+            }
+        }
+
+        if (stopRain && currentIntensity != 0f)
+        {
+            currentIntensity = Mathf.Lerp(
+                currentIntensity, 0f,
+                Time.deltaTime * 0.1f);
+            SetRain(currentIntensity);
+            if (currentIntensity <= 0.05f)
+            {
+                currentIntensity = 0f;
+                SetRain(0.0f);
+                stopRain = false;
+            }
+        }
+    }
+
+    private IEnumerator Update1()
+    {
+        while (true)
+        {
+            timer++;
+            minutes = timer / 60f;
+            if (!startRain && rainMinute <= minutes)
+            {
+                startRain = true;
+                stopRain = false;
+                timer = 0.0f;
+                minutes = 0.0f;
+                rainParticle.gameObject.SetActive(true);
+                ligtning.gameObject.SetActive(true);
+                sky.transform.Find("Lightning")
+                    .gameObject.SetActive(true);
+                wipers.transform.Find("Rain")
+                    .gameObject.SetActive(true);
+                wipers.transform.Find("Rain2")
+                    .gameObject.SetActive(true);
+            }
+
+            if (startRain && !stopRain && duration <= minutes)
+            {
+                stopRain = true;
+                startRain = false;
+                timer = 0.0f;
+                minutes = 0.0f;
+                rainMinute = Random.Range(rainMinuteMin, rainMinuteMax);
+                duration = Random.Range(durationMin, durationMax);
+                intensity = Random.Range(0.6f, 1f);
+            }
+
+            if (!isWiperSet && wiperSpeed == 1)
+            {
+                wipers.Find("Wiper1")
+                    .gameObject.SetActive(true);
+                wipers.Find("Wiper2")
+                    .gameObject.SetActive(true);
+                isWiperSet = true;
+                anmtr1.speed = 0.7f;
+                anmtr2.speed = 0.7f;
+                GetComponent<AudioSource>()
+                    .pitch = 0.7f;
+                if (!GetComponent<AudioSource>()
+                        .isPlaying)
+                {
+                    GetComponent<AudioSource>()
+                        .Play();
+                }
+            }
+
+            if (!isWiperSet1 && wiperSpeed == 2)
+            {
+                wipers.Find("Wiper1")
+                    .gameObject.SetActive(true);
+                wipers.Find("Wiper2")
+                    .gameObject.SetActive(true);
+                isWiperSet1 = true;
+                anmtr1.speed = 1f;
+                anmtr2.speed = 1f;
+                GetComponent<AudioSource>()
+                    .pitch = 1f;
+                if (!GetComponent<AudioSource>()
+                        .isPlaying)
+                {
+                    GetComponent<AudioSource>()
+                        .Play();
+                }
+            }
+
+            if (isWiperSet && wiperSpeed == 0)
+            {
+                isWiperSet = false;
+                isWiperSet1 = false;
+                anim1.off();
+                anim.off();
+                GetComponent<AudioSource>()
+                    .Stop();
+            }
+
+            yield return shortWait;
+        }
+    }
+
+    public void SetRain(float value)
+    {
+        ligtning.rainIntensity = value;
+        rainParticle.RainIntensity = value;
+        sky.Atmosphere.Fogginess = value;
+        sky.Clouds.Coverage = orjCoverage + value * 0.5f;
+        sky.Clouds.Attenuation = orjAttenuation - value * 0.1f;
+        sky.Clouds.Sharpness = value;
+        sky.Clouds.Brightness = orjCloudBrightness - value * 0.3f;
+        sky.Atmosphere.Brightness = orjBrightness - value * 0.5f;
+        RenderSettings.fogEndDistance = orjFog - value * 600f;
+        rainDrops.color = new Color(1f, 1f, 1f, value);
+
+        foreach (Material material in RoadMaterials)
+        {
+            material.SetFloat("_GlossMapScale", 0.7f + value * 0.2f);
+            material.SetFloat("_OcclusionStrength", 0.5f - value * 0.3f);
+        }
+
+        if (value == 0f)
+        {
+            rainDrops.color = new Color(1f, 1f, 1f, 0.0f);
+            rainParticle.gameObject.SetActive(false);
+            sky.transform.Find("Lightning")
+                .gameObject.SetActive(false);
+            ligtning.gameObject.SetActive(false);
+            wipers.transform.Find("Rain")
+                .gameObject.SetActive(false);
+            wipers.transform.Find("Rain2")
+                .gameObject.SetActive(false);
+        }
+    }
+}
