@@ -5,8 +5,20 @@ using System;
 
 public partial class BannerAd : MonoBehaviour
 {
+    public string AndroidAdUnitID, IosAdUnitID;
+    public bool SetCustomSize;
+    public int width, height;
+    public int showTime, showAfter;
+    public bool isShowing;
+    public BannerView bannerView;
+    bool isCorotineActive, isRequested;
+    int timer;
+    WaitForSeconds shortWait = new WaitForSeconds(1f);
+
     void Start()
     {
+        isCorotineActive = true;
+        StartCoroutine(BannerUpdate());
     }
 
     /// <summary>

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class CheckSplat : MonoBehaviour
 {
+    public Material grass;
+
     void OnTriggerEnter(Collider other)
     {
         // Layer-10 objects with SplatChange take its material array while inside this trigger.

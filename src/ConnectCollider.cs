@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class ConnectCollider : MonoBehaviour
 {
+    GameObject connectTrailerButton;
+
     void Start()
     {
         // Transform.Find reaches the button even while it is inactive, unlike GameObject.Find.

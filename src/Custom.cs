@@ -4,6 +4,8 @@ using UnityEngine.UI;
 
 public class Custom : MonoBehaviour {
 
+    public enum Cities { Berlin, Paris, Madrid, Rome }
+
     /// <summary>
     /// Shows s in the on-screen "debug" element and leaves that element active; nothing here hides
     /// it again. Inside Custom, this name hides UnityEngine.Debug, so code in this class that means

@@ -5,6 +5,21 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 public partial class DashboardButtons : MonoBehaviour {
+    public Image Headlights, wiperButton, hazardButton, leftIndicator, rightIndicator;
+    public Image leftIndicatorButton, rightIndicatorButton;
+    public bool isWreckOrFuelOut;
+
+    WeatherTs wt;
+    RCC_CarControllerV3 carController;
+    AudioSource stick;
+    GameObject truckLeftIndicator, truckRightIndicator, trailer, trailerLeftIndicator, trailerRightIndicator;
+    int currentCam, wipers, signalTime;
+    bool otherButtons, gearReverse, blinking;
+    float ccSpeed;
+    string signal;
+    WaitForSeconds shortWait = new WaitForSeconds(0.5f);
+    WaitForSeconds longWait = new WaitForSeconds(1f);
+
     private void Start() {
         wt = GameObject.Find("Assets/Weather").GetComponent<WeatherTs>();
         SetButtons();
@@ -78,7 +93,7 @@ public partial class DashboardButtons : MonoBehaviour {
                             carController.transform.Find("Chassis/Head/Upgrade/Top").GetChild(0).Find("Light").gameObject.SetActive(true);
                         }
                     }
-                    if (carController.highBeamHeadLightsOn) {
+                    else if (carController.highBeamHeadLightsOn) {
                         lights.transform.Find("HeadLight").gameObject.SetActive(false);
                         lights.transform.Find("Brake").gameObject.SetActive(false);
                         if (trailerLights)

@@ -3,7 +3,6 @@ using UnityStandardAssets.Cameras;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.Purchasing;
-using Facebook.Unity;
 
 /// <summary>
 /// Trigger on a delivery point; its GameObject name is matched against the job's From and To

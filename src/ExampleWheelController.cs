@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class ExampleWheelController : MonoBehaviour
 {
+    public float acceleration;
+    public Renderer motionVectorRenderer;
+    Rigidbody m_Rigidbody;
+
     /// <summary>
     /// Caches the shader property ID once so Update avoids a string lookup every frame.
     /// </summary>

@@ -15,6 +15,32 @@ using GoogleMobileAds.Api;
 
 public partial class Init : MonoBehaviour
 {
+    public bool setMobileButtons;
+    public bool RememberPosition;
+    public TOD_Sky sky;
+    public float _navYuzde;
+
+    VehicleCameraController vcc;
+    GameObject truck;
+    Transform trailerTransform;
+    Transform _navPath;
+    Text KMLeft, KMLeftInside;
+    Image NavPercImage;
+    Material interior, wheel;
+    PostProcessingBehaviour behaviour;
+    ColorGradingModel.Settings cgm;
+
+    List<NavPercentage> navperc = new List<NavPercentage>();
+    string savedPercentage;
+    bool _calculatePerc;
+    float _percTotatlKm, _navPercTotalLength, _navPercFinishedLength;
+
+    bool isInside, isInterior, startAnimate, isMapSet, isLoaded, isEngineStarted, isCamActivated, isTrailer;
+    bool isColorGradingOn, isBloomOn, daySet, nightSet, isEnabled;
+    float clor = 1f;
+    float t, exposure, lerp;
+    Vector3 animateTo;
+    WaitForSeconds shortWait = new WaitForSeconds(1f);
 
     GameObject Transition;
 
@@ -411,7 +437,7 @@ public partial class Init : MonoBehaviour
             vcc.mouseOrbit.SetTrailer();
         }
 
-        if (vcc.mode == VehicleCameraController.Mode.Follow)
+        if (vcc.mode == VehicleCameraController.Mode.MouseOrbit)
         {
             // In follow mode the trailer's chassis and wheel models go to the Default layer.
             // Shadow is switched off during the change and back on afterwards.
@@ -532,6 +558,9 @@ public partial class Init : MonoBehaviour
     }
     partial class NavPercentage
     {
+        public string Name;
+        public float Lenght;
+        public bool Completed;
     }
     IEnumerator CalculateNavigationLength()
     {

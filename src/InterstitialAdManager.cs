@@ -5,6 +5,12 @@ using System;
 
 public partial class InterstitialAdManager : MonoBehaviour
 {
+    public string AndroidAdUnitID, IosAdUnitID;
+    InterstitialAd interstitial;
+    bool isEditor;
+    bool increaseLoad = true;
+    int loadMapTime;
+
     void Start()
     {
         RequestInterstitial();
@@ -66,6 +72,18 @@ public partial class InterstitialAdManager : MonoBehaviour
 		interstitial.OnAdFailedToLoad += OnAdFailedToLoad;
 	}
 
+	public void ShowAd(bool isMapLoad)
+	{
+		if (isEditor || !interstitial.IsLoaded ())
+			return;
+		if (isMapLoad)
+			GameObject.Find ("UI").transform.Find ("LoadingMap").gameObject.SetActive (true);
+		AudioListener.volume = 0;
+		Time.timeScale = 0.02f;
+		Time.fixedDeltaTime = 0.0004f;
+		StartCoroutine (ShowAdAfter ());
+	}
+
 	//ads
 	IEnumerator ShowAdAfter()
 	{
@@ -118,7 +136,7 @@ public partial class InterstitialAdManager : MonoBehaviour
 
 		// Both values are set exactly at the end so the small overshoot from the steps does not
 		// persist.
-		Time.fixedDeltaTime = RCC_Settings.instance.fixedTimeStep;
+		Time.fixedDeltaTime = RCC_Settings.Instance.fixedTimeStep;
 		Time.timeScale = 1f;
 	}
 }

@@ -6,6 +6,12 @@ using UnityEngine.SocialPlatforms;
 
 public partial class JobFunctions : MonoBehaviour
 {
+      Image ring;
+      Text xpText;
+      int lvlBefore, xpBefore, xpToLevelUp, lvlRaised, xp, xp2lvl;
+      bool startAnimate, isProfileImgSet;
+      float time, lastRealTime;
+
       /// <summary>
       /// Ends the current delivery: pays out, awards XP, saves, then slows time and hands off to
       /// Update for the level-up animation. isAutoPark removes both the parking money and the

@@ -8,6 +8,22 @@ using FluffyUnderware.Curvy.Controllers;
 
 public partial class JobList : MonoBehaviour
 {
+    public GameObject sampleJob;
+    public int refreshedTime = 0;
+
+    List<Job> jobs = new List<Job>();
+    TruckList.Truck[] trailers;
+    int wfs = 3;
+    bool canRefresh;
+    string city;
+    int lastJobID;
+    SplineController sc;
+    Transform tractor;
+    OrbitMap orbitNav;
+    Vector3 tracPos, newTracPos;
+    bool isDirectionCorrect, _update;
+    float pos;
+
     public static IEnumerator WaitForRealTime(float delay)
     {
         // Uses real time, so the wait keeps running when Time.timeScale is 0.
@@ -21,6 +37,10 @@ public partial class JobList : MonoBehaviour
     public partial class Job
     {
         // Here we keep information of job
+        public string To, From, Name, Load;
+        public int JobID, Km, RequiredLevel;
+        public float Reward;
+        public Sprite TrailerSprite;
     }
     /// <summary>
     /// Counts wfs down once per real second and updates the label. At 0 it hides the block and
@@ -120,7 +140,7 @@ public partial class JobList : MonoBehaviour
             // 100 km at 10 per km gives 1000; a level 25 trailer adds 50%, so 1500.
             float reward = item.Km * Random.Range(8f, 12.1f);
             reward += reward * (trailer.Level / 50f);
-            jobs.Add(new Job { To = item.City.ToString(), From = currentCity, JobID = jobID, Km = item.Km, RequiredLevel = trailer.Level, Reward = reward, Name = trailer.Name, TrailerSprite = trailer.Image });
+            jobs.Add(new Job { To = item.City.ToString(), From = currentCity, JobID = jobID, Km = item.Km, RequiredLevel = trailer.Level, Reward = reward, Name = trailer.Name, Load = trailer.Name, TrailerSprite = trailer.Image });
             jobID += 1;
         }
 

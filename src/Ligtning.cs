@@ -4,6 +4,15 @@ using UnityEngine;
 public partial class Ligtning : MonoBehaviour
 {
     public AudioClip[] strikeSound;
+    public float rainIntensity;
+
+    private Light myLight;
+    private GameObject Lightning, Lightning2;
+    private TOD_Sky sky;
+    private VehicleCameraController cc;
+    private bool striking, isSetFalse;
+    private float brightness;
+    private WaitForSeconds shortWait = new WaitForSeconds(0.5f);
 
     private float lastStrike = 0f;
     private int nextStrike;

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class LoadMap : MonoBehaviour
 {
+      bool isins, isunl;
+
       /// <summary>
       /// isins stops a second reload while the player stays inside; exit resets it. The trigger
       /// object's name without "Load" gives the area to activate.

@@ -6,6 +6,8 @@ using UnityEngine;
 
 public partial class MenuEnable : MonoBehaviour 
 {
+	public AudioClip song;
+	public GameObject MenuNav;
 
 	public void Enabled ()
 	{
@@ -72,7 +74,7 @@ public partial class MenuEnable : MonoBehaviour
 		}
 
         // The loop overshoots 1.0 slightly, so both values are set exactly at the end.
-        Time.fixedDeltaTime = RCC_Settings.instance.fixedTimeStep;
+        Time.fixedDeltaTime = RCC_Settings.Instance.fixedTimeStep;
         Time.timeScale = 1.0f;
         yield break;
 	}

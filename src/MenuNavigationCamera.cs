@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class MenuNavigationCamera : MonoBehaviour
 {
+    public Color bcolor;
+    bool revertFogState;
+    Color acolor;
+
     /// <summary>
     /// Fog and ambient colour are turned off only for this camera's render and restored in
     /// OnPostRender; the ambient colour is saved before it is overwritten.

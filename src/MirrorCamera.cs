@@ -3,6 +3,8 @@ using System.Collections;
 
 public partial class MirrorCamera : MonoBehaviour
 {
+    Camera cam;
+    WaitForSeconds shortWait = new WaitForSeconds(0.1f);
 
     /// <summary>
     /// Restarting on enable ensures only one render loop runs.

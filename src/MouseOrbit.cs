@@ -4,6 +4,11 @@ using UnityEngine;
 [AddComponentMenu("Camera-Control/Mouse Orbit with zoom")]
 public partial class MouseOrbit : MonoBehaviour
 {
+      public Transform target;
+      public float distance, xSpeed, ySpeed, yMinLimit, yMaxLimit, distanceMin, distanceMax;
+      float x, y;
+      bool isEditor;
+      Touch touch;
 
       void Start()
       {

@@ -3,6 +3,13 @@ using System.Collections;
 
 public partial class NavigationCamera : MonoBehaviour
 {
+    public Shader navShader;
+    public Transform target;
+    public float height, distance;
+    Camera cam;
+    float currentRotationAngle;
+    WaitForSeconds shortWait = new WaitForSeconds(0.1f);
+
     void Start()
     {
         if (navShader != null)

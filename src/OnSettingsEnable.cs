@@ -3,6 +3,11 @@ using UnityEngine.UI;
 using UnityEngine.SocialPlatforms;
 
 public partial class OnSettingsEnable : MonoBehaviour {
+    public GameObject settings, nav, controls, garage;
+    public bool showAd = true;
+
+    bool isStoreSet, isProfileImgSet;
+    GameObject bannerAd, pause;
 
      void OnEnable () // Granting Settings component
     {

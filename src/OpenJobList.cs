@@ -5,6 +5,8 @@ using UnityEngine.SceneManagement;
 
 public partial class OpenJobList : MonoBehaviour
 {
+      bool hasEntered;
+
       void OnTriggerEnter(Collider c)
       {
             // hasEntered stops the listener from being added again for the same stay.

@@ -4,6 +4,13 @@ using UnityEngine.EventSystems;
 
 public partial class OrbitMap : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
+    public float m_orbitX, m_orbitY, distance;
+    public float horizontalSpeed, verticalSpeed, distanceSpeed;
+    public float MinD, MaxD, MinX, MaxX, MinY, MaxY;
+    public Transform NavCam;
+    bool clicked;
+    float zoomFactor;
+
     private void Awake() {
         m_orbitX = 1039f;
         m_orbitY = -1065f;

@@ -3,6 +3,12 @@ using UnityEngine.UI;
 
 public partial class ParkSpot : MonoBehaviour
 {
+    Slider slider;
+    JobFunctions jf;
+    bool entered;
+    string lastMenu;
+    float perc;
+
     void Start()
     {
         slider = GameObject.Find("UI").transform.Find("Autopark/Bg/Slider").GetComponent<Slider>() as Slider;

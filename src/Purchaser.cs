@@ -4,6 +4,11 @@ using UnityEngine.Purchasing;
 
 public partial class Purchaser : MonoBehaviour, IStoreListener
 {
+    static string remove_ads, coins_100, coins_220, coins_450;
+    static IStoreController m_StoreController;
+    static IExtensionProvider m_StoreExtensionProvider;
+    bool removeAdshasReceipt;
+
     static Purchaser()
     {
         remove_ads = "remove_ads";

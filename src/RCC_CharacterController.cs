@@ -6,6 +6,13 @@ using UnityEngine;
 [AddComponentMenu("ValvoLor Games/Realistic Car Controller/Misc/Animator Controller")]
 public partial class RCC_CharacterController : MonoBehaviour {
 
+    public Animator animator;
+    public string driverSteeringParameter, driverReversingParameter, driverDangerParameter, driverShiftingGearParameter;
+    RCC_CarControllerV3 carController;
+    Rigidbody carRigid;
+    float steerInput, directionInput, impactInput, gearInput;
+    bool reversing;
+
     /// <summary>
     /// Runs once on the car root; the Rigidbody and RCC_CarControllerV3 must sit on this same
     /// object, as Update reads both every frame without null checks.

@@ -6,6 +6,9 @@ using UnityEngine;
 [AddComponentMenu("ValvoLor Games/Realistic Car Controller/Misc/Chassis")]
 public partial class RCC_Chassis : MonoBehaviour {
 
+    Rigidbody mainRigid;
+    float chassisVerticalLean, chassisHorizontalLean, verticalLean, horizontalLean;
+
     /// <summary>
     /// Needs an RCC_CarControllerV3 on a parent (or this object); it is looked up three times here
     /// and reads the lean factors only once, so later changes on the controller are not picked up.

@@ -7,6 +7,10 @@ using UnityEngine.UI;
 [AddComponentMenu("ValvoLor Games/Realistic Car Controller/UI/Dashboard Colors")]
 public partial class RCC_DashboardColors : MonoBehaviour {
 
+    public Image[] huds;
+    public Color hudColor;
+    public Slider hudColor_R, hudColor_G, hudColor_B;
+
     /// <summary>
     /// Disabling here stops Update, which would otherwise walk a null or empty huds array.
     /// </summary>

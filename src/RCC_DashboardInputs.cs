@@ -8,6 +8,20 @@ using UnityEngine.UI;
 [AddComponentMenu("ValvoLor Games/Realistic Car Controller/UI/Dashboard Inputs")]
 public partial class RCC_DashboardInputs : MonoBehaviour
 {
+	public Text SpeedType, KMHLabel, KMHLabelInside, GearLabel, GearLabelInside, Hour;
+	public GameObject RPMNeedle, KmhNeedle;
+	public Image FuelGuage;
+	public bool isInside;
+
+	private RCC_CarControllerV3 currentCarController;
+	private TOD_Sky sky;
+	private bool isKmh = true;
+	private string[] _kmhStrings;
+	private int x;
+	private WaitForSeconds shortWait = new WaitForSeconds(0.1f);
+	private float RPMNeedleRotation, KMHNeedleRotation, totalConsumption;
+	private bool messageShown, isFuelRunOut;
+
 	/// <summary>
 	/// In MPH mode the label text is set before the None check, so it changes even when the
 	/// dashboard is then hidden.

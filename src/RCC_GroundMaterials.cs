@@ -6,9 +6,13 @@ using UnityEngine;
 /// </summary>
 [Serializable]
 public partial class RCC_GroundMaterials : ScriptableObject {
+	static RCC_GroundMaterials instance;
+
 	[Serializable]
 	public partial class GroundMaterialFrictions
 	{
+		public float forwardStiffness, sidewaysStiffness, slip, damp;
+
 		public GroundMaterialFrictions()
 		{
 			this.forwardStiffness = 1f;

@@ -6,6 +6,11 @@ using UnityEngine;
 [AddComponentMenu("ValvoLor Games/Realistic Car Controller/Light/Light Emission")]
 public partial class RCC_LightEmission : MonoBehaviour {
 
+    public Renderer lightRenderer;
+    public int materialIndex;
+    public bool noTexture;
+    Light sharedLight;
+
     void Start() {
 
         sharedLight = GetComponent<Light>();        //  Getting shared light component.

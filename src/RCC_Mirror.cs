@@ -6,6 +6,9 @@ using UnityEngine;
 [AddComponentMenu("ValvoLor Games/Realistic Car Controller/Misc/Mirror")]
 public partial class RCC_Mirror : MonoBehaviour {
 
+    Camera cam;
+    RCC_CarControllerV3 carController;
+
     //  Inverting the matrix and setting the correct projection matrix.
     void InvertCamera() {
 

@@ -6,6 +6,23 @@ using UnityEngine;
 [AddComponentMenu("BoneCracker Games/Realistic Car Controller/UI/Mobile/Mobile Buttons")]
 public partial class RCC_MobileButtons : MonoBehaviour {
 
+    public RCC_UIController gasButton, brakeButton, leftButton, rightButton, handbrakeButton, airButton, hornButton;
+    public UnityEngine.UI.Button ccButton, gearButton;
+    public SteeringWheel steeringWheel;
+    public AudioClip[] airBrakes;
+    public float sensitivity, ccInput;
+
+    private Vector3 orgBrakeButtonPos, orgAirBrakePos;
+    private RCC_CarControllerV3 carController;
+    private VehicleCameraController vc;
+    private GameObject truckBrakeLight, trailerBrakeLight;
+    private DashboardButtons db;
+    private Material brakeMaterial;
+    private AudioSource airBrake, brakeOff, retarder;
+    private float gravity, gasInput, brakeInput, leftInput, rightInput, gyroInput, steeringWheelInput;
+    private int controllerType;
+    private bool isHornPlaying, isRetarderPlaying, isAirPlaying, playAirBrake, playBrakeOff, isBrakeSetOn, isBrakeSetOff;
+
     /// <summary>
     /// Returns at once when the component starts disabled, so no lookups or mode switch run.
     /// </summary>

@@ -6,6 +6,17 @@ using UnityEngine;
 [System.Serializable]
 public partial class RCC_Settings : ScriptableObject {
 
+    static RCC_Settings instance;
+
+    public enum ControllerType { Keyboard, Mobile }
+    public ControllerType controllerType;
+    public enum Units { KMH, MPH }
+    public Units units;
+    public enum UIType { UI, None }
+    public UIType uiType;
+    public bool useAccelerometerForSteering, useSteeringWheelForSteering;
+    public float fixedTimeStep;
+
     // Singleton.
     public static RCC_Settings Instance {
 

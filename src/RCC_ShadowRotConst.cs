@@ -3,6 +3,8 @@ using UnityEngine;
 [AddComponentMenu("BoneCracker Games/Realistic Car Controller/Misc/Shadow Rotation Const")]
 public partial class RCC_ShadowRotConst : MonoBehaviour { // Shadow objects rotation must be constant.
 
+    Transform root;
+
     void Start() {
 
         root = GetComponentInParent<RCC_CarControllerV3>().transform;

@@ -3,7 +3,15 @@ using UnityEngine;
 [AddComponentMenu("BoneCracker Games/Realistic Car Controller/Misc/Skidmarks")]
 public partial class RCC_Skidmarks : MonoBehaviour { // Standart Mesh Based Skidmarks
 
+    public int maxMarks = 1024;
+    public float groundOffset, markWidth;
+    markSection[] skidmarks;
+    int numMarks;
+    bool updated;
+
     private partial class markSection {
+        public float intensity;
+        public int lastIndex;
         public Vector3 pos;
         public Vector3 normal;
         public Vector4 tangent;

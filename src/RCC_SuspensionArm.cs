@@ -2,6 +2,13 @@ using UnityEngine;
 
 [AddComponentMenu("BoneCracker Games/Realistic Car Controller/Misc/Suspension Distance Based Axle")]
 public partial class RCC_SuspensionArm : MonoBehaviour {
+
+    public enum Axis { X, Y, Z }
+    public Axis axis;
+    public WheelCollider wheelcollider;
+    public float angleFactor, offsetAngle;
+    Vector3 orgRot;
+    float totalSuspensionDistance;
     
     private void Start() {
         // The rest rotation and wheel height are taken once at Start, and travel is measured

@@ -4,6 +4,10 @@ using System.Collections;
 
 public partial class RepairAndGas : MonoBehaviour
 {
+    public float price;
+    public string Type;
+
+    bool hasEntered;
 
 
     /// <summary>
@@ -17,9 +21,7 @@ public partial class RepairAndGas : MonoBehaviour
 
         if (!isRewarded)
         {
-            // Charge uses factor 400 though the offer shows 500; with TruckDamage 0.75 and price
-            // 2, the charge is 200 while 250 is shown.
-            int price = (int)((1 - Prefs.TruckDamage) * (this.price * 400));
+            int price = (int)((1 - Prefs.TruckDamage) * (this.price * 500));
             Prefs.Money -= price;
             Prefs.MoneySpent += price;
         }

@@ -49,7 +49,7 @@ public class RescueTruck : MonoBehaviour
     public void HideUI()
     {
         Time.timeScale = 1f;
-        Time.fixedDeltaTime = RCC_Settings.instance.fixedTimeStep;
+        Time.fixedDeltaTime = RCC_Settings.Instance.fixedTimeStep;
 
         GameObject.Find("UI").transform.Find("RescueMenu").gameObject.SetActive(false);
     }

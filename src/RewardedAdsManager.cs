@@ -5,6 +5,10 @@ using UnityEngine.UI;
 
 public partial class RewardedAdsManager : MonoBehaviour
 {
+    public string AndroidAdUnitID, IosAdUnitID;
+    public string type;
+    RewardBasedVideoAd rewardBasedVideo;
+
     public void Start()
     {
         // A single shared instance, so its events outlive each request.
@@ -37,6 +41,19 @@ public partial class RewardedAdsManager : MonoBehaviour
         rewardBasedVideo.OnAdRewarded += RewardUser;
         rewardBasedVideo.OnAdClosed += OnClosed;
         rewardBasedVideo.OnAdFailedToLoad += OnAdFailedToLoad;
+    }
+
+    public void ShowAd()
+    {
+        if (rewardBasedVideo.IsLoaded())
+        {
+            rewardBasedVideo.Show();
+        }
+        else
+        {
+            OnAdFailedToLoad(this, EventArgs.Empty);
+            RequestRewardedVideo();
+        }
     }
 
     public void RewardUser(object sender, Reward args)

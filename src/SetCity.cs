@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class SetCity : MonoBehaviour
 {
+    public Job[] jobs;
+
     /// <summary>
     /// The city is this trigger object's name. Leaving any city trigger clears it to empty.
     /// </summary>
@@ -24,5 +26,7 @@ public class SetCity : MonoBehaviour
     [System.Serializable]
     public class Job
     {
+        public Custom.Cities City;
+        public int Km;
     }
 }

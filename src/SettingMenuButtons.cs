@@ -4,6 +4,9 @@ using UnityEngine.UI;
 using DigitalRuby.RainMaker;
 
 public partial class SettingMenuButtons : MonoBehaviour {
+	public string Button;
+	public bool triggerChange = true;
+
 	public void OnClicked() {
 		// While triggerChange is false the handler does nothing, so controls can be set from code
 		// without applying or saving anything.

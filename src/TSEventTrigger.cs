@@ -1,11 +1,19 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 
 public abstract partial class TSEventTrigger : MonoBehaviour 
 {
+	protected TSMainManager manager;
+	protected TSTrafficAI tAI;
+	protected TSNavigation nav;
+	public bool spawnCarOnStartingPoint;
+	public List<TSNextLaneSelection> carPredefinedPath;
+
 	[System.Serializable]
 	public partial class TSPointReference
 	{
+		public int lane, connector, point;
 	}
 	
 	/// <summary>

@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public partial class TSMainManager : MonoBehaviour
 {
+	public TSLaneInfo[] lanes;
+
 	/// <summary>
 	/// Serializable so presets show in the Inspector and save with the manager.
 	/// </summary>

@@ -7,6 +7,30 @@ using LostPolygon.SwiftShadows;
 
 
 public partial class TSSimpleCar2 : MonoBehaviour {
+	public bool IsTruck, carCanCrash, activeShadow;
+	public GameObject[] containers;
+	public GameObject turnLeftLight, turnRightLight, brakeLigths;
+	public Transform CoM;
+	public Transform[] frontWheels, rearWheels;
+	public string[] tColor;
+	public Color[] colors;
+	public float EngineTorque, carGrip, brakeTorque, turnSpeed, maxSpeedToTurn, maxAcceleration, minSpdForCrash, timeStepFactor;
+	public float deltaTime = 0.05f;
+	public bool hasTrailer;
+	public GameObject trailer;
+	static WaitForSeconds waitforseconds;
+	WaitForSeconds shortWait = new WaitForSeconds(0.05f);
+	TSTrafficAI trafficAI;
+	Transform myTransform, player;
+	Rigidbody body;
+	Init init;
+	Transform[] trailerWheels;
+	GameObject turnLeftLightTraier, turnRightLightTraier;
+	bool isTsSet, isFar, isFarSet, isCloseSet, crashed, upSideDown;
+	int enabledTimes, second;
+	float steering, _throttle, brake, _steer, speed, lastSpeed, myAccel, mySpeed, slideSpeed, actualGrip, rotation;
+	Vector3 engineForce, impulse, velo, tempVec, flatVelo, dir, flatDir, localspeed, rotationAmount;
+
 	static TSSimpleCar2 ()
 	{
 		// One shared 0.2 s wait serves every car's blink loop, so a signal is on for 0.2 s and off

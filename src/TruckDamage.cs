@@ -5,6 +5,12 @@ using UnityEngine.UI;
 
 public partial class TruckDamage : MonoBehaviour
 {
+    public bool isTrailer;
+
+    int layer, accTimes;
+    Image damage;
+    bool checkAcc = true, getDamage = true;
+    bool auth, isAndroid, isRescueShowing, messageShown;
     private void Start()
     {
         this.layer = LayerMask.NameToLayer("Road");

@@ -4,6 +4,13 @@ using UnityEngine.UI;
 
 public partial class TruckDetail : MonoBehaviour
 {
+    float refIntencity;
+    string truckName;
+    GameObject truck;
+    string selectedBottomColor, selectedHeadColor;
+    int selectedTop, selectedMiddle, selectedBottom;
+    bool bottomPriceAdded, topPriceAdded;
+    float TopPrice, MiddlePrice, BottomPrice, total;
 
     /// <summary>
     /// Opens the customization preview. The truck is rebuilt only when the current truck differs
@@ -362,7 +369,7 @@ public partial class TruckDetail : MonoBehaviour
         // The item becomes the selection only when a placement entry matches this truck and item.
         // Without one, the model stays at the prefab's default transform and selectedX keeps its
         // old value.
-        List<Custom.UpgradePos> bps = type == "Top" ? Custom.TopItemsPos : type == "Middle" ? Custom.MiddleItemsPos : Custom.BottomItemsPos;
+        Custom.UpgradePos[] bps = type == "Top" ? Custom.TopItemsPos : type == "Middle" ? Custom.MiddleItemsPos : Custom.BottomItemsPos;
         foreach (Custom.UpgradePos bp in bps)
         {
             if (bp.truck == Prefs.CurrentTruck && item == bp.item)

@@ -5,10 +5,21 @@ using System;
 
 public partial class TruckList : MonoBehaviour
 {
+    public Truck[] Trucks, Trailers;
+    public GameObject sampleTruck, sampleTrailer;
+    bool isListSet, isNavTruckSet;
+    int lastLevel;
+
     //--------------------------------Properties----------------------------
     [Serializable]
     public class Truck
     {
+        public string Name;
+        public Sprite Image;
+        public int Level;
+        public int Price;
+        public int Hp;
+
         public Truck() { }
 
     }
@@ -190,6 +201,7 @@ public partial class TruckList : MonoBehaviour
         // The Buy listener is cleared every time the detail panel opens. Without this, each
         // opening would add one more Buy handler to the same button.
         transform.Find("Detail/Panel/BuyButton").GetComponent<Button>().onClick.RemoveAllListeners();
+        transform.Find("Detail/Panel/DriveButton").GetComponent<Button>().onClick.RemoveAllListeners();
 
         // A level lock hides both buttons, even for a truck that is already owned.
         if (Prefs.Level < t.Level)

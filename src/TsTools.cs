@@ -32,3 +32,14 @@ public class TsTools : MonoBehaviour {
 		return 1000 + (lvl - 1) * 200;
 	}
 }
+
+public static class MoneyExtensions {
+
+	public static string MoneyStr(this float val){
+		return TsTools.MoneyStr(val);
+	}
+
+	public static string MoneyStr(this int val){
+		return TsTools.MoneyStr(val);
+	}
+}

@@ -2,6 +2,16 @@ using UnityEngine;
 
 public partial class VehicleCameraController : MonoBehaviour
 {
+    public Mode mode;
+    public CameraAttachTo attachTo = new CameraAttachTo();
+    public CameraMouseOrbit mouseOrbit = new CameraMouseOrbit();
+    public CameraLookAt lookAt = new CameraLookAt();
+    public CameraMode[] m_cameraModes;
+    public float z;
+    Transform target, m_transform, m_prevTarget;
+    Vector3 m_targetOffset;
+    Mode m_prevMode;
+
     public enum Mode
     {
         AttachTo = 0,

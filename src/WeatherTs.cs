@@ -4,6 +4,22 @@ using UnityEngine;
 
 public partial class WeatherTs : MonoBehaviour
 {
+    public Material[] RoadMaterials;
+    public float rainMinuteMin, rainMinuteMax, durationMin, durationMax;
+    public int wiperSpeed;
+
+    TOD_Sky sky;
+    DigitalRuby.RainMaker.RainScript rainParticle;
+    Ligtning ligtning;
+    float orjCoverage, orjAttenuation, orjBrightness, orjCloudBrightness, orjFog;
+    float rainMinute, duration, intensity, currentIntensity, timer, minutes;
+    bool startRain, stopRain, isWiperSet, isWiperSet1;
+    Transform wipers;
+    Material rainDrops;
+    WiperAnim anim, anim1;
+    Animator anmtr1, anmtr2;
+    WaitForSeconds shortWait = new WaitForSeconds(1f);
+
     private void Awake()
     {
         sky = GameObject.Find("Assets/Sky Dome")

@@ -8,11 +8,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using System.Xml.Serialization;
-using FullSerializer;
 using Random = UnityEngine.Random;
 using UnityEngine.Purchasing;
 public partial class WelcomeInit : MonoBehaviour
 {
+    public RuntimeAnimatorController spin;
+    public RenderTexture rt;
+    public GameObject user;
+    public Sprite selected;
+    GameObject truck;
+    string lastLeaderBoard = "Me";
+
     /// <summary>
     /// Builds the menu's static showcase: the player's truck and the job trailer are spawned under
     /// "Bg" and stripped of physics, sound and damage parts so they stay still while only chosen
@@ -121,7 +127,7 @@ public partial class WelcomeInit : MonoBehaviour
         // with a changed time scale.
         Time.timeScale = 1;
         
-        Time.fixedDeltaTime = RCC_Settings.instance.fixedTimeStep;
+        Time.fixedDeltaTime = RCC_Settings.Instance.fixedTimeStep;
         // Any failure while fitting paint or parts is swallowed, so a missing part resource only
         // leaves the truck unfinished instead of breaking the menu.
         try
@@ -618,5 +624,18 @@ public partial class WelcomeInit : MonoBehaviour
             name = Prefs.Player;
         }
         GameObject.Find("UI").transform.Find("Signing").gameObject.SetActive(false);
+    }
+
+    public void SaveName()
+    {
+        Prefs.Player = GameObject.Find("UI/EnterName/Bg/InputField").GetComponent<InputField>().text;
+        GameObject.Find("UI/EnterName").SetActive(false);
+        GameObject.Find("UI/Header/Profile/Name").GetComponent<Text>().text = Prefs.Player;
+        SetQuality();
+    }
+
+    public void Play()
+    {
+        SceneManager.LoadScene("Game");
     }
 }
