@@ -1,0 +1,9 @@
+// The Game scene (owner: lead). The world part and the UI part are built by their own files.
+public static class GameScene
+{
+    public static void Build()
+    {
+        GameWorld.Build();
+        GameUi.Build();
+    }
+}

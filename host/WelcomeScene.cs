@@ -1,0 +1,5 @@
+// The Welcome (menu) scene (owner: HOST-CORE helper).
+public static class WelcomeScene
+{
+    public static void Build() { }
+}
