@@ -432,6 +432,7 @@ public partial class JobList : MonoBehaviour
         if(tractor == null)
         { 
             tractor = GameObject.Find("Assets").transform.Find("MenuNavigation/Tractor").transform;
+            sc = tractor.GetComponent<SplineController>();
         }
         tractor.gameObject.SetActive(false);
         tracPos = tractor.transform.position;

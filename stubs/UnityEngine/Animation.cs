@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine animation (legacy Animation, Animator): playback and parameter state only, nothing is animated.
+// Stand-in for UnityEngine animation (legacy Animation, Animator): playback and parameter state; a clip jumps to the pose it ends on.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,6 +6,9 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; }
+        // The pose the clip ends on: the element's place in the laid-out UI.
+        public Vector3 localPosition;
+        public Vector3 localScale = Vector3.one;
     }
 
     public class RuntimeAnimatorController : Object { }
@@ -19,6 +22,8 @@ namespace UnityEngine
         {
             if (clip == null) return false;
             started = Time.time;
+            transform.localPosition = clip.localPosition;
+            transform.localScale = clip.localScale;
             return true;
         }
     }
