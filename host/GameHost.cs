@@ -5,12 +5,13 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class GameHost
 {
     public const string Commands = "scene NAME | frames N | wait SECONDS | click PATH | type PATH TEXT | slide PATH VALUE | "
-        + "toggle PATH on|off | move PATH x y z [yaw] | velocity PATH x y z | show PATH | signin NAME | pause | quit";
+        + "toggle PATH on|off | hold PATH on|off | touch x y [x2 y2]|off | tilt X | move PATH x y z [yaw] | velocity PATH x y z | show PATH | signin NAME | pause | quit";
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
     public static void Setup(string prefsFile, int seed)
@@ -64,7 +65,27 @@ public static class GameHost
             case "quit":
                 EngineHost.SendQuit();
                 return "quit";
-            case "click": case "type": case "slide": case "toggle": case "move": case "velocity": case "show":
+            case "tilt":
+                if (!float.TryParse(rest, NumberStyles.Float, Inv, out float x)) return "usage: tilt X";
+                Input.acceleration = new Vector3(x, 0, 0);
+                return "device tilted, acceleration x " + rest;
+            case "touch":
+                if (rest == "off") { Input.ClearTouches(); return "finger lifted"; }
+                float[] p = rest.Split(' ').Select(s => float.TryParse(s, NumberStyles.Float, Inv, out float f) ? f : float.NaN).ToArray();
+                if (p.Length != 2 && p.Length != 4 || p.Any(float.IsNaN)) return "usage: touch x y [x2 y2]|off";
+                // A finger already down moves (delta for this frame only, then it rests); a new one begins.
+                var fingers = new Touch[p.Length / 2];
+                for (int i = 0; i < fingers.Length; i++)
+                {
+                    var at = new Vector2(p[2 * i], p[2 * i + 1]);
+                    bool down = i < Input.touchCount;
+                    fingers[i] = new Touch { position = at, deltaPosition = down ? at - Input.GetTouch(i).position : Vector2.zero, phase = down ? TouchPhase.Moved : TouchPhase.Began };
+                }
+                Input.SimulateTouch(fingers);
+                EngineHost.Frame();
+                Input.SimulateTouch(fingers.Select(f => new Touch { position = f.position, phase = TouchPhase.Stationary }).ToArray());
+                return (fingers.Length == 1 ? "finger" : "fingers") + " on the screen at " + rest;
+            case "click": case "type": case "slide": case "toggle": case "hold": case "move": case "velocity": case "show":
                 return Act(cmd, rest);
         }
         return "unknown command; commands: " + Commands;
@@ -107,6 +128,10 @@ public static class GameHost
                 if (v.Length < 3 || v.Length > 4 || v.Any(float.IsNaN)) return "usage: move PATH x y z [yaw]";
                 go.transform.position = new Vector3(v[0], v[1], v[2]);
                 if (v.Length == 4) go.transform.rotation = Quaternion.Euler(0, v[3], 0);
+                break;
+            case "hold":
+                if (go.GetComponent<IPointerDownHandler>() == null || a.Length != 1 || a[0] != "on" && a[0] != "off") return "usage: hold PATH on|off (PATH: a button held down)";
+                if (a[0] == "on") go.GetComponent<IPointerDownHandler>().OnPointerDown(null); else go.GetComponent<IPointerUpHandler>().OnPointerUp(null);
                 break;
             case "velocity":
                 var body = go.GetComponentInParent<Rigidbody>();
@@ -172,6 +197,7 @@ public static class GameHost
         if (go.GetComponent<RectTransform>() == null)
             s.Add(string.Format(Inv, "position ({0:0.00}, {1:0.00}, {2:0.00}), yaw {3:0.0}", go.transform.position.x, go.transform.position.y,
                 go.transform.position.z, go.transform.eulerAngles.y));
+        else if (go.transform.localEulerAngles.z != 0) s.Add(string.Format(Inv, "turned {0:0.0}", Mathf.DeltaAngle(0, go.transform.localEulerAngles.z)));
         return string.Join(", ", s);
     }
 }

@@ -38,6 +38,8 @@ public static class GameUi
         ui.layer = 5;
         ui.transform.position = new Vector3(960, 540, 0);
         A<Image>("Transition").color = new Color(0, 0, 0, 1);
+        L("FPS");
+        A<UnityStandardAssets.Utility.FPSCounter>("FPS");
 
         // Dashboard: gauges, labels and buttons.
         var db = A<DashboardButtons>("DashBoard");

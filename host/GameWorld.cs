@@ -91,9 +91,11 @@ public static class GameWorld
 
         var weather = Kit.Make("Assets/Weather", typeof(WeatherTs), typeof(AudioSource)).GetComponent<WeatherTs>();
         weather.RoadMaterials = new[] { road };
-        weather.rainMinuteMin = 5; weather.rainMinuteMax = 15; weather.durationMin = 3; weather.durationMax = 8;
+        weather.rainMinuteMin = 1; weather.rainMinuteMax = 3; weather.durationMin = 1; weather.durationMax = 2;
 
         var sky = Kit.Add<TOD_Sky>("Assets/Sky Dome");
+        sky.Atmosphere.Brightness = 1.5f;
+        RenderSettings.fogEndDistance = 1500;
         sky.Components.LightSource = Kit.Add<Light>("Assets/Sky Dome/Light");
         Kit.Make("Assets/Sky Dome/Lightning/1");
         Kit.Make("Assets/Sky Dome/Lightning/2");
@@ -110,12 +112,15 @@ public static class GameWorld
         orbit.distanceMin = 6; orbit.distanceMax = 14;
         At("Assets/TruckDetail", new Vector3(-20000, 0, 0)).SetActive(false);
 
-        // Traffic: two cars on the Berlin-Rome road, two trucks with trailers on the Paris-Madrid road.
+        var skid = Kit.Make("RCC_Skidmarks", typeof(MeshFilter), typeof(MeshRenderer), typeof(RCC_Skidmarks)).GetComponent<RCC_Skidmarks>();
+        skid.markWidth = 0.3f; skid.groundOffset = 0.02f;
+
+        // Traffic: two cars and two trucks with trailers driving south, beyond Rome and Madrid.
         var containers = new[] { "TrafficBox", "TrafficTank" }.Select(TrafficTrailer).ToArray();
-        Car("Car1", false, new Vector3(-106, 0, -400), containers);
-        Car("Car2", false, new Vector3(-106, 0, -600), containers);
-        Car("Truck1", true, new Vector3(-894, 0, -400), containers);
-        Car("Truck2", true, new Vector3(-894, 0, -600), containers);
+        Car("Car1", false, new Vector3(-106, 0, -1200), containers);
+        Car("Car2", false, new Vector3(-106, 0, -1300), containers);
+        Car("Truck1", true, new Vector3(-880, 0, -1200), containers);
+        Car("Truck2", true, new Vector3(-880, 0, -1300), containers);
     }
 
     static Material Mat(string name) { return new Material(Shader.Find("Standard")) { name = name }; }
@@ -164,14 +169,16 @@ public static class GameWorld
     {
         var car = At("TrafficCarsContainer/" + name, position, typeof(Rigidbody), typeof(BoxCollider), typeof(TSTrafficAI), typeof(TSNavigation), typeof(TSSimpleCar2));
         car.tag = "TrafficCar";
+        car.transform.rotation = Quaternion.Euler(0, 180, 0);
+        car.GetComponent<TSTrafficAI>().throttle = 0.5f;
         car.GetComponent<Rigidbody>().mass = truck ? 8000 : 1200;
         var box = car.GetComponent<BoxCollider>();
         box.size = truck ? new Vector3(2.5f, 3, 7) : new Vector3(2, 1.5f, 4.5f);
         box.center = new Vector3(0, box.size.y / 2 + 0.1f, 0);
         var sensor = Kit.Add<BoxCollider>(car, "Player Sensor");
         sensor.isTrigger = true;
-        sensor.size = new Vector3(2.85f, 1.95f, 7);
-        sensor.center = new Vector3(0, 0.98f, 3);
+        sensor.size = new Vector3(2.85f, 1.95f, 12);
+        sensor.center = new Vector3(0, 0.98f, 5.5f);
         Kit.Make(car, "Chassis", typeof(MeshRenderer)).GetComponent<MeshRenderer>().sharedMaterial = Mat(name);
         Kit.Make(car, "Shadow", typeof(SwiftShadow));
         Kit.Make(car, "Lights/Night");
@@ -186,7 +193,7 @@ public static class GameWorld
         s.CoM.localPosition = new Vector3(0, 0.5f, 0);
         s.tColor = new[] { "Yellow", "Orange", "Red", "Green", "Blue" };
         s.colors = new[] { Color.red, Color.white, Color.green, Color.cyan, new Color(0.2f, 0.2f, 0.2f) };
-        s.EngineTorque = truck ? 60 : 40; s.carGrip = 70; s.brakeTorque = 200; s.turnSpeed = 1.5f;
+        s.EngineTorque = truck ? 60 : 40; s.carGrip = 70; s.brakeTorque = truck ? 2400000 : 360000; s.turnSpeed = 1.5f;
         s.maxSpeedToTurn = 1; s.maxAcceleration = 6; s.minSpdForCrash = 4; s.timeStepFactor = 1;
     }
 }

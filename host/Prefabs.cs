@@ -44,7 +44,8 @@ public static class Prefabs
         t.tag = "Player";
         t.layer = 8;
         t.AddComponent<Rigidbody>();
-        t.AddComponent<RCC_CarControllerV3>();
+        var rcc = t.AddComponent<RCC_CarControllerV3>();
+        rcc.chassisVerticalLean = rcc.chassisHorizontalLean = 4;
         t.AddComponent<TruckDamage>();
         Kit.Make(t, "Chassis", typeof(RCC_Chassis));
         var head = Kit.Make(t, "Chassis/Head", typeof(Rigidbody), typeof(ConfigurableJoint));
@@ -55,6 +56,13 @@ public static class Prefabs
         foreach (string p in new[] { "Head/Upgrade/Top", "Upgrade/Middle", "Upgrade/Bottom", "Shadow" })
             Kit.Make(t, "Chassis/" + p);
         Kit.Make(t, "Chassis/Lights/HeadLight/Projector", typeof(Projector));
+        Kit.Make(t, "Chassis/Lights/HeadLight", typeof(Light), typeof(RCC_LightEmission)).GetComponent<RCC_LightEmission>().lightRenderer = t.transform.Find("Chassis/Lights/HeadLight/Head").GetComponent<MeshRenderer>();
+        // The cab's mirror camera and driver (the menu's preview copies drop the Interior).
+        Kit.Make(t, "Chassis/Head/Interior/Mirror", typeof(Camera), typeof(MirrorCamera), typeof(RCC_Mirror));
+        var driver = t.AddComponent<RCC_CharacterController>();
+        driver.animator = Kit.Add<Animator>(t, "Chassis/Head/Interior/Driver");
+        driver.driverSteeringParameter = "Steer"; driver.driverReversingParameter = "Reversing";
+        driver.driverDangerParameter = "Danger"; driver.driverShiftingGearParameter = "Shifting";
         foreach (string p in new[] { "Wiper1", "Wiper2" })
             Kit.Make(t, "Chassis/Head/Interior/Wiper/" + p, typeof(Animator), typeof(WiperAnim)).SetActive(false);
         foreach (string p in new[] { "Head/Interior/Wiper/Rain", "Head/Interior/Wiper/Rain2", "Lights/HeadLight", "Lights/Brake", "Lights/Reverse", "Lights/IndicatorLeft", "Lights/IndicatorRight" })

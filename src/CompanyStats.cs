@@ -13,8 +13,7 @@ public class CompanyStats : MonoBehaviour
         // Fixed lists of truck and trailer keys give the "owned/total" figures. Trailers are
         // checked with the same GetTruckBought call.
         string[] trks = new string[] { "Renault", "Daf", "Iveco", "Volvo", "Ford", "Mercedes", "Scania" };
-        // "Refrigerated " includes a trailing space, so the lookup key holds that space.
-        string[] trlrs = new string[] { "CurtainSide", "Container", "FoodTank", "CementTank", "Refrigerated " , "Woods", "FlatBed", "CarTransporter", "OpenTop", "Gooseneck", "Tipper", "Overweight" };
+        string[] trlrs = new string[] { "CurtainSide", "Container", "FoodTank", "CementTank", "Refrigerated", "Woods", "FlatBed", "CarTransporter", "OpenTop", "Gooseneck", "Tipper", "Overweight" };
         foreach (string trck in trks)
         {
             if (Prefs.GetTruckBought(trck))

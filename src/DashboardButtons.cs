@@ -321,6 +321,7 @@ public partial class DashboardButtons : MonoBehaviour {
                 // Fuel is a fraction from 0 to 1, and the price is for the missing part. At Fuel
                 // 0.25 the cost is (int)(0.75 * 1080) = 810, and the button shows 810 + 500 =
                 // 1310.
+                Prefs.Fuel = GameObject.Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount;
                 int cost = (int)((1f - Prefs.Fuel) * 1080d);
                 GameObject.Find("UI/RepairGas/Bg/Watch/Text").GetComponent<Text>().text = "Watch Video";
                 GameObject.Find("UI/RepairGas/Bg/Watch/").GetComponent<Button>().interactable = true;

@@ -214,9 +214,10 @@ public partial class JobList : MonoBehaviour
         }
         canRefresh = false;
         // Destroy takes effect at the end of the frame, so the old cards are still children while
-        // RefreshList adds new ones.
+        // RefreshList adds new ones; renamed, they no longer answer to the new cards' "Job" + ID.
         foreach (Transform item in this.transform.Find("Jobs/ScrollView/Viewport/Content"))
         {
+            item.name = string.Empty;
             Destroy(item.gameObject);
         }
         

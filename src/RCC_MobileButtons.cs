@@ -239,10 +239,10 @@ public partial class RCC_MobileButtons : MonoBehaviour {
                 retarder.gameObject.SetActive(true);
                 retarder.Play();
                 isRetarderPlaying = true;
+                db.CancelCC(false);
 
                 if (!carController.lowBeamHeadLightsOn) {
 
-                    db.CancelCC(false);
                     truckBrakeLight.SetActive(true);
 
                     if (trailerBrakeLight)
@@ -342,9 +342,9 @@ public partial class RCC_MobileButtons : MonoBehaviour {
 
         if (!isBrakeSetOn) {
 
+            db.CancelCC(false);
             if (!carController.lowBeamHeadLightsOn) {
 
-                db.CancelCC(false);
                 truckBrakeLight.SetActive(true);
 
                 if (trailerBrakeLight)

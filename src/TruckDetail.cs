@@ -95,6 +95,7 @@ public partial class TruckDetail : MonoBehaviour
             // colors.
             selectedBottomColor = string.Empty;
             selectedHeadColor = string.Empty;
+            selectedTop = selectedMiddle = selectedBottom = 0;
 
             // Clears the selection highlight on every option except the Remove and Close buttons,
             // whose children have no "Selected" object.

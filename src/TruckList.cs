@@ -419,6 +419,7 @@ public partial class TruckList : MonoBehaviour
                 Transform oldTrans = FindObjectOfType<RCC_CarControllerV3>().transform;
 
                 Destroy(FindObjectOfType<RCC_CarControllerV3>().gameObject);
+                oldTrans.gameObject.SetActive(false);
 
                 // The prefab comes from Resources under "Truck/<Name>", so every truck name needs
                 // a matching resource.

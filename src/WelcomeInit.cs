@@ -458,7 +458,7 @@ public partial class WelcomeInit : MonoBehaviour
         string userId = Social.localUser.id;
         // Fetches 7 rows: the player-centred all-time board for "Me", or the weekly top scores
         // otherwise.
-        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_ID", type == "Me" ? GooglePlayGames.BasicApi.LeaderboardStart.PlayerCentered : GooglePlayGames.BasicApi.LeaderboardStart.TopScores, 7, GooglePlayGames.BasicApi.LeaderboardCollection.Public, type == "Me" ? GooglePlayGames.BasicApi.LeaderboardTimeSpan.AllTime : GooglePlayGames.BasicApi.LeaderboardTimeSpan.Weekly, (data) =>
+        GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("LEADERBOARD_DISTANCE_ID", type == "Me" ? GooglePlayGames.BasicApi.LeaderboardStart.PlayerCentered : GooglePlayGames.BasicApi.LeaderboardStart.TopScores, 7, GooglePlayGames.BasicApi.LeaderboardCollection.Public, type == "Me" ? GooglePlayGames.BasicApi.LeaderboardTimeSpan.AllTime : GooglePlayGames.BasicApi.LeaderboardTimeSpan.Weekly, (data) =>
         {
             if (data == null)
             {

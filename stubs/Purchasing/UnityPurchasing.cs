@@ -9,7 +9,7 @@ namespace UnityEngine.Purchasing
     public enum ProductType { Consumable, NonConsumable }
     public enum PurchaseProcessingResult { Complete }
     public enum PurchaseFailureReason { PaymentDeclined }
-    public enum InitializationFailureReason { }
+    public enum InitializationFailureReason { PurchasingUnavailable }
 
     public interface IStoreListener
     {
@@ -95,19 +95,21 @@ namespace UnityEngine.Purchasing
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
+            if (StandInStore.Unavailable) { listener.OnInitializeFailed(InitializationFailureReason.PurchasingUnavailable); return; }
             var store = new Store { listener = listener, products = new ProductCollection { all = builder.products.ToArray() } };
             listener.OnInitialized(store, store);
         }
     }
 
     /// <summary>Stand-in control for tests: the next purchase is paid (no game code or host command calls it);
-    /// a paid non-consumable stays owned (hasReceipt) until EngineHost.Reset.</summary>
+    /// a paid non-consumable stays owned (hasReceipt) until EngineHost.Reset; while Unavailable, initialising fails.</summary>
     public static class StandInStore
     {
+        public static bool Unavailable;
         internal static bool nextPurchasePaid;
         internal static readonly HashSet<string> owned = new HashSet<string>();
 
-        static StandInStore() { EngineHost.OnReset += () => { nextPurchasePaid = false; owned.Clear(); }; }
+        static StandInStore() { EngineHost.OnReset += () => { nextPurchasePaid = Unavailable = false; owned.Clear(); }; }
 
         public static void MarkNextPurchasePaid() { nextPurchasePaid = true; }
     }

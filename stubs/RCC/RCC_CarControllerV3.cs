@@ -23,11 +23,6 @@ public class RCC_CarControllerV3 : MonoBehaviour
         float gearTopSpeed = maxspeed * (currentGear + 1) / totalGears;
         engineRPM = !engineRunning ? 0 : Mathf.Clamp(speed < 1 ? minEngineRPM + gasInput * (maxEngineRPM - minEngineRPM) : speed / gearTopSpeed * maxEngineRPM, minEngineRPM, maxEngineRPM);
         currentConsumption = fuelConsumption * engineRPM / maxEngineRPM;
-        if (automaticGear && engineRunning && !changingGear && direction == 1)
-        {
-            if (engineRPM >= maxEngineRPM * 0.9f && currentGear < totalGears - 1) StartCoroutine("ChangingGear", currentGear + 1);
-            else if (engineRPM <= maxEngineRPM * 0.35f && currentGear > 0) StartCoroutine("ChangingGear", currentGear - 1);
-        }
     }
 
     public void KillOrStartEngine(bool? instantStart)

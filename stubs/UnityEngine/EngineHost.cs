@@ -78,6 +78,7 @@ namespace UnityEngine
             Broadcast("Update");
             Resume(false);
             Broadcast("LateUpdate");
+            foreach (Camera c in Object.FindObjectsOfType<Camera>()) if (c.enabled) c.Render();
             for (int i = 0; i < doomed.Count; i++) if (doomed[i].at <= Time.now) { var obj = doomed[i].obj; doomed.RemoveAt(i--); Kill(obj); }
             Compact();
             if (pendingScene != null) LoadScene(pendingScene);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine physics (Rigidbody, colliders, joints, Physics): world bounds, trigger/collision messages, no forces.
+// Stand-in for UnityEngine physics (Rigidbody, colliders, joints, Physics): world bounds, trigger/collision messages, forces and drag change a body's velocity, no gravity.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,7 +27,7 @@ namespace UnityEngine
         public bool IsSleeping() { return sleeping; }
         internal void Step(float dt)
         {
-            if (!isKinematic && !sleeping) transform.position += v * dt;
+            if (!isKinematic && !sleeping) { v = (v + force / mass * dt) * System.MathF.Max(0f, 1f - drag * dt); transform.position += v * dt; }
             force = torque = Vector3.zero;
         }
     }
@@ -72,7 +72,8 @@ namespace UnityEngine
 
     public class WheelCollider : Collider
     {
-        public void GetWorldPose(out Vector3 pos, out Quaternion quat) { pos = transform.position; quat = transform.rotation; }
+        public Vector3 center;
+        public void GetWorldPose(out Vector3 pos, out Quaternion quat) { pos = transform.TransformPoint(center); quat = transform.rotation; }
     }
 
     public class Joint : Component

@@ -1,0 +1,127 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GarageTests
+{
+    const string G = "UI/SettingsPanel/Garage/", Row = G + "Garage/ScrollView/Viewport/Content/", Trailer = G + "Trailers/ScrollView/Viewport/Content/";
+    const string Detail = G + "Garage/Detail/Panel/";
+
+    static string Open(int level, float money)
+    {
+        GameHost.Setup(null, 1);
+        Prefs.Level = level;
+        Prefs.Money = money;
+        return GameHost.Run("scene Game") + GameHost.Run("click UI/Pause") + GameHost.Run("click UI/SettingsPanel/Header/Garage");
+    }
+
+    static string Run(params string[] lines) { return string.Concat(lines.Select(GameHost.Run)); }
+    static bool Shown(string path) { return GameObject.Find(path).activeInHierarchy; }
+    static bool On(string path) { return GameObject.Find(path).activeSelf; }
+    static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
+
+    [Fact]
+    public void BuyingADafAndDrivingItSwapsTheTruckInPlaceWithItsOwnGaugesAndParts()
+    {
+        GameHost.Setup(null, 1);
+        Prefs.CurrentTruck = "Daf";
+        Prefs.Fuel = 0.4f;
+        Prefs.TruckDamage = 0.7f;
+        Prefs.TruckTopItem = 1;
+        Prefs.CurrentTruck = "Renault";
+        Prefs.Level = 3;
+        Prefs.Money = 60000;
+        string output = Run("scene Game", "wait 1", "click UI/Pause", "click UI/SettingsPanel/Header/Garage", "click " + Row + "Daf",
+            "click " + Detail + "BuyButton", "click " + G + "Buy/Sure/Yes");
+        Vector3 at = GameObject.Find("Truck/Renault").transform.position;
+        output += Run("click " + Detail + "DriveButton", "click UI/SettingsPanel/Header/Resume", "wait 1");
+
+        Assert.DoesNotContain("error:", output);
+        Assert.Equal(15000f, Prefs.Money);
+        Assert.Equal(45000f, Prefs.MoneySpent);
+        Assert.True(On(Row + "Daf/Price/Owned") && On(Row + "Daf/Header/Driving") && !On(Row + "Renault/Header/Driving"));
+        Assert.Equal("€ 15.000", Text("UI/SettingsPanel/Navigation/Panel/Profile/Panel/Balance"));
+        Assert.Null(GameObject.Find("Truck/Renault"));
+        Assert.Equal(at, GameObject.Find("Truck/Daf").transform.position);
+        Assert.Equal(1, GameObject.Find("Truck/Daf/Chassis/Head/Upgrade/Top").transform.childCount);
+        Assert.Equal(0.4f, GameObject.Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount);
+        Assert.Equal(0.7f, GameObject.Find("UI/DashBoard/TruckDamage/Radial").GetComponent<Image>().fillAmount);
+        Assert.Same(GameObject.Find("Truck/Daf").transform, Object.FindObjectOfType<NavigationCamera>().target);
+    }
+
+    [Theory]
+    [InlineData("Daf", 45000, true)]
+    [InlineData("Daf", 44999, false)]
+    [InlineData("Container", 8000, true)]
+    [InlineData("Container", 7999, false)]
+    public void APurchaseChargesThePriceOnlyWhenTheMoneyCoversIt(string item, float money, bool bought)
+    {
+        bool truck = item == "Daf";
+        Open(3, money);
+        string output = truck ? Run("click " + Row + item, "click " + Detail + "BuyButton")
+            : Run("click " + G + "Tabs/Trailers", "click " + Trailer + item);
+        output += Run("click " + G + "Buy/Sure/Yes");
+
+        Assert.DoesNotContain("error:", output);
+        Assert.Equal(bought, Prefs.GetTruckBought(item));
+        Assert.Equal(bought ? 0 : money, Prefs.Money);
+        Assert.Equal(bought ? money : 0, Prefs.MoneySpent);
+        Assert.Equal(!bought, Shown(G + "Buy/NeedMoney"));
+        Assert.Equal(bought, Shown((truck ? Row : Trailer) + item + "/Price/Owned"));
+        if (truck) Assert.Equal(bought, Shown(Detail + "DriveButton"));
+    }
+
+    [Fact]
+    public void RowsShowOwnedPricedAndLevelLockedItemsAndRebuildOnANewLevel()
+    {
+        Open(3, 100000);
+        Assert.True(Shown(Row + "Renault/Price/Owned") && Shown(Row + "Renault/Header/Driving") && !Shown(Row + "Renault/Price/Value"));
+        Assert.Equal("€ 45.000", Text(Row + "Daf/Price/Value"));
+        Assert.False(Shown(Row + "Daf/Lvl"));
+        Assert.Equal("Lvl 4", Text(Row + "Iveco/Lvl/Text"));
+        Assert.True(Shown(Row + "Iveco/Price/Value"));
+
+        Run("click " + Row + "Iveco");
+        Assert.True(Shown(Detail + "Lvl") && !Shown(Detail + "BuyButton") && !Shown(Detail + "DriveButton"));
+        Run("click " + Row + "Renault");
+        Assert.True(Shown(Detail + "DriveButton") && !Shown(Detail + "BuyButton"));
+        Assert.False(GameObject.Find(Detail + "DriveButton").GetComponent<Button>().interactable);
+
+        Run("click " + G + "Tabs/Trailers", "click " + Trailer + "CementTank", "click " + Trailer + "CurtainSide");
+        Assert.False(Shown(G + "Buy"));
+        Assert.Equal("Lvl 4", Text(Trailer + "CementTank/Lvl/Text"));
+
+        Prefs.Level = 4;
+        Run("click " + G + "Tabs/Trucks", "frames 1");
+        Assert.False(Shown(Row + "Iveco/Lvl"));
+    }
+
+    [Fact]
+    public void DrivingIsRefusedWithAWarningWhileATrailerIsHitched()
+    {
+        Open(3, 0);
+        Prefs.SetTruckBought("Daf");
+        Prefs.IsTrailerContacted = true;
+        string output = Run("click " + Row + "Daf", "click " + Detail + "DriveButton");
+        Assert.DoesNotContain("error:", output);
+        Assert.True(Shown(G + "Warn"));
+        Assert.Equal("Renault", Prefs.CurrentTruck);
+        Assert.NotNull(GameObject.Find("Truck/Renault"));
+    }
+
+    [Fact]
+    public void CompanyStatsCountOwnedTrucksAndTrailersAndShowTheFigures()
+    {
+        Open(6, 30000);
+        Prefs.SetTruckBought("Refrigerated");
+        Prefs.MoneySpent = 15000;
+        Run("click UI/SettingsPanel/Header/Navigation", "click UI/SettingsPanel/Navigation/Panel/Profile/Stats");
+        string c = "UI/SettingsPanel/Navigation/Company/Content/";
+        Assert.Equal("1/7", Text(c + "Vals/TrucksVal"));
+        Assert.Equal("2/12", Text(c + "Vals/TrailersVal"));
+        Assert.Equal("€ 15.000", Text(c + "Vals/MoneySpentVal"));
+        Assert.Equal("Lvl 6", Text(c + "Lvl"));
+        Assert.Equal("Guest", Text(c + "Name"));
+    }
+}
