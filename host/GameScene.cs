@@ -1,4 +1,4 @@
-// The Game scene (owner: lead). The world part and the UI part are built by their own files.
+// The Game scene. The world part and the UI part are built by their own files.
 public static class GameScene
 {
     public static void Build()

@@ -1,4 +1,4 @@
-// The Game scene's UI tree, the UI scripts' inspector data and the buttons' persistent listeners (owner: GAME-UI helper).
+// The Game scene's UI tree, the UI scripts' inspector data and the buttons' persistent listeners.
 using System;
 using System.Linq;
 using UnityEngine;

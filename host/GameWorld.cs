@@ -1,4 +1,4 @@
-// The Game scene's world: camera, map, areas, truck root, assets, traffic (owner: GAME-WORLD helper).
+// The Game scene's world: camera, map, areas, truck root, assets, traffic.
 using System;
 using System.Linq;
 using DigitalRuby.RainMaker;

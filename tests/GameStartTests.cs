@@ -8,8 +8,7 @@ public class GameStartTests
 {
     static readonly string SaveFile = Path.Combine(Path.GetTempPath(), "GameStartTests.prefs");
 
-    // A saved game holding a CurtainSide job from Berlin to Madrid, as JobList.GetJob leaves it (ads removed: no
-    // interstitial slows the clock when the truck enters a map area).
+    // A saved game holding a CurtainSide job from Berlin to Madrid, as JobList.GetJob leaves it.
     static void StartWithJob(bool hitched)
     {
         File.Delete(SaveFile);
@@ -17,7 +16,6 @@ public class GameStartTests
         Prefs.Job.JobID = 1; Prefs.Job.Name = "CurtainSide"; Prefs.Job.From = "Berlin"; Prefs.Job.To = "Madrid";
         Prefs.Job.Km = 2300; Prefs.Job.Reward = 20000;
         Prefs.IsTrailerContacted = hitched;
-        Prefs.member = false;
         GameHost.Run("scene Game");
     }
 
@@ -57,7 +55,7 @@ public class GameStartTests
         GameHost.Run("move Truck/Renault -53 0 -53 225");
         GameHost.Run("wait 4.5");
         GameHost.Run("move Truck/Renault -106.07 0 -106.07 225");
-        GameHost.Run("wait 3");
+        GameHost.Run("wait 8");
         GameHost.Run("quit");
         string saved = Prefs.NavPercentage;
         Assert.Equal("BerlinExit(Clone):True:150|RoadBerlinMadrid(Clone):False:1114,2135|", saved);

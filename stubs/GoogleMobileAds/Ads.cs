@@ -45,6 +45,7 @@ namespace GoogleMobileAds.Api
     public class BannerView
     {
         bool destroyed;
+        public bool visible { get; private set; }
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
@@ -56,13 +57,13 @@ namespace GoogleMobileAds.Api
             {
                 if (destroyed) return;
                 if (StandInAds.NoFill) OnAdFailedToLoad?.Invoke(this, StandInAds.NoFillArgs());
-                else OnAdLoaded?.Invoke(this, EventArgs.Empty);
+                else { visible = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }
             });
         }
 
-        public void Show() { }
-        public void Hide() { }
-        public void Destroy() { destroyed = true; }
+        public void Show() { visible = !destroyed; }
+        public void Hide() { visible = false; }
+        public void Destroy() { destroyed = true; visible = false; }
     }
 
     public class InterstitialAd
