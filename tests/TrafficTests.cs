@@ -23,6 +23,27 @@ public class TrafficTests
         Assert.DoesNotContain("error:", o);
     }
 
+    [Fact]
+    public void SteeringHardBlinksTheTurnSignalsOfTheCarAndItsTrailerUntilStraight()
+    {
+        GameHost.Setup(null, 1);
+        string o = GameHost.Run("scene Game") + GameHost.Run("wait 1");
+        var truck = GameObject.Find("TrafficCarsContainer/Truck1").GetComponent<TSSimpleCar2>();
+        GameObject light = truck.turnLeftLight, trailerLight = truck.trailer.transform.Find("Lights/Signal/SignalLeft").gameObject;
+        truck.GetComponent<TSTrafficAI>().steering = -0.5f;
+        bool seenOn = false, seenOff = false, together = true;
+        for (int i = 0; i < 30; i++)
+        {
+            o += GameHost.Run("frames 2");
+            seenOn |= light.activeSelf; seenOff |= !light.activeSelf; together &= light.activeSelf == trailerLight.activeSelf;
+        }
+        Assert.True(seenOn && seenOff && together);
+        truck.GetComponent<TSTrafficAI>().steering = 0;
+        o += GameHost.Run("wait 1");
+        Assert.False(light.activeSelf || trailerLight.activeSelf || truck.turnRightLight.activeSelf);
+        Assert.DoesNotContain("error:", o);
+    }
+
     [Theory]
     [InlineData(true, 12f)]
     [InlineData(true, 23f)]

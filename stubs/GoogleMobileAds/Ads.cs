@@ -23,29 +23,19 @@ namespace GoogleMobileAds.Api
     public class AdSize
     {
         public static readonly AdSize Banner = new AdSize(320, 50);
-        public int Width { get; }
-        public int Height { get; }
 
-        public AdSize(int width, int height) { Width = width; Height = height; }
+        public AdSize(int width, int height) { }
     }
 
     public enum AdPosition { Top }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class BannerView
     {
         bool destroyed;
-        public bool visible { get; private set; }
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
@@ -57,13 +47,13 @@ namespace GoogleMobileAds.Api
             {
                 if (destroyed) return;
                 if (StandInAds.NoFill) OnAdFailedToLoad?.Invoke(this, StandInAds.NoFillArgs());
-                else { visible = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }
+                else OnAdLoaded?.Invoke(this, EventArgs.Empty);
             });
         }
 
-        public void Show() { visible = !destroyed; }
-        public void Hide() { visible = false; }
-        public void Destroy() { destroyed = true; visible = false; }
+        public void Show() { }
+        public void Hide() { }
+        public void Destroy() { destroyed = true; }
     }
 
     public class InterstitialAd
@@ -123,7 +113,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             StandInAds.Later(() =>
             {
-                OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+                OnAdRewarded?.Invoke(this, new Reward());
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
         }
@@ -131,7 +121,7 @@ namespace GoogleMobileAds.Api
         internal static void Renew() { Instance = new RewardBasedVideoAd(); }
     }
 
-    /// <summary>Stand-in control for tests: while NoFill is set every ad load fails (OnAdFailedToLoad "No fill").
+    /// <summary>Stand-in control for tests: while NoFill is set every ad load fails (OnAdFailedToLoad).
     /// EngineHost.Reset clears it and forgets pending results and the rewarded-video singleton with its handlers.</summary>
     public static class StandInAds
     {
@@ -148,7 +138,7 @@ namespace GoogleMobileAds.Api
             RewardBasedVideoAd.Renew();
         }
 
-        internal static AdFailedToLoadEventArgs NoFillArgs() { return new AdFailedToLoadEventArgs { Message = "No fill" }; }
+        internal static AdFailedToLoadEventArgs NoFillArgs() { return new AdFailedToLoadEventArgs(); }
 
         internal static void Later(Action result)
         {

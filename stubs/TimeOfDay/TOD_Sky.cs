@@ -2,7 +2,7 @@
 using System;
 using UnityEngine;
 
-public enum TOD_ColorRangeType { Auto, HDR, LDR }
+public enum TOD_ColorRangeType { HDR, LDR }
 
 public class TOD_CycleParameters
 {

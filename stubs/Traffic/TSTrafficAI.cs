@@ -1,4 +1,5 @@
-// Stand-in for the Traffic System (TS*): the traffic car AI raises its inputs each fixed step; the scene/host sets them.
+// Stand-in for the Traffic System (TS*): the traffic car AI raises its inputs each fixed step (the scene sets them) and
+// signals a turn while it steers hard to one side.
 using UnityEngine;
 
 public class TSTrafficAI : MonoBehaviour
@@ -13,26 +14,21 @@ public class TSTrafficAI : MonoBehaviour
     public event OnTurnDelegate OnTurnRight;
 
     public float throttle, steering, brake, currentSpeed;
-    public bool IsTruck, staticPlayerSensorLenght, crashed, reservedForEventTrigger, hasTrailer;
-    public Transform trailer;
+    public bool IsTruck, staticPlayerSensorLenght, crashed, reservedForEventTrigger;
+    int turning;
 
     void FixedUpdate()
     {
         if (UpdateCarSpeed != null) UpdateCarSpeed(out currentSpeed);
         if (OnUpdateAI != null) OnUpdateAI(steering, brake, throttle, transform.up.y < 0);
+        int turn = steering < -0.3f ? -1 : steering > 0.3f ? 1 : 0;
+        if (turn == turning) return;
+        if (turning != 0) (turning < 0 ? OnTurnLeft : OnTurnRight)?.Invoke(false);
+        if (turn != 0) (turn < 0 ? OnTurnLeft : OnTurnRight)?.Invoke(true);
+        turning = turn;
     }
 
-    public void SignalTurn(bool left, bool on)
-    {
-        OnTurnDelegate e = left ? OnTurnLeft : OnTurnRight;
-        if (e != null) e(on);
-    }
-
-    public void SetCarSizeAndReferencePoints(bool hasTrailer, Transform trailer)
-    {
-        this.hasTrailer = hasTrailer;
-        this.trailer = trailer;
-    }
+    public void SetCarSizeAndReferencePoints(bool hasTrailer, Transform trailer) { }
 
     public void InitializeMe()
     {

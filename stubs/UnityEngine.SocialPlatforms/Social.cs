@@ -1,5 +1,5 @@
 // Stand-in for Unity's social API (UnityEngine.Social, UnityEngine.SocialPlatforms): a sign-in stand-in, signed out by
-// default (SignInLocalUser offers an account); scores and achievement progress are kept in memory per player until
+// default (SignInLocalUser offers an account); scores are kept in memory per player until
 // EngineHost.Reset.
 using System;
 using System.Collections.Generic;
@@ -17,8 +17,6 @@ namespace UnityEngine.SocialPlatforms
     }
 
     public interface IScore { string userID { get; } long value { get; } int rank { get; } }
-
-    public interface IAchievement { string id { get; } double percentCompleted { get; } }
 }
 
 namespace UnityEngine
@@ -54,16 +52,9 @@ namespace UnityEngine
             public int rank { get; set; }
         }
 
-        class Achievement : IAchievement
-        {
-            public string id { get; set; }
-            public double percentCompleted { get; set; }
-        }
-
         static LocalUser local = new LocalUser();
         static readonly Dictionary<string, Profile> users = new Dictionary<string, Profile>();
         static readonly Dictionary<string, Dictionary<string, long>> scores = new Dictionary<string, Dictionary<string, long>>();
-        static readonly Dictionary<string, Dictionary<string, double>> achievements = new Dictionary<string, Dictionary<string, double>>();
 
         static Social() { EngineHost.OnReset += Reset; }
 
@@ -88,7 +79,6 @@ namespace UnityEngine
             local = new LocalUser();
             users.Clear();
             scores.Clear();
-            achievements.Clear();
         }
 
         public static void ReportScore(long score, string board, Action<bool> callback)
@@ -101,18 +91,7 @@ namespace UnityEngine
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            if (!local.authenticated) { callback(false); return; }
-            if (!achievements.TryGetValue(local.id, out var byId)) achievements[local.id] = byId = new Dictionary<string, double>();
-            byId[achievementID] = byId.TryGetValue(achievementID, out var done) ? Math.Max(done, progress) : progress;
-            callback(true);
-        }
-
-        public static void LoadAchievements(Action<IAchievement[]> callback)
-        {
-            achievements.TryGetValue(local.id, out var byId);
-            callback(local.authenticated && byId != null
-                ? byId.Select(a => (IAchievement)new Achievement { id = a.Key, percentCompleted = a.Value }).ToArray()
-                : new IAchievement[0]);
+            callback(local.authenticated);
         }
 
         public static void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback)

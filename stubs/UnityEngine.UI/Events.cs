@@ -27,16 +27,12 @@ namespace UnityEngine.Events
     public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> persistent = new List<UnityAction<T0>>();
-        [System.NonSerialized] readonly List<UnityAction<T0>> runtime = new List<UnityAction<T0>>();
 
         public void AddPersistentListener(UnityAction call) { persistent.Add(a => call()); }
-        public void AddPersistentListener(UnityAction<T0> call) { persistent.Add(call); }
-        public void AddListener(UnityAction<T0> call) { runtime.Add(call); }
 
         public void Invoke(T0 arg0)
         {
             var calls = new List<UnityAction<T0>>(persistent);
-            calls.AddRange(runtime);
             foreach (var call in calls) call(arg0);
         }
     }

@@ -58,7 +58,6 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged = new SliderEvent();
         float m_Value, m_MinValue, m_MaxValue = 1f;
 
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; this.value = m_Value; } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
 
         public float value

@@ -15,13 +15,10 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        float started = float.NegativeInfinity;
         public AnimationClip clip;
-        public bool isPlaying { get { return clip != null && Time.time - started < clip.length; } }
         public bool Play()
         {
             if (clip == null) return false;
-            started = Time.time;
             transform.localPosition = clip.localPosition;
             transform.localScale = clip.localScale;
             return true;

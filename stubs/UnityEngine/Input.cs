@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary }
     public enum KeyCode { UpArrow = 273, DownArrow = 274 }
 
     public struct Touch
@@ -29,9 +29,7 @@ namespace UnityEngine
 
         public static void SimulateTouch(params Touch[] current) { touches = (Touch[])current.Clone(); }
         public static void ClearTouches() { touches = new Touch[0]; }
-        public static void SimulateAxis(string axisName, float value) { axes[axisName] = value; }
         public static void SimulateKey(KeyCode key, bool held) { if (held) keys.Add(key); else keys.Remove(key); }
-        public static void SimulateMouse(int button, bool held) { if (held) buttons.Add(button); else buttons.Remove(button); }
         static void ResetSimulation()
         {
             ClearTouches();

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.MonoBehaviour and ScriptableObject (Unity engine): coroutine entry points.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -19,8 +18,5 @@ namespace UnityEngine
         public void StopAllCoroutines() { Coroutine.Stop(this, c => true); }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject { return Activator.CreateInstance<T>(); }
-    }
+    public class ScriptableObject : Object { }
 }

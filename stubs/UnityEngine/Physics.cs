@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Acceleration = 5 }
     public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
 
     public class Rigidbody : Component
@@ -20,7 +20,6 @@ namespace UnityEngine
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) { force += f; sleeping = false; }
         public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(f, mode); torque += Vector3.Cross(position - transform.TransformPoint(centerOfMass), f); }
         public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { torque += transform.TransformDirection(t); sleeping = false; }
-        public Vector3 GetAccumulatedForce() { return force; }
         public Vector3 GetAccumulatedTorque() { return torque; }
         public void Sleep() { sleeping = true; }
         public void WakeUp() { sleeping = false; }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum LightShadows { None, Hard, Soft }
+    public enum LightShadows { None, Hard }
 
     public class Camera : Behaviour
     {
@@ -11,8 +11,6 @@ namespace UnityEngine
         public int cullingMask = -1, renderCount;
         public RenderTexture targetTexture;
         public Matrix4x4 projectionMatrix = Matrix4x4.identity;
-        Shader replacementShader;
-        string replacementTag;
         public static Camera main
         {
             get
@@ -30,7 +28,7 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb && mb.enabled) EngineHost.Invoke(mb, msg);
         }
         public bool RenderToCubemap(Cubemap cubemap) { renderCount++; return cubemap != null; }
-        public void SetReplacementShader(Shader shader, string tag) { replacementShader = shader; replacementTag = tag; }
+        public void SetReplacementShader(Shader shader, string tag) { }
         public void ResetProjectionMatrix() { projectionMatrix = Matrix4x4.identity; }
         public void ResetWorldToCameraMatrix() { }
     }
@@ -39,7 +37,6 @@ namespace UnityEngine
     {
         Material[] mats = new Material[0];
         [System.NonSerialized] Material[] owned = new Material[0];
-        public bool enabled = true;
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         public Material sharedMaterial
         {
