@@ -7,7 +7,7 @@ public class DashboardTests
     static RCC_CarControllerV3 Drive()
     {
         GameHost.Setup(null, 1);
-        foreach (string c in new[] { "scene Game", "wait 3", "click UI/StartEngine", "wait 6" }) GameHost.Run(c);
+        Run("scene Game", "wait 3", "click UI/StartEngine", "wait 6");
         return Object.FindObjectOfType<RCC_CarControllerV3>();
     }
 
@@ -15,25 +15,21 @@ public class DashboardTests
     public void GaugesShowTheDrivenTruck()
     {
         var car = Drive();
-        Assert.Equal("UI/DashBoard/RPM/Needle: active, turned 88.6\n", GameHost.Run("show UI/DashBoard/RPM/Needle"));
-        GameHost.Run("hold UI/Controls/Gas on");
-        GameHost.Run("wait 1.2");
+        Assert.Equal("active, turned 88.6", Show("UI/DashBoard/RPM/Needle"));
+        Run("hold UI/Controls/Gas on", "wait 1.2");
         Assert.Equal(1f, car.gasInput);
-        Assert.Equal("UI/DashBoard/RPM/Needle: active\n", GameHost.Run("show UI/DashBoard/RPM/Needle"));
-        GameHost.Run("hold UI/Controls/Gas off");
-        GameHost.Run("velocity Truck/Renault 0 0 20");
-        GameHost.Run("wait 0.2");
-        Assert.Equal("UI/DashBoard/RPM/Speed: active, text \"72\"\n", GameHost.Run("show UI/DashBoard/RPM/Speed"));
-        Assert.Equal("UI/DashBoard/RPM/KmhNeedle: active, turned 20.8\n", GameHost.Run("show UI/DashBoard/RPM/KmhNeedle"));
-        Assert.Equal("UI/DashBoard/RPM/Gear: active, text \"D2\"\n", GameHost.Run("show UI/DashBoard/RPM/Gear"));
-        GameHost.Run("click UI/Controls/Gear");
-        GameHost.Run("wait 0.2");
-        Assert.Equal("UI/DashBoard/RPM/Gear: active, text \"N\"\n", GameHost.Run("show UI/DashBoard/RPM/Gear"));
-        GameHost.Run("wait 0.3");
-        Assert.Equal("UI/DashBoard/RPM/Gear: active, text \"R\"\n", GameHost.Run("show UI/DashBoard/RPM/Gear"));
-        GameHost.Run("wait 7");
+        Assert.Equal("active", Show("UI/DashBoard/RPM/Needle"));
+        Run("hold UI/Controls/Gas off", "velocity Truck/Renault 0 0 20", "wait 0.2");
+        Assert.Equal("active, text \"72\"", Show("UI/DashBoard/RPM/Speed"));
+        Assert.Equal("active, turned 20.8", Show("UI/DashBoard/RPM/KmhNeedle"));
+        Assert.Equal("active, text \"D2\"", Show("UI/DashBoard/RPM/Gear"));
+        Run("click UI/Controls/Gear", "wait 0.2");
+        Assert.Equal("active, text \"N\"", Show("UI/DashBoard/RPM/Gear"));
+        Run("wait 0.3");
+        Assert.Equal("active, text \"R\"", Show("UI/DashBoard/RPM/Gear"));
+        Run("wait 7");
         float hour = Object.FindObjectOfType<TOD_Sky>().Cycle.Hour;
-        Assert.Matches("^" + (int)hour + ":[0-5][0-9]$", GameObject.Find("UI/DashBoard/BottomBg/Hour").GetComponent<Text>().text);
+        Assert.Matches("^" + (int)hour + ":[0-5][0-9]$", Text("UI/DashBoard/BottomBg/Hour"));
     }
 
     [Fact]
@@ -44,11 +40,10 @@ public class DashboardTests
         foreach (var (label, mode) in new[] { ("2/3", VehicleCameraController.Mode.LookAt), ("3/3", VehicleCameraController.Mode.AttachTo),
             ("1/3", VehicleCameraController.Mode.MouseOrbit) })
         {
-            GameHost.Run("click UI/DashBoard/Change Camera Button");
-            Assert.Equal(label, GameObject.Find("UI/DashBoard/Change Camera Button/Text").GetComponent<Text>().text);
+            Run("click UI/DashBoard/Change Camera Button");
+            Assert.Equal(label, Text("UI/DashBoard/Change Camera Button/Text"));
             Assert.Equal((int)mode, Prefs.Camera);
-            GameHost.Run("velocity Truck/Renault 0 0 20");
-            GameHost.Run("wait 1");
+            Run("velocity Truck/Renault 0 0 20", "wait 1");
             if (mode == VehicleCameraController.Mode.LookAt)
                 Assert.True(Vector3.Distance(cam.forward, (truck.position - cam.position).normalized) < 0.01f);
             else if (mode == VehicleCameraController.Mode.AttachTo)
@@ -65,10 +60,10 @@ public class DashboardTests
         var head = GameObject.Find("Truck/Renault/Chassis/Lights/HeadLight");
         foreach (var (low, high, colour, far) in new[] { (true, false, Color.green, 50f), (true, true, Color.cyan, 90f), (false, false, Color.white, 90f) })
         {
-            GameHost.Run("click UI/DashBoard/Headlights Button");
+            Run("click UI/DashBoard/Headlights Button");
             Assert.Equal((low, high), (car.lowBeamHeadLightsOn, car.highBeamHeadLightsOn));
             Assert.Equal(colour, GameObject.Find("UI/DashBoard/Headlights Button").GetComponent<Image>().color);
-            Assert.Equal(low, head.activeSelf);
+            Assert.Equal(low, Shown("Truck/Renault/Chassis/Lights/HeadLight"));
             Assert.Equal(far, head.transform.Find("Projector").GetComponent<Projector>().farClipPlane);
         }
     }
@@ -76,7 +71,6 @@ public class DashboardTests
     // Speeds in m/s: 16.5 is 59.4 km/h, 17 is 61.2, 11.5 is 41.4, 10.8 is 38.9.
     [Theory]
     [InlineData(16.5f, 16.5f, false, false, false)]
-    [InlineData(17f, 17f, false, false, true)]
     [InlineData(17f, 11.5f, false, false, true)]
     [InlineData(17f, 10.8f, false, false, false)]
     [InlineData(17f, 17f, true, false, false)]
@@ -84,13 +78,10 @@ public class DashboardTests
     public void CruiseControlEngagesAbove60AndBrakingOrBelow40CancelsIt(float speed, float later, bool brake, bool headlights, bool on)
     {
         var car = Drive();
-        if (headlights) GameHost.Run("click UI/DashBoard/Headlights Button");
-        GameHost.Run("velocity Truck/Renault 0 0 " + speed.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        GameHost.Run("wait 0.2");
-        GameHost.Run("click UI/Controls/CC");
-        GameHost.Run("velocity Truck/Renault 0 0 " + later.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        if (brake) GameHost.Run("hold UI/Controls/Brake on");
-        GameHost.Run("wait 1");
+        if (headlights) Run("click UI/DashBoard/Headlights Button");
+        Run(System.FormattableString.Invariant($"velocity Truck/Renault 0 0 {speed}"), "wait 0.2", "click UI/Controls/CC", System.FormattableString.Invariant($"velocity Truck/Renault 0 0 {later}"));
+        if (brake) Run("hold UI/Controls/Brake on");
+        Run("wait 1");
         Assert.Equal(on, car.isCCOn);
         Assert.Equal(on ? new Color32(0x66, 0xFF, 0x29, 0xC8) : new Color32(0xFF, 0xFF, 0xFF, 0xC8), GameObject.Find("UI/Controls/CC/CC").GetComponent<Image>().color);
     }

@@ -1,38 +1,27 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class DeliveryTests
 {
-    static string Run(params string[] lines) { return string.Concat(lines.Select(GameHost.Run)); }
-
-    static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
-
-    static void TakenJob(string from, string to, int km, float reward, bool hitched)
-    {
-        Prefs.Job.JobID = 1; Prefs.Job.Name = "CurtainSide"; Prefs.Job.From = from; Prefs.Job.To = to; Prefs.Job.Km = km; Prefs.Job.Reward = reward;
-        Prefs.IsTrailerContacted = hitched;
-    }
-
     [Fact]
     public void TakenJobIsHitchedFollowedParkedAndPaid()
     {
         GameHost.Setup(null, 1);
-        TakenJob("Berlin", "Paris", 1050, 10000, false);
-        string o = Run("scene Game", "wait 2", "move Truck/Renault -20 0 -200", "wait 1");
-        Assert.True(GameObject.Find("Truck/Arrow").activeSelf);
-        o += Run("move Truck/Renault 20 0 -87.9", "wait 1", "click UI/Controls/ConnectTrailer", "wait 2");
+        Job("Berlin", "Paris", 1050, 10000, false);
+        Run("scene Game", "wait 2", "move Truck/Renault -20 0 -200", "wait 1");
+        Assert.True(Shown("Truck/Arrow"));
+        Run("move Truck/Renault 20 0 -87.9", "wait 1", "click UI/Controls/ConnectTrailer", "wait 2");
         Assert.True(Prefs.IsTrailerContacted);
-        Assert.False(GameObject.Find("Truck/Arrow").activeSelf);
+        Assert.False(Shown("Truck/Arrow"));
         Assert.Equal(8f, Camera.main.GetComponent<VehicleCameraController>().mouseOrbit._distance);
-        o += Run("move Truck/Renault -53 3 -53", "wait 4", "move Truck/Renault -106 3 -106", "wait 8");
+        Run("move Truck/Renault -53 3 -53", "wait 4", "move Truck/Renault -106 3 -106", "wait 8");
         Assert.Equal("905 KM", Text("UI/DashBoard/Nav/Text/KmLeft"));
-        o += Run("move Truck/Renault -1000 0 -80", "wait 1");
-        Assert.True(GameObject.Find("UI/Autopark/Bg/Button").activeInHierarchy);
-        o += Run("move Truck/CurtainSide -1000 0 -55 0", "wait 1");
-        Assert.True(GameObject.Find("UI/Autopark/Bg/Wrong").activeInHierarchy);
-        o += Run("move Truck/CurtainSide -1000 0 -55 180", "wait 1");
+        Run("move Truck/Renault -1000 0 -80", "wait 1");
+        Assert.True(Shown("UI/Autopark/Bg/Button"));
+        Run("move Truck/CurtainSide -1000 0 -55 0", "wait 1");
+        Assert.True(Shown("UI/Autopark/Bg/Wrong"));
+        Run("move Truck/CurtainSide -1000 0 -55 180", "wait 1");
         Assert.Equal(new[] { "€ 10.000", "€ 100", "€ 0,00", "€ 10.100", "1.767 XP" },
             new[] { "Reward", "Park", "Damage", "Total", "TotalXP" }.Select(t => Text("UI/JobDone/Panel/Content/" + t)));
         Assert.Equal((20100f, 2, 766, 1, 10100f), (Prefs.Money, Prefs.Level, Prefs.Xp, Prefs.CompetedJobs, Prefs.MoneyEarnt));
@@ -40,28 +29,32 @@ public class DeliveryTests
         Assert.Equal(new Vector3(-1000, 0, -80), Prefs.LastPosition);
         Assert.Equal(0.02f, Time.timeScale);
         Assert.All(Object.FindObjectsOfType<AudioSource>().Where(a => a.gameObject.name != "JobDone"), a => Assert.True(a.mute));
-        o += Run("click UI/JobDone/Panel/Continue", "wait 5");
+        Run("click UI/JobDone/Panel/Continue", "wait 5");
         Assert.Null(GameObject.FindWithTag("Trailer"));
         Assert.Equal("", Text("UI/DashBoard/BottomBg/CurrentJob"));
         Assert.Equal(1f, Time.timeScale);
         Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), a => a.mute);
-        Assert.DoesNotContain("error:", o);
     }
 
+    // The next start reads back the route pieces saved at quit: a finished one counts though the truck is far from it now,
+    // and the next quit saves them unchanged.
     [Fact]
     public void RouteProgressSurvivesASaveAndRestart()
     {
         string file = System.IO.Path.GetTempFileName();
         System.IO.File.Delete(file);
         GameHost.Setup(file, 1);
-        TakenJob("Berlin", "Rome", 1500, 10000, true);
+        Job("Berlin", "Rome", 1500, 10000, true);
         Run("scene Game", "wait 2", "move Truck/Renault -53 3 -53", "wait 4", "move Truck/Renault -106 3 -106", "wait 4", "move Truck/Renault -106 3 -200", "wait 4",
             "move Truck/Renault -106 3 -300", "wait 4", "move Truck/Renault -106 3 -400", "wait 4", "quit");
         Assert.Equal("887 KM", Text("UI/DashBoard/Nav/Text/KmLeft"));
+        string saved = Prefs.NavPercentage;
         GameHost.Setup(file, 1);
         Run("scene Game", "wait 5");
-        System.IO.File.Delete(file);
         Assert.Equal("887 KM", Text("UI/DashBoard/Nav/Text/KmLeft"));
+        Run("quit");
+        System.IO.File.Delete(file);
+        Assert.Equal(saved, Prefs.NavPercentage);
     }
 
     // Reward 3000 from Paris to Berlin, hitched; the truck starts in Berlin's delivery area, so Autopark is offered at once.
@@ -73,11 +66,10 @@ public class DeliveryTests
     public void PayAndXpFollowDamageParkingAndLevel(float health, int xp, bool park, float pay, int level, int xpAfter)
     {
         GameHost.Setup(null, 1);
-        TakenJob("Paris", "Berlin", 1000, 3000, true);
+        Job("Paris", "Berlin", 1000, 3000, true);
         Prefs.TrailerDamage = health;
         Prefs.Xp = xp;
-        string o = Run("scene Game", "wait 1", park ? "move Truck/CurtainSide 0 0 -55 180" : "click UI/Autopark/Bg/Button", "wait 1");
-        Assert.DoesNotContain("error:", o);
+        Run("scene Game", "wait 1", park ? "move Truck/CurtainSide 0 0 -55 180" : "click UI/Autopark/Bg/Button", "wait 1");
         Assert.Equal((10000 + pay, level, xpAfter), (Prefs.Money, Prefs.Level, Prefs.Xp));
         Assert.Equal(park ? "€ 100" : "-", Text("UI/JobDone/Panel/Content/Park"));
     }

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,18 +7,13 @@ public class GarageTests
     const string G = "UI/SettingsPanel/Garage/", Row = G + "Garage/ScrollView/Viewport/Content/", Trailer = G + "Trailers/ScrollView/Viewport/Content/";
     const string Detail = G + "Garage/Detail/Panel/";
 
-    static string Open(int level, float money)
+    static void Open(int level, float money)
     {
         GameHost.Setup(null, 1);
         Prefs.Level = level;
         Prefs.Money = money;
-        return GameHost.Run("scene Game") + GameHost.Run("click UI/Pause") + GameHost.Run("click UI/SettingsPanel/Header/Garage");
+        Run("scene Game", "click UI/Pause", "click UI/SettingsPanel/Header/Garage");
     }
-
-    static string Run(params string[] lines) { return string.Concat(lines.Select(GameHost.Run)); }
-    static bool Shown(string path) { return GameObject.Find(path).activeInHierarchy; }
-    static bool On(string path) { return GameObject.Find(path).activeSelf; }
-    static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
 
     [Fact]
     public void BuyingADafAndDrivingItSwapsTheTruckInPlaceWithItsOwnGaugesAndParts()
@@ -32,21 +26,20 @@ public class GarageTests
         Prefs.CurrentTruck = "Renault";
         Prefs.Level = 3;
         Prefs.Money = 60000;
-        string output = Run("scene Game", "wait 1", "click UI/Pause", "click UI/SettingsPanel/Header/Garage", "click " + Row + "Daf",
+        Run("scene Game", "wait 1", "click UI/Pause", "click UI/SettingsPanel/Header/Garage", "click " + Row + "Daf",
             "click " + Detail + "BuyButton", "click " + G + "Buy/Sure/Yes");
         Vector3 at = GameObject.Find("Truck/Renault").transform.position;
-        output += Run("click " + Detail + "DriveButton", "click UI/SettingsPanel/Header/Resume", "wait 1");
+        Run("click " + Detail + "DriveButton");
+        Assert.True(Shown(Row + "Daf/Price/Owned") && Shown(Row + "Daf/Header/Driving") && !Shown(Row + "Renault/Header/Driving"));
+        Run("click UI/SettingsPanel/Header/Resume", "wait 1");
 
-        Assert.DoesNotContain("error:", output);
         Assert.Equal(15000f, Prefs.Money);
         Assert.Equal(45000f, Prefs.MoneySpent);
-        Assert.True(On(Row + "Daf/Price/Owned") && On(Row + "Daf/Header/Driving") && !On(Row + "Renault/Header/Driving"));
         Assert.Equal("€ 15.000", Text("UI/SettingsPanel/Navigation/Panel/Profile/Panel/Balance"));
         Assert.Null(GameObject.Find("Truck/Renault"));
         Assert.Equal(at, GameObject.Find("Truck/Daf").transform.position);
         Assert.Equal(1, GameObject.Find("Truck/Daf/Chassis/Head/Upgrade/Top").transform.childCount);
-        Assert.Equal(0.4f, GameObject.Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount);
-        Assert.Equal(0.7f, GameObject.Find("UI/DashBoard/TruckDamage/Radial").GetComponent<Image>().fillAmount);
+        Assert.Equal((0.4f, 0.7f), (Fill("UI/DashBoard/Fuel/Radial"), Fill("UI/DashBoard/TruckDamage/Radial")));
         Assert.Same(GameObject.Find("Truck/Daf").transform, Object.FindObjectOfType<NavigationCamera>().target);
     }
 
@@ -59,11 +52,9 @@ public class GarageTests
     {
         bool truck = item == "Daf";
         Open(3, money);
-        string output = truck ? Run("click " + Row + item, "click " + Detail + "BuyButton")
-            : Run("click " + G + "Tabs/Trailers", "click " + Trailer + item);
-        output += Run("click " + G + "Buy/Sure/Yes");
+        Run(truck ? new[] { "click " + Row + item, "click " + Detail + "BuyButton" } : new[] { "click " + G + "Tabs/Trailers", "click " + Trailer + item });
+        Run("click " + G + "Buy/Sure/Yes");
 
-        Assert.DoesNotContain("error:", output);
         Assert.Equal(bought, Prefs.GetTruckBought(item));
         Assert.Equal(bought ? 0 : money, Prefs.Money);
         Assert.Equal(bought ? money : 0, Prefs.MoneySpent);
@@ -103,8 +94,7 @@ public class GarageTests
         Open(3, 0);
         Prefs.SetTruckBought("Daf");
         Prefs.IsTrailerContacted = true;
-        string output = Run("click " + Row + "Daf", "click " + Detail + "DriveButton");
-        Assert.DoesNotContain("error:", output);
+        Run("click " + Row + "Daf", "click " + Detail + "DriveButton");
         Assert.True(Shown(G + "Warn"));
         Assert.Equal("Renault", Prefs.CurrentTruck);
         Assert.NotNull(GameObject.Find("Truck/Renault"));

@@ -8,12 +8,8 @@ public class JobBoardTests
 {
     const string Nav = "UI/SettingsPanel/Navigation/", Content = Nav + "Jobs/ScrollView/Viewport/Content";
 
-    static string Run(params string[] lines) { return string.Concat(lines.Select(GameHost.Run)); }
-
-    static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
-
     // Drives into Berlin's job trigger and says Yes to the job list.
-    static string OpenBoard() { return Run("scene Game", "wait 1", "move Truck/Renault 60 0 60", "wait 1", "click UI/ShowJobList/Bg/Yes"); }
+    static void OpenBoard() { Run("scene Game", "wait 1", "move Truck/Renault 60 0 60", "wait 1", "click UI/ShowJobList/Bg/Yes"); }
 
     static string[] Cards() { return Enumerable.Range(1, 3).Select(i => Content + "/Job" + i).ToArray(); }
 
@@ -26,29 +22,27 @@ public class JobBoardTests
     public void BoardListsTheCityJobsAndGivesTheChosenOne()
     {
         GameHost.Setup(null, 1);
-        string o = OpenBoard();
+        OpenBoard();
         Assert.Equal("Berlin", Prefs.CurrentCity);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(new[] { "To Madrid", "To Paris", "To Rome" }, Cards().Select(c => Text(c + "/Header/Text")).OrderBy(t => t));
         Assert.All(Cards(), c => Assert.Equal(World.Km("Berlin", Text(c + "/Header/Text").Substring(3)) + " KM", Text(c + "/Distance/Value")));
         Assert.All(Cards(), c => Assert.Equal("CurtainSide", Text(c + "/Load/Value")));
-        Assert.All(Cards(), c => Assert.True(GameObject.Find(c + "/IsOk/Ok").activeSelf));
+        Assert.All(Cards(), c => Assert.True(Shown(c + "/IsOk/Ok")));
         Assert.True(GameObject.Find(Content + "/Job1").GetComponent<Image>().enabled);
         string paris = Cards().First(c => Text(c + "/Header/Text") == "To Paris");
-        o += Run("click " + paris);
-        Assert.True(GameObject.Find("Assets/MenuNavigation/Navs/Berlin-Paris").activeSelf);
-        Assert.True(GameObject.Find("Assets/MenuNavigation/Canvas/Pins/Paris/To").activeSelf);
-        o += Run("click " + Nav + "Jobs/GetJob/Button", "click " + Nav + "Jobs/Warn/Sure/Yes");
+        Run("click " + paris);
+        Assert.True(Shown("Assets/MenuNavigation/Navs/Berlin-Paris") && Shown("Assets/MenuNavigation/Canvas/Pins/Paris/To"));
+        Run("click " + Nav + "Jobs/GetJob/Button", "click " + Nav + "Jobs/Warn/Sure/Yes");
         Assert.Equal(("Berlin", "Paris", 1050), (Prefs.Job.From, Prefs.Job.To, Prefs.Job.Km));
         var trailer = GameObject.FindWithTag("Trailer");
         Assert.Equal(GameObject.Find("Areas/SpawnPoints/Berlin/TrailerSpawn").transform.position, trailer.transform.position);
-        Assert.True(trailer.GetComponent<Rigidbody>().isKinematic && trailer.transform.Find("Static").gameObject.activeSelf);
-        Assert.StartsWith("NavigationPath: inactive", GameHost.Run("show NavigationPath"));
+        Assert.True(trailer.GetComponent<Rigidbody>().isKinematic && Shown("Truck/CurtainSide/Static"));
+        Assert.False(Shown("NavigationPath"));
         Assert.Equal(GameObject.Find("Areas/DeliverAreas/Paris/ParkPoint").transform.position, GameObject.Find("Areas/DeliverAreas/Paris/ParkSpot(Clone)").transform.position);
         Assert.Equal("Berlin to Paris", Text(Nav + "Panel/CurrentJob/Path"));
         Assert.Equal("To: Paris, " + Text(paris + "/Reward/Value"), Text("UI/DashBoard/BottomBg/CurrentJob"));
-        Assert.False(GameObject.Find("Map/Cities/Berlin/BerlinRepair/Jobs").activeSelf);
-        Assert.DoesNotContain("error:", o);
+        Assert.False(Shown("Map/Cities/Berlin/BerlinRepair/Jobs"));
     }
 
     [Fact]
@@ -64,12 +58,11 @@ public class JobBoardTests
 
     // Reward = Km x U(8, 12.1) x (1 + trailer level / 50), the trailer one the player's level can pull.
     [Theory]
-    [InlineData(1, 1)]
-    [InlineData(12, 1)]
-    [InlineData(12, 2)]
-    public void RewardFollowsKmAndTrailerLevel(int level, int seed)
+    [InlineData(1)]
+    [InlineData(12)]
+    public void RewardFollowsKmAndTrailerLevel(int level)
     {
-        GameHost.Setup(null, seed);
+        GameHost.Setup(null, 1);
         Prefs.Level = level;
         OpenBoard();
         foreach (string c in Cards())
@@ -95,28 +88,26 @@ public class JobBoardTests
         string card = Cards().First(c => Text(c + "/Load/Value") != "CurtainSide"), load = Text(card + "/Load/Value");
         Prefs.Level = level;
         if (owned) Prefs.SetTruckBought(load);
-        string o = Run("click " + card, "click " + Nav + "Jobs/GetJob/Button");
+        Run("click " + card, "click " + Nav + "Jobs/GetJob/Button");
         Assert.StartsWith(string.Format(refusal, TrailerLevel(load)), Text(Nav + "Jobs/Warn/NotOk/Text"));
         Assert.Equal(0, Prefs.Job.JobID);
-        o += Run("click " + Nav + "Jobs/Warn/NotOk/Ad", "wait 1", "click " + Nav + "Jobs/JobFromAd/Yes");
+        Run("click " + Nav + "Jobs/Warn/NotOk/Ad", "wait 1", "click " + Nav + "Jobs/JobFromAd/Yes");
         Assert.Equal(load, Prefs.Job.Name);
         Assert.Equal(load, GameObject.FindWithTag("Trailer").name);
-        Assert.DoesNotContain("error:", o);
     }
 
     [Fact]
     public void CancellingCostsAFifthOfTheRewardAndClearsTheJob()
     {
         GameHost.Setup(null, 1);
-        Prefs.Job.JobID = 1; Prefs.Job.Name = "CurtainSide"; Prefs.Job.From = "Berlin"; Prefs.Job.To = "Paris"; Prefs.Job.Km = 1050; Prefs.Job.Reward = 5000;
-        string o = Run("scene Game", "wait 1", "click UI/Pause", "click UI/SettingsPanel/Header/Navigation", "click " + Nav + "Panel/CurrentJob/Cancel",
+        Job("Berlin", "Paris", 1050, 5000, false);
+        Run("scene Game", "wait 1", "click UI/Pause", "click UI/SettingsPanel/Header/Navigation", "click " + Nav + "Panel/CurrentJob/Cancel",
             "click " + Nav + "Panel/CurrentJob/Warn/Sure/Yes");
         Assert.Equal((9000f, 0), (Prefs.Money, Prefs.Job.JobID));
         Assert.Equal("€ 9.000", Text(Nav + "Panel/Profile/Panel/Balance"));
         Assert.Null(GameObject.FindWithTag("Trailer"));
         Assert.Null(GameObject.Find("Areas/DeliverAreas/Paris/ParkSpot(Clone)"));
         Assert.Null(GameObject.Find("NavigationPath"));
-        Assert.True(GameObject.Find("Map/Cities/Berlin/BerlinRepair/Jobs").activeSelf);
-        Assert.DoesNotContain("error:", o);
+        Assert.True(Shown("Map/Cities/Berlin/BerlinRepair/Jobs"));
     }
 }

@@ -1,18 +1,9 @@
-using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class ServiceTests
 {
     const string Gauge = "UI/DashBoard/TruckDamage/Radial";
-
-    static string Run(params string[] lines)
-    {
-        string output = string.Concat(lines.Select(GameHost.Run));
-        Assert.DoesNotContain("error:", output);
-        return output;
-    }
 
     // A started game with the saved truck health and fuel, engine on, a traffic car stopped in front of the truck.
     static void Start(float damage = 1, float fuel = 1)
@@ -25,14 +16,11 @@ public class ServiceTests
         Run("move TrafficCarsContainer/Car1 -20 0 -110", "velocity TrafficCarsContainer/Car1 0 0 0");
     }
 
-    static string Hit(float speed, float y = 0)
+    static void Hit(float speed, float y = 0)
     {
-        return Run("move Truck/Renault -20 " + y + " -95", "velocity Truck/Renault 0 0 -" + speed, "frames 20", "velocity Truck/Renault 0 0 0");
+        Run("move Truck/Renault -20 " + y + " -95", "velocity Truck/Renault 0 0 -" + speed, "frames 20", "velocity Truck/Renault 0 0 0");
     }
 
-    static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
-    static float Fill(string path) { return GameObject.Find(path).GetComponent<Image>().fillAmount; }
-    static bool Shown(string path) { return Run("show " + path).StartsWith(path + ": active"); }
     static bool Engine { get { return Object.FindObjectOfType<RCC_CarControllerV3>().engineRunning; } }
 
     [Fact]
@@ -40,7 +28,7 @@ public class ServiceTests
     {
         Start();
         Hit(240);
-        Assert.Contains("fill 0.70", Run("show " + Gauge));
+        Assert.Equal("active, fill 0.70", Show(Gauge));
         Assert.Equal(0.7f, Prefs.TruckDamage, 3);
         Run("move Truck/Renault 80 0 60");
         Assert.Equal("Pay € 449", Text("UI/RepairGas/Bg/Pay/Text"));

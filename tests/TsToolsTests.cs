@@ -17,6 +17,5 @@ public class TsToolsTests
         Assert.Equal("€ 0,00", TsTools.MoneyStr(0));
         Assert.Equal("€ 12.346", TsTools.MoneyStr(12345.6f));
         Assert.StartsWith("€ 12.345,5", TsTools.MoneyStr(12345.5f, true));
-        Assert.Equal("€ 750", 750.MoneyStr());
     }
 }

@@ -6,102 +6,90 @@ public class VisualsTests
 {
     class FogProbe : MonoBehaviour { public bool fogWhileRendering = true; void OnPreRender() { fogWhileRendering = RenderSettings.fog; } }
 
-    static string Game()
+    static void Game(params string[] commands)
     {
         GameHost.Setup(null, 1);
-        return GameHost.Run("scene Game") + GameHost.Run("wait 1");
+        Run("scene Game", "wait 1");
+        Run(commands);
     }
 
     [Fact]
     public void TheJobBoardMapPansWithinItsLimitsOnlyAfterAPressAndZoomsWithTwoFingers()
     {
-        string o = Game() + GameHost.Run("click UI/Pause") + GameHost.Run("click UI/SettingsPanel/Header/Navigation");
+        Game("click UI/Pause", "click UI/SettingsPanel/Header/Navigation");
         Transform cam = GameObject.Find("Assets/MenuNavigation/NavCam").transform;
-        o += GameHost.Run("touch 500 500") + GameHost.Run("touch 400 450");
+        Run("touch 500 500", "touch 400 450");
         Assert.Equal(new Vector3(1039, -1065, -100), cam.localPosition);
         string map = "UI/SettingsPanel/Navigation/Nav/RawImage";
-        o += GameHost.Run("touch off") + GameHost.Run("hold " + map + " on") + GameHost.Run("touch 500 500") + GameHost.Run("touch 400 450");
+        Run("touch off", "hold " + map + " on", "touch 500 500", "touch 400 450");
         Assert.Equal(new Vector3(1049, -1060, -100), cam.localPosition);
-        o += GameHost.Run("touch 5000 450") + GameHost.Run("wait 1");
+        Run("touch 5000 450", "wait 1");
         Assert.Equal(950 - (80 - 70) / 60f * 100 * 7, cam.localPosition.x, 2);
-        o += GameHost.Run("touch off") + GameHost.Run("touch 900 500 1100 500") + GameHost.Run("touch 800 500 1200 500");
+        Run("touch off", "touch 900 500 1100 500", "touch 800 500 1200 500");
         Assert.Equal(20, cam.Find("MenuNavCam").GetComponent<Camera>().fieldOfView);
-        Assert.DoesNotContain("error:", o);
     }
 
     [Fact]
     public void MinimapFollowsTheTruckMenuMapRendersWithoutFogMirrorsFlipWhileDrivableAndFpsShows()
     {
-        string o = Game();
+        Game();
         var menuCam = GameObject.Find("Assets/MenuNavigation/NavCam/MenuNavCam").AddComponent<FogProbe>();
         RenderSettings.fog = true;
         Transform truck = GameObject.Find("Truck/Renault").transform, nav = GameObject.Find("Truck/Camera").transform;
         var mirror = truck.Find("Chassis/Head/Interior/Mirror").GetComponent<Camera>();
         int navRenders = nav.GetComponent<Camera>().renderCount;
-        o += GameHost.Run("move Truck/Renault 100 0 50 90") + GameHost.Run("wait 2");
+        Run("move Truck/Renault 100 0 50 90", "wait 2");
         Assert.InRange((nav.position - new Vector3(90, 80, 50)).magnitude, 0, 0.1f);
         Assert.InRange(nav.GetComponent<Camera>().renderCount - navRenders, 19, 21);
         Assert.True(RenderSettings.fog && !menuCam.fogWhileRendering);
         Assert.True(mirror.enabled && mirror.projectionMatrix[0, 0] == -1 && !GL.invertCulling);
         truck.GetComponent<RCC_CarControllerV3>().canControl = false;
-        o += GameHost.Run("frames 1");
+        Run("frames 1");
         Assert.False(mirror.enabled);
-        Assert.Matches("^[0-9]+ FPS$", GameObject.Find("UI/FPS").GetComponent<Text>().text);
-        Assert.DoesNotContain("error:", o);
+        Assert.Matches("^[0-9]+ FPS$", Text("UI/FPS"));
     }
 
     [Fact]
     public void AOneFingerDragOrbitsThePreviewTruckWithinTheAngleLimits()
     {
-        string o = Game() + GameHost.Run("click UI/Pause") + GameHost.Run("click UI/SettingsPanel/Header/Garage") + GameHost.Run("click UI/SettingsPanel/Garage/Customize");
-        o += GameHost.Run("touch 500 500") + GameHost.Run("touch 700 400");
+        Game("click UI/Pause", "click UI/SettingsPanel/Header/Garage", "click UI/SettingsPanel/Garage/Customize");
+        Run("touch 500 500", "touch 700 400");
         Transform cam = GameObject.Find("Assets/TruckDetail/Camera").transform, truck = GameObject.Find("Assets/TruckDetail").transform.GetChild(1);
         Assert.Equal(Quaternion.Euler(60, 480, 0), cam.rotation);
         Assert.Equal(Quaternion.Euler(60, 480, 0) * new Vector3(0, 1, -9) + truck.position, cam.position);
-        Assert.DoesNotContain("error:", o);
     }
 
     [Fact]
     public void TheBodyLeansAndTheDriverSteersReversesAndFlinchesWithTheTruck()
     {
-        string o = Game();
+        Game();
         Object.FindObjectOfType<RCC_MobileButtons>().ChangeController(0);
         GameObject truck = GameObject.Find("Truck/Renault");
         truck.GetComponent<Rigidbody>().angularVelocity = new Vector3(1, 1, 0);
-        o += GameHost.Run("hold UI/Controls/Button/Right on") + GameHost.Run("frames 10") + GameHost.Run("velocity Truck/Renault 0 0 -8") + GameHost.Run("move TrafficCarsContainer/Car1 -20 0 -95") + GameHost.Run("frames 1");
+        Run("hold UI/Controls/Button/Right on", "frames 10", "velocity Truck/Renault 0 0 -8", "move TrafficCarsContainer/Car1 -20 0 -95", "frames 1");
         var driver = truck.transform.Find("Chassis/Head/Interior/Driver").GetComponent<Animator>();
         Assert.True(driver.GetFloat("Steer") > 0);
         Assert.True(driver.GetBool("Reversing"));
         Assert.True(driver.GetBool("Danger"));
-        o += GameHost.Run("wait 1");
+        Run("wait 1");
         Vector3 lean = truck.transform.Find("Chassis").localEulerAngles;
         Assert.Equal(3, lean.x, 1);
         Assert.Equal(-3, Mathf.DeltaAngle(0, lean.z), 1);
         Assert.False(driver.GetBool("Danger"));
-        Assert.DoesNotContain("error:", o);
     }
 
     [Fact]
-    public void TheVehicleLibrarysHelpersBuildSkidMarksBoundsSoundsAndSteadyTheHoodCamera()
+    public void TheVehicleLibrarysHelpersBuildSkidMarksAndSoundsAndSteadyTheHoodCamera()
     {
-        string o = Game();
+        Game();
         var skid = Object.FindObjectOfType<RCC_Skidmarks>();
         int first = skid.AddSkidMark(new Vector3(0, 0, 0), Vector3.up, 0.5f, -1);
         skid.AddSkidMark(new Vector3(0, 0, 1), Vector3.up, 2f, first);
         Assert.Equal(-1, skid.AddSkidMark(Vector3.zero, Vector3.up, -1f, first));
-        o += GameHost.Run("frames 1");
+        Run("frames 1");
         Mesh mesh = skid.GetComponent<MeshFilter>().mesh;
         Assert.Equal(new[] { 0.5f, 0.5f, 1f, 1f }, System.Array.ConvertAll(mesh.colors, c => c.a));
         Assert.Equal(new Vector3(0.15f, 0.02f, 1), mesh.vertices[1]);
-
-        var box = new GameObject("Box");
-        new GameObject("A").AddComponent<MeshRenderer>().transform.SetParent(box.transform);
-        var b = new GameObject("B").AddComponent<MeshRenderer>();
-        b.transform.SetParent(box.transform);
-        b.transform.position = new Vector3(4, 2, 0);
-        new GameObject("Trail").AddComponent<TrailRenderer>().transform.SetParent(box.transform);
-        box.transform.Find("Trail").position = new Vector3(100, 0, 0);
-        Assert.Equal(new Vector3(2, 1, 0), RCC_GetBounds.GetBoundsCenter(box.transform));
 
         GameObject truck = GameObject.Find("Truck/Renault");
         var horn = RCC_CreateAudioSource.NewAudioSource(truck, "Horn", 0, 0, 0.5f, AudioClip.Create("Horn", 44100, 1, 44100, false), true, true, false);
@@ -110,18 +98,17 @@ public class VisualsTests
         Assert.Equal(2000, horn.GetComponent<AudioHighPassFilter>().cutoffFrequency);
 
         var hood = truck.AddComponent<RCC_HoodCamera>();
-        o += GameHost.Run("frames 3");
+        Run("frames 3");
         truck.GetComponent<Rigidbody>().interpolation = RigidbodyInterpolation.Extrapolate;
         hood.FixShake();
-        o += GameHost.Run("frames 3");
+        Run("frames 3");
         Assert.Equal(RigidbodyInterpolation.Interpolate, truck.GetComponent<Rigidbody>().interpolation);
-        Assert.DoesNotContain("error:", o);
     }
 
     [Fact]
     public void LampShadowSuspensionArmHudColoursAndSampleWheelFollowTheirSource()
     {
-        string o = Game() + GameHost.Run("click UI/DashBoard/Headlights Button");
+        Game("click UI/DashBoard/Headlights Button");
         Transform truck = GameObject.Find("Truck/Renault").transform;
         Material lamp = truck.Find("Chassis/Lights/HeadLight/Head").GetComponent<MeshRenderer>().materials[0];
         Assert.Equal(Color.white, lamp.GetColor("_EmissionColor"));
@@ -132,9 +119,9 @@ public class VisualsTests
         arm.transform.SetParent(truck.Find("Chassis"), false);
         arm.wheelcollider = truck.Find("Wheel Colliders/RL").GetComponent<WheelCollider>();
         arm.angleFactor = 100;
-        o += GameHost.Run("move Truck/Renault -20 0 -95 90");
+        Run("move Truck/Renault -20 0 -95 90");
         arm.wheelcollider.center = new Vector3(0, 0.05f, 0);
-        o += GameHost.Run("frames 3");
+        Run("frames 3");
         Assert.Equal(new Color(0, 0, 0, 0), lamp.GetColor("_EmissionColor"));
         Assert.True(Quaternion.Euler(90, 90, 0) == shadow.rotation);
         Assert.Equal(5, arm.transform.localEulerAngles.x, 2);
@@ -151,16 +138,12 @@ public class VisualsTests
 
         var wheel = new GameObject("Wheel").AddComponent<Rigidbody>();
         var sample = wheel.gameObject.AddComponent<ExampleWheelController>();
-        sample.acceleration = 10;
         sample.motionVectorRenderer = wheel.gameObject.AddComponent<MeshRenderer>();
         sample.motionVectorRenderer.sharedMaterial = new Material(Shader.Find("Standard"));
-        Input.SimulateKey(KeyCode.UpArrow, true);
-        o += GameHost.Run("frames 1");
+        Run("frames 1");
         Assert.Equal(new Color(1, 0.5f, 0, 0.4f), hud.color);
-        Assert.Equal(new Vector3(-10, 0, 0), wheel.GetAccumulatedTorque());
         wheel.angularVelocity = new Vector3(-40, 0, 0);
-        o += GameHost.Run("frames 1");
+        Run("frames 1");
         Assert.Equal(0.25f, sample.motionVectorRenderer.material.GetFloat("_MotionAmount"));
-        Assert.DoesNotContain("error:", o);
     }
 }

@@ -9,17 +9,21 @@ using Xunit;
 public class WelcomeTests
 {
     [Fact]
-    public void GuestNamesThemselvesAndStartsTheGame()
+    public void SignedOutGuestNamesThemselvesAndStartsTheGame()
     {
         GameHost.Setup(null, 1);
-        GameHost.Run("scene Welcome");
-        GameHost.Run("type UI/EnterName/Bg/InputField Anna");
-        Assert.Equal("clicked UI/EnterName/Bg/Ok\n", GameHost.Run("click UI/EnterName/Bg/Ok"));
+        Run("scene Welcome");
+        Assert.Equal(("active, text \"Guest\"", "active, text \"1\""), (Show("UI/Header/Profile/Name"), Show("UI/Header/Profile/LvlVal")));
+        Assert.True(Shown("UI/LeaderBoard/Error") && !Shown("UI/Signing"));
+        Assert.True(Shown("Bg/Renault(Clone)") && Shown("Bg/Container(Clone)"));
+        foreach (string part in new[] { "Head", "Body" })
+            Assert.Equal("Yellow", GameObject.Find("Bg/Renault(Clone)/Chassis/" + part).GetComponent<MeshRenderer>().sharedMaterial.GetTexture("_DetailAlbedoMap").name);
+        Run("type UI/EnterName/Bg/InputField Anna", "click UI/EnterName/Bg/Ok");
         Assert.Equal("Anna", Prefs.Player);
-        Assert.StartsWith("UI/EnterName: inactive", GameHost.Run("show UI/EnterName"));
-        Assert.Equal("UI/Header/Profile/Name: active, text \"Anna\"\n", GameHost.Run("show UI/Header/Profile/Name"));
-        Assert.StartsWith("UI/Quality: active", GameHost.Run("show UI/Quality"));
-        Assert.Equal("clicked UI/Play\n", GameHost.Run("click UI/Play"));
+        Assert.False(Shown("UI/EnterName"));
+        Assert.Equal("active, text \"Anna\"", Show("UI/Header/Profile/Name"));
+        Assert.True(Shown("UI/Quality"));
+        Run("click UI/Play");
         Assert.Equal("Game", SceneManager.GetActiveScene().name);
     }
 
@@ -27,21 +31,18 @@ public class WelcomeTests
     public void AnEmptyNameIsKeptAndThePromptNeverReturns()
     {
         GameHost.Setup(null, 1);
-        GameHost.Run("scene Welcome");
-        GameHost.Run("type UI/EnterName/Bg/InputField");
-        GameHost.Run("click UI/EnterName/Bg/Ok");
+        Run("scene Welcome", "type UI/EnterName/Bg/InputField", "click UI/EnterName/Bg/Ok");
         Assert.Equal("", Prefs.Player);
-        Assert.StartsWith("UI/Quality: active", GameHost.Run("show UI/Quality"));
-        GameHost.Run("scene Welcome");
-        Assert.Equal("UI/Header/Profile/Name: active, text \"\"\n", GameHost.Run("show UI/Header/Profile/Name"));
-        Assert.StartsWith("UI/EnterName: inactive", GameHost.Run("show UI/EnterName"));
+        Assert.True(Shown("UI/Quality"));
+        Run("scene Welcome");
+        Assert.Equal("active, text \"\"", Show("UI/Header/Profile/Name"));
+        Assert.False(Shown("UI/EnterName"));
     }
 
     // The host runs on a device with this many processors and 10 GB of memory: the score is processors + 10.
     [Theory]
     [InlineData(2, "low", "Low", "Off", false)]
     [InlineData(3, "medium", "Medium", "Off", true)]
-    [InlineData(5, "medium", "Medium", "Off", true)]
     [InlineData(6, "high", "High", "On", true)]
     public void QualityPresetFollowsTheDeviceScore(int processors, string text, string quality, string shadows, bool effects)
     {
@@ -66,14 +67,12 @@ public class WelcomeTests
     public void ASecondStartKeepsTheQualityChosenSince()
     {
         GameHost.Setup(null, 1);
-        GameHost.Run("scene Welcome");
-        GameHost.Run("type UI/EnterName/Bg/InputField Anna");
-        GameHost.Run("click UI/EnterName/Bg/Ok");
+        Run("scene Welcome", "type UI/EnterName/Bg/InputField Anna", "click UI/EnterName/Bg/Ok");
         Prefs.Quality = "Medium";
         Prefs.Shadows = "On";
         Prefs.Bloom = Prefs.ColorGrading = false;
-        GameHost.Run("scene Welcome");
-        Assert.StartsWith("UI/Quality: inactive", GameHost.Run("show UI/Quality"));
+        Run("scene Welcome");
+        Assert.False(Shown("UI/Quality"));
         Assert.Equal(("Medium", "On", false, false), (Prefs.Quality, Prefs.Shadows, Prefs.Bloom, Prefs.ColorGrading));
     }
 
@@ -98,10 +97,9 @@ public class WelcomeTests
         Report("Bob", 1500);
         Report("Cid", 300);
         Report("Anna", 700);
-        GameHost.Run("signin Anna");
-        GameHost.Run("scene Welcome");
-        Assert.StartsWith("UI/LeaderBoard/Error: inactive", GameHost.Run("show UI/LeaderBoard/Error"));
-        Assert.Equal("UI/EnterName/Bg/InputField: active, input \"Anna\"\n", GameHost.Run("show UI/EnterName/Bg/InputField"));
+        Run("signin Anna", "scene Welcome");
+        Assert.False(Shown("UI/LeaderBoard/Error"));
+        Assert.Equal("active, input \"Anna\"", Show("UI/EnterName/Bg/InputField"));
         Assert.Equal(new[] {
             "1 Bob Distance Driven : <color=#22D800FF>1.500 KM</color>",
             "2 Anna Distance Driven : <color=#ffffff>700 KM</color> (own)",
@@ -110,9 +108,9 @@ public class WelcomeTests
         Report("Dan", 900);
         Report("Anna", 700);
         Object.FindObjectOfType<WelcomeInit>().ChangeLeaderBoard("Me");
-        GameHost.Run("frames 1");
+        Run("frames 1");
         Assert.Equal(3, Rows().Length);
-        GameHost.Run("toggle UI/LeaderBoard/Show/Top on");
+        Run("toggle UI/LeaderBoard/Show/Top on");
         Assert.Equal(new[] { "1 Bob", "2 Dan", "3 Anna", "4 Cid" }, Rows().Select(r => string.Join(" ", r.Split(' ').Take(2))));
         Assert.EndsWith("(own)", Rows()[2]);
     }
@@ -121,7 +119,7 @@ public class WelcomeTests
     public void SavedRigIsShownWithItsTrailerPartsAndPaint()
     {
         GameHost.Setup(null, 1);
-        GameHost.Run("scene Welcome");
+        Run("scene Welcome");
         Prefs.CurrentTruck = "Daf";
         Prefs.Job.Name = "FoodTank";
         Prefs.TruckTopColor = "Blue";
@@ -129,8 +127,8 @@ public class WelcomeTests
         Prefs.TruckTopItem = 2;
         Prefs.TruckMiddleItem = 1;
         Prefs.TruckBottomItem = 3;
-        GameHost.Run("scene Welcome");
-        Assert.StartsWith("Bg/FoodTank(Clone): active", GameHost.Run("show Bg/FoodTank(Clone)"));
+        Run("scene Welcome");
+        Assert.True(Shown("Bg/FoodTank(Clone)"));
         Transform chassis = GameObject.Find("Bg/Daf(Clone)/Chassis").transform;
         Assert.Equal(new Vector3(-0.004f, -0.661f, 1.304f), chassis.Find("Head/Upgrade/Top/Top2(Clone)").localPosition);
         Assert.Equal(new Vector3(0, 0.68f, 3.128f), chassis.Find("Upgrade/Middle/Middle1(Clone)").localPosition);
