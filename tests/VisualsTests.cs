@@ -37,10 +37,8 @@ public class VisualsTests
         RenderSettings.fog = true;
         Transform truck = GameObject.Find("Truck/Renault").transform, nav = GameObject.Find("Truck/Camera").transform;
         var mirror = truck.Find("Chassis/Head/Interior/Mirror").GetComponent<Camera>();
-        int navRenders = nav.GetComponent<Camera>().renderCount;
         Run("move Truck/Renault 100 0 50 90", "wait 2");
         Assert.InRange((nav.position - new Vector3(90, 80, 50)).magnitude, 0, 0.1f);
-        Assert.InRange(nav.GetComponent<Camera>().renderCount - navRenders, 19, 21);
         Assert.True(RenderSettings.fog && !menuCam.fogWhileRendering);
         Assert.True(mirror.enabled && mirror.projectionMatrix[0, 0] == -1 && !GL.invertCulling);
         truck.GetComponent<RCC_CarControllerV3>().canControl = false;

@@ -8,7 +8,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        Vector3 v, force, torque;
+        Vector3 v, force;
         bool sleeping;
         public Vector3 angularVelocity, centerOfMass;
         public float mass = 1f, drag, maxAngularVelocity = 7f;
@@ -18,16 +18,15 @@ namespace UnityEngine
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
         public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) { force += f; sleeping = false; }
-        public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(f, mode); torque += Vector3.Cross(position - transform.TransformPoint(centerOfMass), f); }
-        public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { torque += transform.TransformDirection(t); sleeping = false; }
-        public Vector3 GetAccumulatedTorque() { return torque; }
+        public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(f, mode); }
+        public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { sleeping = false; }
         public void Sleep() { sleeping = true; }
         public void WakeUp() { sleeping = false; }
         public bool IsSleeping() { return sleeping; }
         internal void Step(float dt)
         {
             if (!isKinematic && !sleeping) { v = (v + force / mass * dt) * System.MathF.Max(0f, 1f - drag * dt); transform.position += v * dt; }
-            force = torque = Vector3.zero;
+            force = Vector3.zero;
         }
     }
 

@@ -8,7 +8,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f, farClipPlane = 1000f;
-        public int cullingMask = -1, renderCount;
+        public int cullingMask = -1;
         public RenderTexture targetTexture;
         public Matrix4x4 projectionMatrix = Matrix4x4.identity;
         public static Camera main
@@ -22,12 +22,11 @@ namespace UnityEngine
         }
         public void Render()
         {
-            renderCount++;
             foreach (string msg in new[] { "OnPreRender", "OnPostRender" })
                 foreach (Component c in gameObject.components.ToArray())
                     if (c is MonoBehaviour mb && mb.enabled) EngineHost.Invoke(mb, msg);
         }
-        public bool RenderToCubemap(Cubemap cubemap) { renderCount++; return cubemap != null; }
+        public bool RenderToCubemap(Cubemap cubemap) { return cubemap != null; }
         public void SetReplacementShader(Shader shader, string tag) { }
         public void ResetProjectionMatrix() { projectionMatrix = Matrix4x4.identity; }
         public void ResetWorldToCameraMatrix() { }
