@@ -301,6 +301,7 @@ public partial class DashboardButtons : MonoBehaviour {
                 // be refreshed once the trailer is attached.
                 SetButtons();
                 GameObject.Find("UI/Controls").GetComponent<RCC_MobileButtons>().SetController();
+                Prefs.Fuel = GameObject.Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount;
                 GameObject.Find("UI/DashBoard").GetComponent<RCC_DashboardInputs>().SetLabels();
                 Camera.main.GetComponent<VehicleCameraController>().mouseOrbit.SetTrailer();
                 // Both bodies are put to sleep with zero velocity and then woken, so any motion
@@ -477,7 +478,7 @@ public partial class DashboardButtons : MonoBehaviour {
             // Only one blink loop runs at a time. A running loop just picks up the new signal
             // value.
             if (!blinking)
-                StartCoroutine(LightBlinking(0.5f));
+                StartCoroutine("LightBlinking", 0.5f);
         }
         if (blinking) {
             carController.transform.Find("Sounds/Blinker").gameObject.SetActive(true);
@@ -485,9 +486,9 @@ public partial class DashboardButtons : MonoBehaviour {
 
         }
         else {
-            // StopAllCoroutines ends every coroutine on this component, including the
-            // cruise-control check and its colour reset.
-            StopAllCoroutines();
+            // Stopping by name ends only the blink loop; the cruise-control check and its colour
+            // reset keep running.
+            StopCoroutine("LightBlinking");
             carController.transform.Find("Sounds/Blinker").gameObject.SetActive(false);
         }
     }

@@ -36,7 +36,7 @@ public partial class Init : MonoBehaviour
     float _percTotatlKm, _navPercTotalLength, _navPercFinishedLength;
 
     bool isInside, isInterior, startAnimate, isMapSet, isLoaded, isEngineStarted, isCamActivated, isTrailer;
-    bool isColorGradingOn, isBloomOn, daySet, nightSet, isEnabled;
+    bool isColorGradingOn, isBloomOn, daySet, nightSet, isEnabled = true;
     float clor = 1f;
     float t, exposure, lerp;
     Vector3 animateTo;
@@ -439,7 +439,7 @@ public partial class Init : MonoBehaviour
 
         if (vcc.mode == VehicleCameraController.Mode.MouseOrbit)
         {
-            // In follow mode the trailer's chassis and wheel models go to the Default layer.
+            // In mouse-orbit mode the trailer's chassis and wheel models go to the Default layer.
             // Shadow is switched off during the change and back on afterwards.
             int playerLayer = LayerMask.NameToLayer("Default");
             if (GameObject.FindWithTag("Trailer") != null)

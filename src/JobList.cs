@@ -222,10 +222,10 @@ public partial class JobList : MonoBehaviour
         }
         
         trailers = this.transform.parent.Find("Garage/Garage").GetComponent<TruckList>().Trailers;
+        city = Prefs.CurrentCity;
         if (Prefs.CurrentCity != string.Empty)
         {
             this.transform.Find("Jobs").transform.Find("GoToCity").gameObject.SetActive(false);
-            city = Prefs.CurrentCity;
             RefreshList();
         }
         else

@@ -114,4 +114,14 @@ public partial class RewardedAdsManager : MonoBehaviour
         }
     }
 
+    void OnDisable()
+    {
+        // Drops this manager's handlers from the shared video, so a gone manager grants nothing.
+        if (rewardBasedVideo != null)
+        {
+            rewardBasedVideo.OnAdRewarded -= RewardUser;
+            rewardBasedVideo.OnAdClosed -= OnClosed;
+            rewardBasedVideo.OnAdFailedToLoad -= OnAdFailedToLoad;
+        }
+    }
 }

@@ -367,9 +367,21 @@ public partial class TruckDetail : MonoBehaviour
             t.gameObject.layer = uni;
         }
 
-        // The item becomes the selection only when a placement entry matches this truck and item.
-        // Without one, the model stays at the prefab's default transform and selectedX keeps its
-        // old value.
+        if (type == "Bottom")
+        {
+            selectedBottom = item;
+        }
+        else if (type == "Middle")
+        {
+            selectedMiddle = item;
+        }
+        else if (type == "Top")
+        {
+            selectedTop = item;
+        }
+
+        // The item is the selection whether or not a placement entry matches this truck and item;
+        // the entry only places it. Without one, the model stays at the prefab's default transform.
         Custom.UpgradePos[] bps = type == "Top" ? Custom.TopItemsPos : type == "Middle" ? Custom.MiddleItemsPos : Custom.BottomItemsPos;
         foreach (Custom.UpgradePos bp in bps)
         {
@@ -378,20 +390,6 @@ public partial class TruckDetail : MonoBehaviour
                 go.transform.localPosition = bp.pos;
                 go.transform.localRotation = Quaternion.Euler(bp.rot);
                 go.transform.localScale = bp.scale;
-
-                if (type == "Bottom")
-                {
-                    selectedBottom = item;
-                }
-                else if (type == "Middle")
-                {
-                    selectedMiddle = item;
-                }
-                else if (type == "Top")
-                {
-                    selectedTop = item;
-                }
-
                 break;
             }
         }

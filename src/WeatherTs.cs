@@ -173,7 +173,7 @@ public partial class WeatherTs : MonoBehaviour
                 }
             }
 
-            if (isWiperSet && wiperSpeed == 0)
+            if ((isWiperSet || isWiperSet1) && wiperSpeed == 0)
             {
                 isWiperSet = false;
                 isWiperSet1 = false;

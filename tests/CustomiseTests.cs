@@ -48,6 +48,15 @@ public class CustomiseTests
         Assert.Equal("Blue", GameObject.Find("Bg/Daf(Clone)/Chassis/Body").GetComponent<MeshRenderer>().material.GetTexture("_DetailAlbedoMap").name);
     }
 
+    [Fact]
+    public void APartWithoutAPlacementEntryIsStillFittedAndSaved()
+    {
+        string output = Open(10000) + Click("Options/Middle/3,Apply,Sure/Bg/Yes");
+        Assert.DoesNotContain("error:", output);
+        Assert.Equal((6000f, 3), (Prefs.Money, Prefs.TruckMiddleItem));
+        Assert.Equal(1, GameObject.Find("Truck/Daf/Chassis/Upgrade/Middle").transform.childCount);
+    }
+
     [Theory]
     [InlineData("Colors/Body/Blue", "€ 500")]
     [InlineData("Colors/Body/Blue,Colors/Head/Green", "€ 1.000")]

@@ -94,4 +94,13 @@ public class DashboardTests
         Assert.Equal(on, car.isCCOn);
         Assert.Equal(on ? new Color32(0x66, 0xFF, 0x29, 0xC8) : new Color32(0xFF, 0xFF, 0xFF, 0xC8), GameObject.Find("UI/Controls/CC/CC").GetComponent<Image>().color);
     }
+
+    [Fact]
+    public void AnEndingTurnSignalLeavesCruiseControlHoldingTheSpeed()
+    {
+        Drive();
+        foreach (string c in new[] { "velocity Truck/Renault 0 0 30", "wait 0.2", "click UI/Controls/CC", "click UI/Controls/SteeeringWheel/SignalLeft", "wait 6",
+            "velocity Truck/Renault 0 0 20", "wait 2" }) GameHost.Run(c);
+        Assert.Equal(0.6f, GameObject.Find("UI/Controls").GetComponent<RCC_MobileButtons>().ccInput, 3);
+    }
 }

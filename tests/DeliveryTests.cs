@@ -49,6 +49,19 @@ public class DeliveryTests
     }
 
     [Fact]
+    public void HitchingKeepsTheFuelGauge()
+    {
+        GameHost.Setup(null, 1);
+        TakenJob("Berlin", "Paris", 1050, 10000, false);
+        string o = Run("scene Game", "wait 2");
+        GameObject.Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount = 0.74f;
+        o += Run("move Truck/Renault 20 0 -87.9", "wait 1", "click UI/Controls/ConnectTrailer");
+        Assert.DoesNotContain("error:", o);
+        Assert.True(Prefs.IsTrailerContacted);
+        Assert.Equal(0.74f, GameObject.Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount);
+    }
+
+    [Fact]
     public void RouteProgressSurvivesASaveAndRestart()
     {
         string file = System.IO.Path.GetTempFileName();

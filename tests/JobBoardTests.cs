@@ -62,6 +62,18 @@ public class JobBoardTests
         Assert.True(GameObject.Find(Content + "/Job1").GetComponent<Image>().enabled);
     }
 
+    [Fact]
+    public void BoardIsRebuiltAfterLeavingTheCityAndComingBack()
+    {
+        GameHost.Setup(null, 1);
+        OpenBoard();
+        string o = Run("click " + Nav + "Jobs/Back", "click UI/SettingsPanel/Header/Resume", "move Truck/Renault -500 0 -300", "wait 3", "click UI/Pause",
+            "click UI/SettingsPanel/Header/Navigation", "click " + Nav + "Panel/NoJob/Button", "click " + Nav + "Jobs/Back",
+            "click UI/SettingsPanel/Header/Resume", "move Truck/Renault 60 0 60", "wait 3", "click UI/ShowJobList/Bg/Yes");
+        Assert.DoesNotContain("error:", o);
+        Assert.Equal(new[] { "To Madrid", "To Paris", "To Rome" }, Cards().Select(c => Text(c + "/Header/Text")).OrderBy(t => t));
+    }
+
     // Reward = Km x U(8, 12.1) x (1 + trailer level / 50), the trailer one the player's level can pull.
     [Theory]
     [InlineData(1, 1)]

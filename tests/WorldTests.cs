@@ -100,4 +100,23 @@ public class WorldTests
         Assert.Equal((1f, 0f), (RenderSettings.reflectionIntensity, profile.colorGrading.settings.basic.postExposure));
         Assert.DoesNotContain("error:", output);
     }
+
+    [Fact]
+    public void AStartFromANightSaveHasTheSunOff()
+    {
+        GameHost.Setup(null, 1);
+        Prefs.Time = new System.DateTime(2024, 1, 1, 20, 0, 0).Ticks;
+        Assert.DoesNotContain("error:", Run("scene Game", "wait 1"));
+        Assert.False(GameObject.Find("Assets/Sky Dome").GetComponent<TOD_Sky>().Components.LightSource.enabled);
+    }
+
+    [Fact]
+    public void WipersStopAtSpeedZeroAfterTwoQuickPresses()
+    {
+        GameHost.Setup(null, 1);
+        string output = Run("scene Game", "click UI/OtherButtons/More", "click UI/OtherButtons/Wiper", "click UI/OtherButtons/Wiper", "wait 2",
+            "click UI/OtherButtons/Wiper", "wait 2");
+        Assert.DoesNotContain("error:", output);
+        Assert.False(On("Truck/Renault/Chassis/Head/Interior/Wiper/Wiper1") || GameObject.Find("Assets/Weather").GetComponent<AudioSource>().isPlaying);
+    }
 }
