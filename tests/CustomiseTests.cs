@@ -46,8 +46,7 @@ public class CustomiseTests
     [Fact]
     public void APartWithoutAPlacementEntryIsStillFittedAndSaved()
     {
-        string output = Open(10000) + Click("Options/Middle/3,Apply,Sure/Bg/Yes");
-        Assert.DoesNotContain("error:", output);
+        Open(10000, "Options/Middle/3,Apply,Sure/Bg/Yes");
         Assert.Equal((6000f, 3), (Prefs.Money, Prefs.TruckMiddleItem));
         Assert.Equal(1, GameObject.Find("Truck/Daf/Chassis/Upgrade/Middle").transform.childCount);
     }

@@ -90,8 +90,8 @@ public class DashboardTests
     public void AnEndingTurnSignalLeavesCruiseControlHoldingTheSpeed()
     {
         Drive();
-        foreach (string c in new[] { "velocity Truck/Renault 0 0 30", "wait 0.2", "click UI/Controls/CC", "click UI/Controls/SteeeringWheel/SignalLeft", "wait 6",
-            "velocity Truck/Renault 0 0 20", "wait 2" }) GameHost.Run(c);
+        Run("velocity Truck/Renault 0 0 30", "wait 0.2", "click UI/Controls/CC", "click UI/Controls/SteeeringWheel/SignalLeft", "wait 6",
+            "velocity Truck/Renault 0 0 20", "wait 2");
         Assert.Equal(0.6f, GameObject.Find("UI/Controls").GetComponent<RCC_MobileButtons>().ccInput, 3);
     }
 }

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class DeliveryTests
@@ -36,21 +37,20 @@ public class DeliveryTests
         Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), a => a.mute);
     }
 
-    // The next start reads back the route pieces saved at quit: a finished one counts though the truck is far from it now,
-    // and the next quit saves them unchanged.
     [Fact]
     public void HitchingKeepsTheFuelGauge()
     {
         GameHost.Setup(null, 1);
-        TakenJob("Berlin", "Paris", 1050, 10000, false);
-        string o = Run("scene Game", "wait 2");
+        Job("Berlin", "Paris", 1050, 10000, false);
+        Run("scene Game", "wait 2");
         GameObject.Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount = 0.74f;
-        o += Run("move Truck/Renault 20 0 -87.9", "wait 1", "click UI/Controls/ConnectTrailer");
-        Assert.DoesNotContain("error:", o);
+        Run("move Truck/Renault 20 0 -87.9", "wait 1", "click UI/Controls/ConnectTrailer");
         Assert.True(Prefs.IsTrailerContacted);
-        Assert.Equal(0.74f, GameObject.Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount);
+        Assert.Equal(0.74f, Fill("UI/DashBoard/Fuel/Radial"));
     }
 
+    // The next start reads back the route pieces saved at quit: a finished one counts though the truck is far from it now,
+    // and the next quit saves them unchanged.
     [Fact]
     public void RouteProgressSurvivesASaveAndRestart()
     {

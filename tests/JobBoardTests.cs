@@ -61,10 +61,9 @@ public class JobBoardTests
     {
         GameHost.Setup(null, 1);
         OpenBoard();
-        string o = Run("click " + Nav + "Jobs/Back", "click UI/SettingsPanel/Header/Resume", "move Truck/Renault -500 0 -300", "wait 3", "click UI/Pause",
+        Run("click " + Nav + "Jobs/Back", "click UI/SettingsPanel/Header/Resume", "move Truck/Renault -500 0 -300", "wait 3", "click UI/Pause",
             "click UI/SettingsPanel/Header/Navigation", "click " + Nav + "Panel/NoJob/Button", "click " + Nav + "Jobs/Back",
             "click UI/SettingsPanel/Header/Resume", "move Truck/Renault 60 0 60", "wait 3", "click UI/ShowJobList/Bg/Yes");
-        Assert.DoesNotContain("error:", o);
         Assert.Equal(new[] { "To Madrid", "To Paris", "To Rome" }, Cards().Select(c => Text(c + "/Header/Text")).OrderBy(t => t));
     }
 

@@ -95,10 +95,9 @@ public class StoreAdsTests
     public void AVideoAfterQuitAndPlayGrantsOnlyItsOwnReward()
     {
         GameHost.Setup(null, 1);
-        string output = Run("scene Game", "wait 2", "move Truck/Renault -900 0 -50", "click UI/DashBoard/Tow Button", "click UI/RescueMenu/Window/Video",
+        Run("scene Game", "wait 2", "move Truck/Renault -900 0 -50", "click UI/DashBoard/Tow Button", "click UI/RescueMenu/Window/Video",
             "frames 2", "click UI/Pause", "click UI/SettingsPanel/Header/Quit", "frames 2", "click UI/Play", "wait 2", "move Truck/Renault 100 0 60", "wait 1",
             "click UI/RepairGas/Bg/Watch", "frames 2");
-        Assert.DoesNotContain("error:", output);
         Assert.Equal("Truck\r\nRefilled!", Text("UI/DashBoard/Fuel/Message/Image/Text"));
         Assert.Equal(new Vector3(100, 0, 60), GameObject.Find("Truck/Renault").transform.position);
     }

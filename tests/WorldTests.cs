@@ -99,7 +99,7 @@ public class WorldTests
     {
         GameHost.Setup(null, 1);
         Prefs.Time = new System.DateTime(2024, 1, 1, 20, 0, 0).Ticks;
-        Assert.DoesNotContain("error:", Run("scene Game", "wait 1"));
+        Run("scene Game", "wait 1");
         Assert.False(GameObject.Find("Assets/Sky Dome").GetComponent<TOD_Sky>().Components.LightSource.enabled);
     }
 
@@ -107,9 +107,8 @@ public class WorldTests
     public void WipersStopAtSpeedZeroAfterTwoQuickPresses()
     {
         GameHost.Setup(null, 1);
-        string output = Run("scene Game", "click UI/OtherButtons/More", "click UI/OtherButtons/Wiper", "click UI/OtherButtons/Wiper", "wait 2",
+        Run("scene Game", "click UI/OtherButtons/More", "click UI/OtherButtons/Wiper", "click UI/OtherButtons/Wiper", "wait 2",
             "click UI/OtherButtons/Wiper", "wait 2");
-        Assert.DoesNotContain("error:", output);
-        Assert.False(On("Truck/Renault/Chassis/Head/Interior/Wiper/Wiper1") || GameObject.Find("Assets/Weather").GetComponent<AudioSource>().isPlaying);
+        Assert.False(Shown("Truck/Renault/Chassis/Head/Interior/Wiper/Wiper1") || GameObject.Find("Assets/Weather").GetComponent<AudioSource>().isPlaying);
     }
 }
