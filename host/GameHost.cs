@@ -194,9 +194,12 @@ public static class GameHost
         if (field != null) s.Add("input \"" + field.text + "\"");
         var button = go.GetComponent<Button>();
         if (button != null) s.Add(button.interactable ? "button interactable" : "button not interactable");
+        var banner = go.GetComponent<BannerAd>();
+        if (banner != null) s.Add(banner.bannerView != null && banner.bannerView.Shown ? "banner shown" : "banner not shown");
+        Vector3 e = go.transform.eulerAngles;
         if (go.GetComponent<RectTransform>() == null)
             s.Add(string.Format(Inv, "position ({0:0.00}, {1:0.00}, {2:0.00}), yaw {3:0.0}", go.transform.position.x, go.transform.position.y,
-                go.transform.position.z, go.transform.eulerAngles.y));
+                go.transform.position.z, e.y) + (e.x == 0 && e.z == 0 ? "" : string.Format(Inv, ", pitch {0:0.0}, roll {1:0.0}", Mathf.DeltaAngle(0, e.x), Mathf.DeltaAngle(0, e.z))));
         else if (go.transform.localEulerAngles.z != 0) s.Add(string.Format(Inv, "turned {0:0.0}", Mathf.DeltaAngle(0, go.transform.localEulerAngles.z)));
         return string.Join(", ", s);
     }

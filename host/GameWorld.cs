@@ -18,6 +18,7 @@ public static class GameWorld
         cam.tag = "MainCamera";
         cam.GetComponent<Camera>().farClipPlane = 3000;
         cam.GetComponent<VehicleCameraController>().enabled = false;
+        cam.GetComponent<VehicleCameraController>().m_cameraModes = new CameraMode[0]; // a serialized array comes empty, not null
         var init = cam.GetComponent<Init>();
         init.RememberPosition = true;
 

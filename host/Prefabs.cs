@@ -53,8 +53,9 @@ public static class Prefabs
         if (tiltedHead) head.transform.localRotation = Quaternion.Euler(-90, 0, 0);
         foreach (string p in new[] { "Head", "Body", "Head/Interior/Interior", "Head/Interior/Wheel", "Head/Interior/Wiper/Rain", "Head/Interior/Wiper/Rain2", "Lights/HeadLight/Head", "Lights/Brake/Brake" })
             Paint(Kit.Make(t, "Chassis/" + p));
-        foreach (string p in new[] { "Head/Upgrade/Top", "Upgrade/Middle", "Upgrade/Bottom", "Shadow" })
+        foreach (string p in new[] { "Head/Upgrade/Top", "Upgrade/Middle", "Upgrade/Bottom" })
             Kit.Make(t, "Chassis/" + p);
+        Kit.Make(t, "Chassis/Shadow", typeof(RCC_ShadowRotConst));
         Kit.Make(t, "Chassis/Lights/HeadLight/Projector", typeof(Projector));
         Kit.Make(t, "Chassis/Lights/HeadLight", typeof(Light), typeof(RCC_LightEmission)).GetComponent<RCC_LightEmission>().lightRenderer = t.transform.Find("Chassis/Lights/HeadLight/Head").GetComponent<MeshRenderer>();
         // The cab's mirror camera and driver (the menu's preview copies drop the Interior).

@@ -81,6 +81,17 @@ public class StoreAdsTests
         Assert.Equal(10000f, Prefs.Money);
     }
 
+    [Fact]
+    public void TheBannerHidesWhileThePauseMenuIsOpenAndComesBackOnResume()
+    {
+        GameHost.Setup(null, 1);
+        string output = Run("scene Game", "wait 7", "show Assets/Ads/Banner", "click UI/Pause", "show Assets/Ads/Banner",
+            "click UI/SettingsPanel/Header/Resume", "show Assets/Ads/Banner");
+        Assert.DoesNotContain("error:", output);
+        Assert.Equal(new[] { "banner shown", "banner not shown", "banner shown" },
+            output.Split('\n').Where(l => l.StartsWith("Assets/Ads/Banner")).Select(l => l.Split(", ")[1]));
+    }
+
     [Theory]
     [InlineData("Rescue", "Truck/Renault", "position (-20.00, 0.00, -95.00)")]
     [InlineData("Repair", "UI/DashBoard/TruckDamage/Message/Image/Text", "Repaired!")]

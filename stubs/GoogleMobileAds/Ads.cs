@@ -36,6 +36,7 @@ namespace GoogleMobileAds.Api
     public class BannerView
     {
         bool destroyed;
+        public bool Shown { get; private set; }
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
@@ -47,13 +48,13 @@ namespace GoogleMobileAds.Api
             {
                 if (destroyed) return;
                 if (StandInAds.NoFill) OnAdFailedToLoad?.Invoke(this, StandInAds.NoFillArgs());
-                else OnAdLoaded?.Invoke(this, EventArgs.Empty);
+                else { Shown = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }
             });
         }
 
-        public void Show() { }
-        public void Hide() { }
-        public void Destroy() { destroyed = true; }
+        public void Show() { Shown = !destroyed; }
+        public void Hide() { Shown = false; }
+        public void Destroy() { destroyed = true; Shown = false; }
     }
 
     public class InterstitialAd

@@ -140,8 +140,16 @@ namespace UnityEngine
             for (int i = 0; i < behaviours.Count; i++)
             {
                 var mb = behaviours[i];
-                if (mb.live && !mb.started) { mb.started = true; Invoke(mb, "Start"); }
+                if (mb.live && !mb.started && !Dying(mb)) { mb.started = true; Invoke(mb, "Start"); }
             }
+        }
+
+        // Unity never starts a behaviour destroyed before its first frame: one due to die at this frame's end gets no Start.
+        static bool Dying(MonoBehaviour mb)
+        {
+            foreach (var (obj, at) in doomed)
+                for (var t = mb.transform; at <= Time.now && t != null; t = t.parent) if (obj == mb || obj == t.gameObject) return true;
+            return false;
         }
 
         static void Broadcast(string method)

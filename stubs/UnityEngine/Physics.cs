@@ -138,8 +138,9 @@ namespace UnityEngine
                     if (!touching.Contains(pair)) sends.Add((pair.Item1, pair.Item2, trigger ? "OnTriggerEnter" : "OnCollisionEnter"));
                     else if (trigger && !((ra == null || ra.IsSleeping()) && (rb == null || rb.IsSleeping()))) sends.Add((a, b, "OnTriggerStay"));
                 }
+            // As in Unity, a collider deactivated or destroyed inside a trigger leaves without an exit.
             foreach (var pair in touching)
-                if (!now.Contains(pair) && (pair.Item1.isTrigger || pair.Item2.isTrigger)) sends.Add((pair.Item1, pair.Item2, "OnTriggerExit"));
+                if (!now.Contains(pair) && (pair.Item1.isTrigger || pair.Item2.isTrigger) && pair.Item1.Live && pair.Item2.Live) sends.Add((pair.Item1, pair.Item2, "OnTriggerExit"));
             touching.Clear();
             touching.UnionWith(now);
             foreach (var (a, b, msg) in sends)
