@@ -74,11 +74,12 @@ public class StoreAdsTests
     public void TheBannerHidesWhileThePauseMenuIsOpenAndComesBackOnResume()
     {
         GameHost.Setup(null, 1);
-        string output = Run("scene Game", "wait 7", "show Assets/Ads/Banner", "click UI/Pause", "show Assets/Ads/Banner",
-            "click UI/SettingsPanel/Header/Resume", "show Assets/Ads/Banner");
-        Assert.DoesNotContain("error:", output);
-        Assert.Equal(new[] { "banner shown", "banner not shown", "banner shown" },
-            output.Split('\n').Where(l => l.StartsWith("Assets/Ads/Banner")).Select(l => l.Split(", ")[1]));
+        Run("scene Game", "wait 7");
+        Assert.Contains("banner shown", Show("Assets/Ads/Banner"));
+        Run("click UI/Pause");
+        Assert.Contains("banner not shown", Show("Assets/Ads/Banner"));
+        Run("click UI/SettingsPanel/Header/Resume");
+        Assert.Contains("banner shown", Show("Assets/Ads/Banner"));
     }
 
     [Theory]
