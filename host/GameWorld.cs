@@ -1,5 +1,6 @@
 // The Game scene's world: camera, map, areas, truck root, assets, traffic.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using DigitalRuby.RainMaker;
 using FluffyUnderware.Curvy;
@@ -115,7 +116,26 @@ public static class GameWorld
         var skid = Kit.Make("RCC_Skidmarks", typeof(MeshFilter), typeof(MeshRenderer), typeof(RCC_Skidmarks)).GetComponent<RCC_Skidmarks>();
         skid.markWidth = 0.3f; skid.groundOffset = 0.02f;
 
-        // Traffic: two cars and two trucks with trailers driving south, beyond Rome and Madrid.
+        // Traffic: a lane each way (3 right of the middle, a point every 10) from each city's centre along its street to
+        // its hub, on the highway to another city's hub and in along that city's street; two cars and two trucks with
+        // trailers, parked beyond Rome and Madrid until the spawner on the truck places them around it.
+        var lanes = new List<TSLaneInfo>();
+        foreach (string a in cities)
+            foreach (string b in cities.Where(o => o != a))
+            {
+                Vector3[] corners = { World.Cities[a], World.Hub(a), World.Hub(b), World.Cities[b] };
+                var points = new List<TSPoints>();
+                for (int s = 0; s < 3; s++)
+                {
+                    Vector3 from = corners[s], to = corners[s + 1], right = Vector3.Cross(Vector3.up, to - from).normalized * 3;
+                    int n = (int)Math.Ceiling((to - from).magnitude / 10);
+                    for (int i = s == 0 ? 0 : 1; i <= n; i++) points.Add(new TSPoints { point = Vector3.Lerp(from, to, (float)i / n) + right });
+                }
+                lanes.Add(new TSLaneInfo { points = points.ToArray() });
+            }
+        var spawner = Kit.Add<TSTrafficSpawner>("Truck/Camera/TrafficSpawner");
+        spawner.lanes = Kit.Add<TSMainManager>("TSMainManager").lanes = lanes.ToArray();
+        spawner.cars = Kit.Make("TrafficCarsContainer").transform;
         var containers = new[] { "TrafficBox", "TrafficTank" }.Select(TrafficTrailer).ToArray();
         Car("Car1", false, new Vector3(-106, 0, -1200), containers);
         Car("Car2", false, new Vector3(-106, 0, -1300), containers);
@@ -159,9 +179,8 @@ public static class GameWorld
         Kit.Make(t, "Wheel/W1");
         Kit.Make(t, "Wheel/W2");
         Kit.Make(t, "Shadow", typeof(SwiftShadow));
-        Kit.Make(t, "Lights/Signal/SignalLeft");
-        Kit.Make(t, "Lights/Signal/SignalRight");
-        Kit.Make(t, "Lights/Night");
+        foreach (string p in new[] { "Signal/SignalLeft", "Signal/SignalRight", "Night" })
+            Kit.Make(t, "Lights/" + p).SetActive(false);
         return t;
     }
 
@@ -170,7 +189,6 @@ public static class GameWorld
         var car = At("TrafficCarsContainer/" + name, position, typeof(Rigidbody), typeof(BoxCollider), typeof(TSTrafficAI), typeof(TSNavigation), typeof(TSSimpleCar2));
         car.tag = "TrafficCar";
         car.transform.rotation = Quaternion.Euler(0, 180, 0);
-        car.GetComponent<TSTrafficAI>().throttle = 0.5f;
         car.GetComponent<Rigidbody>().mass = truck ? 8000 : 1200;
         var box = car.GetComponent<BoxCollider>();
         box.size = truck ? new Vector3(2.5f, 3, 7) : new Vector3(2, 1.5f, 4.5f);

@@ -166,6 +166,7 @@ public partial class TSSimpleCar2 : MonoBehaviour {
 		{
 			Destroy (trailer.gameObject);
 			SetTrailer ();
+			UpdateTS ();
 			trafficAI.SetCarSizeAndReferencePoints (true, trailer.transform);
 		}
 		enabledTimes++;

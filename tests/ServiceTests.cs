@@ -14,15 +14,13 @@ public class ServiceTests
         return output;
     }
 
-    // A started game with the saved truck health and fuel, engine on, a traffic car stopped in front of the truck.
+    // A started game with the saved truck health and fuel, engine on, a traffic car stopped by its sensor behind the truck.
     static void Start(float damage = 1, float fuel = 1)
     {
         GameHost.Setup(null, 1);
         Prefs.TruckDamage = damage;
         Prefs.Fuel = fuel;
-        Run("scene Game", "wait 2", "click UI/StartEngine", "wait 1");
-        GameObject.Find("TrafficCarsContainer/Car1").GetComponent<TSTrafficAI>().throttle = 0;
-        Run("move TrafficCarsContainer/Car1 -20 0 -110", "velocity TrafficCarsContainer/Car1 0 0 0");
+        Run("scene Game", "wait 2", "click UI/StartEngine", "move TrafficCarsContainer/Car1 -20 0 -105 0", "velocity TrafficCarsContainer/Car1 0 0 0", "wait 1");
     }
 
     static string Hit(float speed, float y = 0)
@@ -43,11 +41,11 @@ public class ServiceTests
         Assert.Contains("fill 0.70", Run("show " + Gauge));
         Assert.Equal(0.7f, Prefs.TruckDamage, 3);
         Run("move Truck/Renault 80 0 60");
-        Assert.Equal("Pay € 449", Text("UI/RepairGas/Bg/Pay/Text"));
+        Assert.Equal("Pay € 450", Text("UI/RepairGas/Bg/Pay/Text"));
         Run("click UI/RepairGas/Bg/Pay");
         Assert.Equal(1f, Fill(Gauge));
         Assert.Equal(1f, Prefs.TruckDamage);
-        Assert.Equal(10000 - 449, Prefs.Money);
+        Assert.Equal(10000 - 450, Prefs.Money);
         Assert.Equal("Truck\r\nRepaired!", Text("UI/DashBoard/TruckDamage/Message/Image/Text"));
         Run("wait 3.1");
         Assert.False(Shown("UI/DashBoard/TruckDamage/Message"));

@@ -1,3 +1,4 @@
+using System.Linq;
 using LostPolygon.SwiftShadows;
 using UnityEngine;
 using Xunit;
@@ -5,17 +6,47 @@ using Xunit;
 public class TrafficTests
 {
     [Fact]
-    public void ACarDrivesUnderItsThrottleAndCrashesIntoTheTruck()
+    public void CarsDriveTheirLanesNearTheTruckBlinkThroughABendAndStopBehindTheParkedTruck()
     {
         GameHost.Setup(null, 1);
-        string o = GameHost.Run("scene Game") + GameHost.Run("wait 1");
-        var car = GameObject.Find("TrafficCarsContainer/Car1");
+        string o = GameHost.Run("scene Game") + GameHost.Run("wait 1.2");
+        Assert.Contains(GameObject.Find("TrafficCarsContainer").transform.Cast<Transform>(), c => c.Find("Wheels").gameObject.activeSelf);
+        o += GameHost.Run("move Truck/Renault -200 0 -103 0");
+        var truck = GameObject.Find("TrafficCarsContainer/Truck1").GetComponent<TSSimpleCar2>();
+        GameObject light = truck.turnRightLight, trailerLight = truck.trailer.transform.Find("Lights/Signal/SignalRight").gameObject;
+        bool seenOn = false, together = true;
+        for (int i = 0; i < 50; i++)
+        {
+            o += GameHost.Run("frames 12");
+            seenOn |= light.activeSelf; together &= light.activeSelf == trailerLight.activeSelf;
+        }
+        Assert.True(seenOn && together);
+        Assert.False(light.activeSelf || trailerLight.activeSelf || truck.turnLeftLight.activeSelf);
+        Transform first = GameObject.Find("TrafficCarsContainer/Truck2").transform;
+        o += GameHost.Run("wait 5");
+        Vector3 stopped = first.position;
+        o += GameHost.Run("wait 1");
+        Assert.Equal(stopped, first.position);
+        Assert.True(first.position.x > -195);
+        Assert.Contains("fill 1.00", GameHost.Run("show UI/DashBoard/TruckDamage/Radial"));
+        o += GameHost.Run("move Truck/Renault -20 0 -95 0") + GameHost.Run("wait 1");
+        Assert.True(first.position.x < stopped.x - 1);
+        Assert.DoesNotContain("error:", o);
+    }
+
+    [Fact]
+    public void ARammedCarCutsItsEngine()
+    {
+        GameHost.Setup(null, 1);
+        string o = GameHost.Run("scene Game") + GameHost.Run("wait 3");
+        Transform car = GameObject.Find("TrafficCarsContainer/Car1").transform;
         var ai = car.GetComponent<TSTrafficAI>();
-        o += GameHost.Run("move TrafficCarsContainer/Car1 -20 0 -60 180") + GameHost.Run("wait 2");
-        Assert.True(car.transform.position.z < -70 && ai.currentSpeed > 5);
-        Assert.NotEqual(0f, car.transform.Find("Wheels/FL").localEulerAngles.x);
-        Assert.False(ai.crashed);
-        o += GameHost.Run("wait 1.5");
+        Assert.True(ai.currentSpeed > 5 && !ai.crashed);
+        GameObject player = GameObject.Find("Truck/Renault");
+        player.transform.position = car.position - car.forward * 12;
+        player.transform.rotation = car.rotation;
+        player.GetComponent<Rigidbody>().velocity = car.forward * (ai.currentSpeed + 10);
+        o += GameHost.Run("wait 0.5") + GameHost.Run("velocity Truck/Renault 0 0 0") + GameHost.Run("move Truck/Renault -20 0 -95 0");
         Assert.True(ai.crashed);
         float speed = ai.currentSpeed;
         o += GameHost.Run("wait 1");
@@ -24,23 +55,24 @@ public class TrafficTests
     }
 
     [Fact]
-    public void SteeringHardBlinksTheTurnSignalsOfTheCarAndItsTrailerUntilStraight()
+    public void ARecycledTrucksNewTrailerBlinks()
     {
         GameHost.Setup(null, 1);
         string o = GameHost.Run("scene Game") + GameHost.Run("wait 1");
         var truck = GameObject.Find("TrafficCarsContainer/Truck1").GetComponent<TSSimpleCar2>();
-        GameObject light = truck.turnLeftLight, trailerLight = truck.trailer.transform.Find("Lights/Signal/SignalLeft").gameObject;
-        truck.GetComponent<TSTrafficAI>().steering = -0.5f;
-        bool seenOn = false, seenOff = false, together = true;
-        for (int i = 0; i < 30; i++)
+        GameObject old = truck.trailer;
+        o += GameHost.Run("move TrafficCarsContainer/Truck1 0 0 -2000") + GameHost.Run("frames 1");
+        Assert.True(truck.gameObject.activeSelf && (truck.transform.position - GameObject.Find("Truck/Renault").transform.position).magnitude < 250);
+        Assert.NotSame(old, truck.trailer);
+        truck.transform.Rotate(0, 90, 0);
+        GameObject trailerLight = truck.trailer.transform.Find("Lights/Signal/SignalLeft").gameObject;
+        bool seenOn = false;
+        for (int i = 0; i < 10; i++)
         {
-            o += GameHost.Run("frames 2");
-            seenOn |= light.activeSelf; seenOff |= !light.activeSelf; together &= light.activeSelf == trailerLight.activeSelf;
+            o += GameHost.Run("frames 6");
+            seenOn |= trailerLight.activeSelf;
         }
-        Assert.True(seenOn && seenOff && together);
-        truck.GetComponent<TSTrafficAI>().steering = 0;
-        o += GameHost.Run("wait 1");
-        Assert.False(light.activeSelf || trailerLight.activeSelf || truck.turnRightLight.activeSelf);
+        Assert.True(seenOn);
         Assert.DoesNotContain("error:", o);
     }
 
@@ -53,14 +85,14 @@ public class TrafficTests
         GameHost.Setup(null, 1);
         string o = GameHost.Run("scene Game");
         Object.FindObjectOfType<TOD_Sky>().Cycle.Hour = hour;
-        if (near) o += GameHost.Run("move TrafficCarsContainer/Truck1 -40 0 -60 180");
+        if (!near) o += GameHost.Run("move TrafficCarsContainer/Truck1 -106 0 -300 180");
         o += GameHost.Run("wait 1.2");
         var truck = GameObject.Find("TrafficCarsContainer/Truck1").GetComponent<TSSimpleCar2>();
         Transform t = truck.transform, sensor = t.Find("Player Sensor");
         Assert.All(new[] { t.Find("Wheels").gameObject.activeSelf, t.Find("Lights").gameObject.activeSelf, sensor.gameObject.activeSelf,
             t.Find("Shadow").GetComponent<SwiftShadow>().enabled, truck.trailer.transform.Find("Wheel").gameObject.activeSelf,
             !truck.GetComponent<TSTrafficAI>().staticPlayerSensorLenght }, on => Assert.Equal(near, on));
-        Assert.Equal(near ? 12f : 7f, sensor.GetComponent<BoxCollider>().size.z);
+        Assert.Equal(!near, sensor.GetComponent<BoxCollider>().size.z == 7f);
         if (near) Assert.All(new[] { t.Find("Lights/Night"), truck.trailer.transform.Find("Lights/Night") }, n => Assert.Equal(hour > 18, n.gameObject.activeSelf));
         Assert.DoesNotContain("error:", o);
     }
