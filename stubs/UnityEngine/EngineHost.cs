@@ -148,7 +148,11 @@ namespace UnityEngine
         static bool Dying(MonoBehaviour mb)
         {
             foreach (var (obj, at) in doomed)
-                for (var t = mb.transform; at <= Time.now && t != null; t = t.parent) if (obj == mb || obj == t.gameObject) return true;
+            {
+                if (at > Time.now) continue;
+                if (obj == mb) return true;
+                for (var t = mb.transform; t != null; t = t.parent) if (obj == t.gameObject) return true;
+            }
             return false;
         }
 
