@@ -245,7 +245,7 @@ public partial class DashboardButtons : MonoBehaviour {
                         // The throttle is seeded from the current speed as a fraction of max
                         // speed. At 90 out of 120 that is 0.75.
                         GameObject.Find("UI/Controls").GetComponent<RCC_MobileButtons>().ccInput = carController.speed / carController.maxspeed;
-                        StartCoroutine(CheckCC());
+                        StartCoroutine("CheckCC");
                     }
                     else {
                         CancelCC(true);
@@ -410,7 +410,7 @@ public partial class DashboardButtons : MonoBehaviour {
             carController.isCCOn = false;
             GameObject.Find("UI/Controls/CC/CC").GetComponent<Image>().color = new Color32(0xFF, 0, 0, 0xC8);
             StartCoroutine(_CancelCC());
-            StopCoroutine(CheckCC());
+            StopCoroutine("CheckCC");
         }
     }
     /// <summary>
@@ -436,10 +436,10 @@ public partial class DashboardButtons : MonoBehaviour {
             GameObject.Find("UI/Controls").GetComponent<RCC_MobileButtons>().ccInput = carController.speed / carController.maxspeed;
         }
 
-        // After each wait the check starts itself again, so it keeps running until coroutines on
-        // this component are stopped.
+        // After each wait the check starts itself again by name, so it keeps running until CancelCC
+        // stops it.
         yield return longWait;
-        StartCoroutine(CheckCC());
+        StartCoroutine("CheckCC");
     }
     public void SignalClick(string direction) {
         // The blink counter restarts and every lamp is turned off before the new state is applied,

@@ -44,8 +44,8 @@ public partial class RCC_DashboardInputs : MonoBehaviour
 		{
 			this.isKmh = false;
 		}
-		// Cached strings cover 0..199 only; index 200 stays null. The KMH path formats directly
-		// above 199, while the MPH path always indexes, so it needs speed × 0.62 below 200.
+		// Cached strings cover 0..199 only; index 200 stays null. Both paths format directly above
+		// 199.
 		this._kmhStrings = new string[201];
 		for (int i = 0; i < 200; i++)
 		{
@@ -95,7 +95,7 @@ public partial class RCC_DashboardInputs : MonoBehaviour
 			}
 			else
 			{
-				this.KMHLabelInside.text = this._kmhStrings[(int)(this.currentCarController.speed * 0.62f)];
+				this.KMHLabelInside.text = ((this.currentCarController.speed * 0.62f <= 199f) ? this._kmhStrings[(int)(this.currentCarController.speed * 0.62f)] : ((int)(this.currentCarController.speed * 0.62f)).ToString());
 			}
 		}
 		else if (this.isKmh)
@@ -104,7 +104,7 @@ public partial class RCC_DashboardInputs : MonoBehaviour
 		}
 		else
 		{
-			this.KMHLabel.text = this._kmhStrings[(int)(this.currentCarController.speed * 0.62f)];
+			this.KMHLabel.text = ((this.currentCarController.speed * 0.62f <= 199f) ? this._kmhStrings[(int)(this.currentCarController.speed * 0.62f)] : ((int)(this.currentCarController.speed * 0.62f)).ToString());
 		}
 		if (!this.currentCarController.changingGear)
 		{

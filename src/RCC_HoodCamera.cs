@@ -21,12 +21,11 @@ public class RCC_HoodCamera : MonoBehaviour {
 
     /// <summary>
     /// Toggling interpolation off and back on over two physics steps resets interpolation after the
-    /// rigidbody appears; without a Rigidbody the wait lasts only one frame and GetComponent then
-    /// fails.
+    /// rigidbody appears; without a Rigidbody it waits frame by frame until one is added.
     /// </summary>
     IEnumerator FixShakeDelayed() {
 
-        if (!GetComponent<Rigidbody>())
+        while (!GetComponent<Rigidbody>())
             yield return null;
 
         yield return new WaitForFixedUpdate();

@@ -31,8 +31,11 @@ public partial class RCC_MobileButtons : MonoBehaviour {
         if (!enabled)
             return;
 
-        // Initial controller setup.
+        // Initial controller setup. Without mobile input it disables this component, and the
+        // layouts below stay hidden.
         SetController();
+        if (!enabled)
+            return;
 
         // Rest positions are stored before ChangeController runs, because the accelerometer layout
         // moves these buttons and the other layouts put them back here.
@@ -41,8 +44,8 @@ public partial class RCC_MobileButtons : MonoBehaviour {
         ChangeController(Prefs.Controller);
 
         sensitivity = Prefs.Sensitivity;
-        // Release rate of the pedals. With a fixedDeltaTime of 0.02, a released pedal at 1 falls
-        // by 0.03 per call and reaches 0 after about 34 calls.
+        // Release rate of the pedals per second. A released pedal at 1 reaches 0 in about 0.67
+        // seconds.
         gravity = 1.5f;
 
     }
@@ -353,8 +356,8 @@ public partial class RCC_MobileButtons : MonoBehaviour {
             }
 
             Color c = brakeMaterial.color;
-            c.r = Mathf.Lerp(c.r, 1f, Time.fixedDeltaTime * 15f);
-            c.a = Mathf.Lerp(c.a, 1f, Time.fixedDeltaTime * 15f);
+            c.r = Mathf.Lerp(c.r, 1f, Time.deltaTime * 15f);
+            c.a = Mathf.Lerp(c.a, 1f, Time.deltaTime * 15f);
             brakeMaterial.color = c;
 
             if (brakeInput == 1)
@@ -372,8 +375,8 @@ public partial class RCC_MobileButtons : MonoBehaviour {
         if (!isBrakeSetOff) {
 
             Color c = brakeMaterial.color;
-            c.r = Mathf.Lerp(c.r, 0.7f, Time.fixedDeltaTime * 15f);
-            c.a = Mathf.Lerp(c.a, .35f, Time.fixedDeltaTime * 15f);
+            c.r = Mathf.Lerp(c.r, 0.7f, Time.deltaTime * 15f);
+            c.a = Mathf.Lerp(c.a, .35f, Time.deltaTime * 15f);
             brakeMaterial.color = c;
 
             if (brakeInput == 0) {
@@ -410,11 +413,11 @@ public partial class RCC_MobileButtons : MonoBehaviour {
 
         if (pressing) {
 
-            input += Time.fixedDeltaTime * sensitivity;
+            input += Time.deltaTime * sensitivity;
 
         } else {
 
-            input -= Time.fixedDeltaTime * gravity;
+            input -= Time.deltaTime * gravity;
 
         }
 

@@ -83,8 +83,8 @@ public partial class RCC_Skidmarks : MonoBehaviour { // Standart Mesh Based Skid
             // tangent.
             if (last.lastIndex == -1) {
                 last.tangent = curr.tangent;
-                last.posl = curr.pos + tangent * markWidth * .5f;
-                last.posr = curr.pos - tangent * markWidth * .5f;
+                last.posl = last.pos + tangent * markWidth * .5f;
+                last.posr = last.pos - tangent * markWidth * .5f;
             }
 
         }

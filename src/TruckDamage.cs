@@ -49,15 +49,15 @@ public partial class TruckDamage : MonoBehaviour
             return;
         }
 
-        getDamage = false;
-        StartCoroutine(LastDamage());
-
-        // Contact with the "Road" layer is ignored, but only after the cooldown has started, so
-        // touching the road still blocks damage for 3 seconds.
+        // Contact with the "Road" layer is ignored before the cooldown starts, so touching the
+        // road never blocks damage.
         if (collision.gameObject.layer == layer)
         {
             return;
         }
+
+        getDamage = false;
+        StartCoroutine(LastDamage());
 
         if (isTrailer == false)
         {

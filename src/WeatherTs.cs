@@ -142,6 +142,7 @@ public partial class WeatherTs : MonoBehaviour
                 wipers.Find("Wiper2")
                     .gameObject.SetActive(true);
                 isWiperSet = true;
+                isWiperSet1 = false;
                 anmtr1.speed = 0.7f;
                 anmtr2.speed = 0.7f;
                 GetComponent<AudioSource>()
@@ -161,6 +162,7 @@ public partial class WeatherTs : MonoBehaviour
                 wipers.Find("Wiper2")
                     .gameObject.SetActive(true);
                 isWiperSet1 = true;
+                isWiperSet = false;
                 anmtr1.speed = 1f;
                 anmtr2.speed = 1f;
                 GetComponent<AudioSource>()

@@ -16,7 +16,9 @@ public class DashboardTests
     {
         var car = Drive();
         Assert.Equal("active, turned 88.6", Show("UI/DashBoard/RPM/Needle"));
-        Run("hold UI/Controls/Gas on", "wait 1.2");
+        Run("hold UI/Controls/Gas on", "wait 1");
+        Assert.Equal(0.76f, car.gasInput, 2);
+        Run("wait 0.4");
         Assert.Equal(1f, car.gasInput);
         Assert.Equal("active", Show("UI/DashBoard/RPM/Needle"));
         Run("hold UI/Controls/Gas off", "velocity Truck/Renault 0 0 20", "wait 0.2");
@@ -84,6 +86,14 @@ public class DashboardTests
         Run("wait 1");
         Assert.Equal(on, car.isCCOn);
         Assert.Equal(on ? new Color32(0x66, 0xFF, 0x29, 0xC8) : new Color32(0xFF, 0xFF, 0xFF, 0xC8), GameObject.Find("UI/Controls/CC/CC").GetComponent<Image>().color);
+    }
+
+    [Fact]
+    public void CancelledCruiseControlLeavesTheThrottleAlone()
+    {
+        Drive();
+        Run("velocity Truck/Renault 0 0 17", "wait 0.2", "click UI/Controls/CC", "click UI/Controls/CC", "velocity Truck/Renault 0 0 20", "wait 2");
+        Assert.Equal(0.51f, GameObject.Find("UI/Controls").GetComponent<RCC_MobileButtons>().ccInput, 3);
     }
 
     [Fact]

@@ -14,9 +14,9 @@ public class ServiceTests
         Run("scene Game", "wait 2", "click UI/StartEngine", "move TrafficCarsContainer/Car1 -20 0 -105 0", "velocity TrafficCarsContainer/Car1 0 0 0", "wait 1");
     }
 
-    static void Hit(float speed, float y = 0)
+    static void Hit(float speed)
     {
-        Run("move Truck/Renault -20 " + y + " -95", "velocity Truck/Renault 0 0 -" + speed, "frames 20", "velocity Truck/Renault 0 0 0");
+        Run("move Truck/Renault -20 0 -95", "velocity Truck/Renault 0 0 -" + speed, "frames 20", "velocity Truck/Renault 0 0 0");
     }
 
     static bool Engine { get { return Object.FindObjectOfType<RCC_CarControllerV3>().engineRunning; } }
@@ -56,16 +56,17 @@ public class ServiceTests
     }
 
     [Fact]
-    public void RoadContactAndHitsWithinThreeSecondsTakeNothing()
+    public void RoadContactTakesNothingAndHitsWithinThreeSecondsOfACrashTakeNothing()
     {
         Start();
-        Hit(240, -1);
-        Hit(240);
+        Run("move Truck/Renault -20 -1 -80", "frames 5");
         Assert.Equal(1f, Fill(Gauge));
-        Run("wait 3");
         Hit(240);
         Hit(240);
         Assert.Equal(0.7f, Fill(Gauge), 3);
+        Run("wait 3");
+        Hit(240);
+        Assert.Equal(0.4f, Fill(Gauge), 3);
     }
 
     [Theory]

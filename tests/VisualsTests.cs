@@ -87,7 +87,7 @@ public class VisualsTests
         Run("frames 1");
         Mesh mesh = skid.GetComponent<MeshFilter>().mesh;
         Assert.Equal(new[] { 0.5f, 0.5f, 1f, 1f }, System.Array.ConvertAll(mesh.colors, c => c.a));
-        Assert.Equal(new Vector3(0.15f, 0.02f, 1), mesh.vertices[1]);
+        Assert.Equal(new Vector3(0.15f, 0.02f, 0), mesh.vertices[1]);
 
         GameObject truck = GameObject.Find("Truck/Renault");
         var horn = RCC_CreateAudioSource.NewAudioSource(truck, "Horn", 0, 0, 0.5f, AudioClip.Create("Horn", 44100, 1, 44100, false), true, true, false);
@@ -101,6 +101,12 @@ public class VisualsTests
         hood.FixShake();
         Run("frames 3");
         Assert.Equal(RigidbodyInterpolation.Interpolate, truck.GetComponent<Rigidbody>().interpolation);
+        var bare = new GameObject("Hood");
+        bare.AddComponent<RCC_HoodCamera>();
+        Run("frames 3");
+        bare.AddComponent<Rigidbody>();
+        Run("frames 10");
+        Assert.Equal(RigidbodyInterpolation.Interpolate, bare.GetComponent<Rigidbody>().interpolation);
     }
 
     [Fact]
