@@ -14,7 +14,7 @@ public class DeliverArea : MonoBehaviour
     void OnTriggerEnter(Collider collider)
     {
 
-        if (collider.transform.parent.tag == "Player" && collider.transform.GetComponentInParent<RCC_CarControllerV3>() != null)
+        if (collider.transform.parent && collider.transform.parent.tag == "Player" && collider.transform.GetComponentInParent<RCC_CarControllerV3>() != null)
         {
 
 
@@ -44,7 +44,7 @@ public class DeliverArea : MonoBehaviour
     /// </summary>
     void OnTriggerExit(Collider collider)
     {
-        if (collider.transform.parent.tag == "Player" && collider.transform.GetComponentInParent<RCC_CarControllerV3>() != null)
+        if (collider.transform.parent && collider.transform.parent.tag == "Player" && collider.transform.GetComponentInParent<RCC_CarControllerV3>() != null)
         {
 
 

@@ -120,8 +120,8 @@ public partial class Init : MonoBehaviour
         // This path relies on the truck having been renamed to LoadedTruck above.
         GameObject.Find("Truck/" + LoadedTruck + "/TrafficSpawner").transform.localPosition = new Vector3(0, 0, 0);
 
-        // Any exception while spawning the trailer clears the job, and the session starts without
-        // one.
+        // Any exception while spawning the trailer clears the job and its hitched flag, and the
+        // session starts without one.
         try
         {
             if (Prefs.Job.JobID != 0)
@@ -130,6 +130,7 @@ public partial class Init : MonoBehaviour
         catch
         {
             Prefs.Job.JobID = 0;
+            Prefs.IsTrailerContacted = false;
         }
         KMLeft = GameObject.Find("UI/DashBoard/Nav/Text/KmLeft").GetComponent<Text>();
         KMLeftInside = GameObject.Find("UI/DashBoard/InCam/KmLeft").GetComponent<Text>();
@@ -229,7 +230,12 @@ public partial class Init : MonoBehaviour
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         }
-        catch { }
+        catch (Exception e)
+        {
+            // A failed step is logged, and the overlay still fades so the game does not stay black.
+            Debug.LogError(e);
+            isMapSet = true;
+        }
 
     }
 

@@ -115,6 +115,7 @@ public partial class JobFunctions : MonoBehaviour
             }
             else
             {
+                  lvlRaised = 0;
                   Prefs.Xp = xpBefore + levelXP;
             }
             xp = Prefs.Xp;
@@ -274,6 +275,7 @@ public partial class JobFunctions : MonoBehaviour
                               xpToLevelUp = TsTools.XpToLevelUp(lvlBefore);
                               transform.Find("Panel/Top/Lvl").GetComponent<Text>().text = "Lvl " + lvlBefore;
                               ring.fillAmount = 0;
+                              xpBefore = 0;
                               lvlRaised--;
                         }
                   }

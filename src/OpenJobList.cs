@@ -22,12 +22,15 @@ public partial class OpenJobList : MonoBehaviour
       }
 
       /// <summary>
-      /// Any collider leaving this trigger hides the prompt, not only PlayerTraffic.
+      /// Only PlayerTraffic leaving this trigger hides the prompt.
       /// </summary>
       void OnTriggerExit(Collider other)
       {
-            hasEntered = false;
-            GameObject.Find("UI").transform.Find("ShowJobList").gameObject.SetActive(false);
+            if (other.tag == "PlayerTraffic")
+            {
+                  hasEntered = false;
+                  GameObject.Find("UI").transform.Find("ShowJobList").gameObject.SetActive(false);
+            }
       }
 
       void ShowList()

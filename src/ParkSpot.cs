@@ -22,7 +22,7 @@ public partial class ParkSpot : MonoBehaviour
     /// </summary>
     void OnTriggerEnter(Collider c)
     {
-        if (c.transform.parent.tag == "Trailer")
+        if (c.transform.parent && c.transform.parent.tag == "Trailer")
         {
             entered = true;
 
@@ -30,7 +30,7 @@ public partial class ParkSpot : MonoBehaviour
     }
     void OnTriggerExit(Collider c)
     {
-        if (c.transform.parent.tag == "Trailer")
+        if (c.transform.parent && c.transform.parent.tag == "Trailer")
         {
             entered = false;
             // Leaving resets lastMenu so the next entry always re-shows its panel.
@@ -44,7 +44,7 @@ public partial class ParkSpot : MonoBehaviour
 
         if (entered)
         {
-            if (c.transform.parent.tag == "Trailer")
+            if (c.transform.parent && c.transform.parent.tag == "Trailer")
             {
                 // Absolute heading difference, 0 to 180; above 120 degrees the trailer counts as
                 // facing the right way.

@@ -536,8 +536,8 @@ public partial class TruckList : MonoBehaviour
         Destroy(clone.transform.Find("Chassis(Clone)/Head").GetComponent<ConfigurableJoint>());
         Destroy(clone.transform.Find("Chassis(Clone)/Head").GetComponent<Rigidbody>());
         Destroy(clone.transform.Find("Chassis(Clone)/Head/Interior").gameObject);
-        Destroy(clone.transform.Find("Chassis(Clone)/Body").GetComponent<BoxCollider>());
-        Destroy(clone.transform.Find("Chassis(Clone)/Body").GetComponent<BoxCollider>());
+        foreach (BoxCollider box in clone.transform.Find("Chassis(Clone)/Body").GetComponents<BoxCollider>())
+            Destroy(box);
         Destroy(clone.transform.Find("Chassis(Clone)/Lights").gameObject);
         Destroy(clone.transform.Find("Chassis(Clone)/Shadow").gameObject);
 

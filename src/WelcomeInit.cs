@@ -283,9 +283,8 @@ public partial class WelcomeInit : MonoBehaviour
             {
                 transform.GetComponent<eageramoeba.DeviceRating.DeviceRating>().DetectScore();
                 float score = transform.GetComponent<eageramoeba.DeviceRating.DeviceRating>().totalScore;
-                // Scores up to 12 are Low, 12 to 15 are Medium, and 16 or more are High. A
-                // fractional score above 15 and below 16, such as 15.5, matches no branch, so no
-                // preset is applied.
+                // Scores up to 12 are Low, above 12 and below 16 are Medium, and 16 or more are
+                // High.
                 if (score <= 12)
                 {
                     Prefs.Bloom = false;
@@ -299,7 +298,7 @@ public partial class WelcomeInit : MonoBehaviour
                     GameObject.Find("UI").transform.Find("Quality/Bg/Low/Green").gameObject.SetActive(true);
                     GameObject.Find("UI").transform.Find("Quality/Bg/Text").GetComponent<UnityEngine.UI.Text>().text = "Quality set to low by your device score.";
                 }
-                else if (score >= 12 && score <= 15)
+                else if (score >= 12 && score < 16)
                 {
                     Prefs.Bloom = true;
                     Prefs.ColorGrading = true;
@@ -345,7 +344,7 @@ public partial class WelcomeInit : MonoBehaviour
             {
                 PlayerPrefs.SetInt("qlty", 0);
             }
-            else if (score >= 12 && score <= 15)
+            else if (score >= 12 && score < 16)
             {
                 PlayerPrefs.SetInt("qlty", 1);
             }
@@ -491,8 +490,7 @@ public partial class WelcomeInit : MonoBehaviour
         float h = (GameObject.Find("UI/LeaderBoard/Users").GetComponent<RectTransform>().rect.height) - 70;
         float ih = h / 7;
         float y = -(ih / 2);
-        // The spinner is hidden right after the request, not when the users arrive, so rows can
-        // appear after it has already gone.
+        // The spinner is hidden once the users have arrived and the rows are built.
         Social.LoadUsers(userIds.ToArray(), (users) =>
         {
             int rank = 1;
@@ -542,8 +540,8 @@ public partial class WelcomeInit : MonoBehaviour
                     break;
                 }
             }
+            GameObject.Find("UI/LeaderBoard").transform.Find("Loading").gameObject.SetActive(false);
         });
-        GameObject.Find("UI/LeaderBoard").transform.Find("Loading").gameObject.SetActive(false);
     }
     /// <summary>
     /// Profile pictures load asynchronously. It polls every 2 seconds and gives up after 10 tries,

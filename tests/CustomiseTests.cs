@@ -51,6 +51,15 @@ public class CustomiseTests
         Assert.Equal(1, GameObject.Find("Truck/Daf/Chassis/Upgrade/Middle").transform.childCount);
     }
 
+    [Fact]
+    public void APartPickedOnOneTruckIsNotFittedFreeToTheNextOne()
+    {
+        Open(10000, "Options/Top/1,Close");
+        Run("click UI/SettingsPanel/Garage/Garage/ScrollView/Viewport/Content/Renault", "click UI/SettingsPanel/Garage/Garage/Detail/Panel/DriveButton",
+            "click UI/SettingsPanel/Garage/Customize", "click " + TD + "Apply", "click " + TD + "Sure/Bg/Yes");
+        Assert.Equal((10000f, 0), (Prefs.Money, Prefs.TruckTopItem));
+    }
+
     [Theory]
     [InlineData("Colors/Body/Blue", "€ 500")]
     [InlineData("Colors/Body/Blue,Colors/Head/Green", "€ 1.000")]

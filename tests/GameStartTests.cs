@@ -35,6 +35,20 @@ public class GameStartTests
         File.Delete(SaveFile);
     }
 
+    // A hitched job whose trailer this build lacks, and one to a city it lacks.
+    [Theory]
+    [InlineData("Tanker", "Rome", true)]
+    [InlineData("CurtainSide", "Atlantis", false)]
+    public void ASavedJobThatCannotBeRebuiltStillFadesInAndSaves(string trailer, string to, bool hitched)
+    {
+        GameHost.Setup(null, 1);
+        Job("Berlin", to, 1500, 1000, hitched);
+        Prefs.Job.Name = trailer;
+        Run("scene Game", "wait 5", "quit");
+        Assert.Equal("not found", Show("UI/Transition"));
+        Assert.False(Prefs.IsTrailerContacted);
+    }
+
     [Fact]
     public void FirstRunFadesInAtTheSpawnPointAndGivesTheStarterTruckAndTrailerAndTheTutorialOnce()
     {

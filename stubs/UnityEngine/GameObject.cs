@@ -55,6 +55,7 @@ namespace UnityEngine
             foreach (var c in components) if (c is T t) return t;
             return default(T);
         }
+        public T[] GetComponents<T>() { var found = new List<T>(); foreach (var c in components) if (c is T t) found.Add(t); return found.ToArray(); }
         public T GetComponentInChildren<T>() { var all = GetComponentsInChildren<T>(false); return all.Length > 0 ? all[0] : default(T); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
