@@ -175,10 +175,18 @@ public partial class RCC_DashboardInputs : MonoBehaviour
 		// 14.5 gives "14:30".
 		double num = (double)((int)((this.sky.Cycle.Hour - Math.Floor((double)this.sky.Cycle.Hour)) * 100.0));
 		this.Hour.text = text + ":" + (num * 60.0 / 100.0).ToString("00");
+		// Each warning fires once each time the gauge falls below its mark, kept by the
+		// messageShown and isFuelRunOut flags, which clear while the gauge is above it.
+		if (this.FuelGuage.fillAmount >= 0.3)
+		{
+			this.messageShown = false;
+		}
+		if (this.FuelGuage.fillAmount >= 0.01)
+		{
+			this.isFuelRunOut = false;
+		}
 		this.FuelGuage.fillAmount = this.FuelGuage.fillAmount - this.totalConsumption;
 		this.totalConsumption = 0f;
-		// Each warning fires only once per instance, kept by the messageShown and isFuelRunOut
-		// flags.
 		if (!this.messageShown && this.FuelGuage.fillAmount < 0.3)
 		{
 			this.ShowFuelMessage();

@@ -61,6 +61,13 @@ public partial class TruckDamage : MonoBehaviour
 
         if (isTrailer == false)
         {
+            // Both flags clear while health is above their mark before the hit, so after a repair
+            // the warning and the wreck come again.
+            if (damage.fillAmount > 0)
+                isRescueShowing = false;
+            if (damage.fillAmount >= 0.3)
+                messageShown = false;
+
             // Each hit removes relative speed / 800 of the gauge; a 40 m/s impact takes 0.05 off a
             // full bar of 1.
             float ener = damage.fillAmount - (collision.relativeVelocity.magnitude / 800f);
@@ -77,8 +84,6 @@ public partial class TruckDamage : MonoBehaviour
 
             Prefs.TruckDamage = damage.fillAmount;
 
-            // isRescueShowing is never reset here, so Wreck runs at most once per component
-            // lifetime.
             if (damage.fillAmount == 0 && isRescueShowing == false)
             {
                 isRescueShowing = true;

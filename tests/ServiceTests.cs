@@ -138,6 +138,12 @@ public class ServiceTests
             Assert.False(Shown(gauge.Replace("Radial", service.Contains("fuel") ? "FuelRunOut" : "Wreck")));
             Assert.True(Engine);
             Assert.False(GameObject.Find("UI/DashBoard").GetComponent<DashboardButtons>().isWreckOrFuelOut);
+            // The served truck runs dry or breaks down again.
+            Run("wait 7.5", "move TrafficCarsContainer/Car1 -20 0 -105 0", "velocity TrafficCarsContainer/Car1 0 0 0");
+            GameObject.Find(gauge).GetComponent<UnityEngine.UI.Image>().fillAmount = service.Contains("fuel") ? 0.012f : 0.1f;
+            if (service.Contains("fuel")) Run("velocity Truck/Renault 0 0 6", "wait 14", "velocity Truck/Renault 0 0 0"); else Hit(240);
+            Assert.True(Shown(gauge.Replace("Radial", service.Contains("fuel") ? "FuelRunOut" : "Wreck")));
+            Assert.False(Engine);
         }
     }
 }
