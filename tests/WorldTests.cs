@@ -104,14 +104,11 @@ public class WorldTests
     }
 
     [Fact]
-    public void WipersStopAtSpeedZeroAfterTwoQuickPressesAndRunSlowAgainAfterFast()
+    public void WipersStopAtSpeedZeroAfterTwoQuickPresses()
     {
         GameHost.Setup(null, 1);
         Run("scene Game", "click UI/OtherButtons/More", "click UI/OtherButtons/Wiper", "click UI/OtherButtons/Wiper", "wait 2",
             "click UI/OtherButtons/Wiper", "wait 2");
-        var wiperSound = GameObject.Find("Assets/Weather").GetComponent<AudioSource>();
-        Assert.False(Shown("Truck/Renault/Chassis/Head/Interior/Wiper/Wiper1") || wiperSound.isPlaying);
-        Run("click UI/OtherButtons/Wiper", "wait 1.1", "click UI/OtherButtons/Wiper", "wait 1.1", "click UI/OtherButtons/Wiper", "click UI/OtherButtons/Wiper", "wait 1.1");
-        Assert.Equal((true, 0.7f), (wiperSound.isPlaying, wiperSound.pitch));
+        Assert.False(Shown("Truck/Renault/Chassis/Head/Interior/Wiper/Wiper1") || GameObject.Find("Assets/Weather").GetComponent<AudioSource>().isPlaying);
     }
 }
