@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class ServiceTests
@@ -138,9 +139,9 @@ public class ServiceTests
             Assert.False(Shown(gauge.Replace("Radial", service.Contains("fuel") ? "FuelRunOut" : "Wreck")));
             Assert.True(Engine);
             Assert.False(GameObject.Find("UI/DashBoard").GetComponent<DashboardButtons>().isWreckOrFuelOut);
-            // The served truck runs dry or breaks down again.
+            // The served truck runs dry or breaks down again (after the dashboard's 7-second check has seen the full gauge).
             Run("wait 7.5", "move TrafficCarsContainer/Car1 -20 0 -105 0", "velocity TrafficCarsContainer/Car1 0 0 0");
-            GameObject.Find(gauge).GetComponent<UnityEngine.UI.Image>().fillAmount = service.Contains("fuel") ? 0.012f : 0.1f;
+            GameObject.Find(gauge).GetComponent<Image>().fillAmount = service.Contains("fuel") ? 0.012f : 0.1f;
             if (service.Contains("fuel")) Run("velocity Truck/Renault 0 0 6", "wait 14", "velocity Truck/Renault 0 0 0"); else Hit(240);
             Assert.True(Shown(gauge.Replace("Radial", service.Contains("fuel") ? "FuelRunOut" : "Wreck")));
             Assert.False(Engine);
