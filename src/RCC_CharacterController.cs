@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Very basic example of an animator extension for the driver character.
 /// </summary>
-[AddComponentMenu("ValvoLor Games/Realistic Car Controller/Misc/Animator Controller")]
+[AddComponentMenu("BoneCracker Games/Realistic Car Controller/Misc/Animator Controller")]
 public partial class RCC_CharacterController : MonoBehaviour {
 
     public Animator animator;

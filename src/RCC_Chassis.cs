@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Basic lean script of the chassis. Will apply certain amount of vertical and horizontal lean to the vehicle.
 /// </summary>
-[AddComponentMenu("ValvoLor Games/Realistic Car Controller/Misc/Chassis")]
+[AddComponentMenu("BoneCracker Games/Realistic Car Controller/Misc/Chassis")]
 public partial class RCC_Chassis : MonoBehaviour {
 
     Rigidbody mainRigid;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Just changes the color of the dashboard UI's. 
 /// </summary>
-[AddComponentMenu("ValvoLor Games/Realistic Car Controller/UI/Dashboard Colors")]
+[AddComponentMenu("BoneCracker Games/Realistic Car Controller/UI/Dashboard Colors")]
 public partial class RCC_DashboardColors : MonoBehaviour {
 
     public Image[] huds;

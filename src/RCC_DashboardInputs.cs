@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-[AddComponentMenu("ValvoLor Games/Realistic Car Controller/UI/Dashboard Inputs")]
+[AddComponentMenu("BoneCracker Games/Realistic Car Controller/UI/Dashboard Inputs")]
 public partial class RCC_DashboardInputs : MonoBehaviour
 {
 	public Text SpeedType, KMHLabel, KMHLabelInside, GearLabel, GearLabelInside, Hour;

@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// Moves hood camera localy. Unity removes and adds rigidbody of the vehicle every frame according to distance. Therefore, camera local positions resets to 0,0,0. This script fixes it when rigidbody added.
 /// </summary>
-[AddComponentMenu("ValvoLor Games/Realistic Car Controller/Camera/Hood Camera")]
+[AddComponentMenu("BoneCracker Games/Realistic Car Controller/Camera/Hood Camera")]
 public class RCC_HoodCamera : MonoBehaviour {
 
     void Start() {

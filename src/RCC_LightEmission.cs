@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Enables / disables emission material of head and tail lights according to state of lights.
 /// </summary>
-[AddComponentMenu("ValvoLor Games/Realistic Car Controller/Light/Light Emission")]
+[AddComponentMenu("BoneCracker Games/Realistic Car Controller/Light/Light Emission")]
 public partial class RCC_LightEmission : MonoBehaviour {
 
     public Renderer lightRenderer;

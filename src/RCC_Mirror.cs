@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Inverts the projection matrix of the mirror camera. Disables camera if player didn't enter the vehicle.
 /// </summary>
-[AddComponentMenu("ValvoLor Games/Realistic Car Controller/Misc/Mirror")]
+[AddComponentMenu("BoneCracker Games/Realistic Car Controller/Misc/Mirror")]
 public partial class RCC_Mirror : MonoBehaviour {
 
     Camera cam;
