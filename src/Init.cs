@@ -733,7 +733,7 @@ public partial class Init : MonoBehaviour
     void SetNavArrows(Transform t, bool isStraight)
     {
         GameObject t_prefab = GameObject.Find("Navigation").transform.Find("Generator").gameObject;
-        GameObject t_gen = Instantiate(t_prefab, t.transform) as GameObject;
+        GameObject t_gen = Instantiate(t_prefab, t.transform);
         t_gen.name = "Generator";
         t_gen.transform.Find("Spline Path").GetComponent<InputSplinePath>().Spline = t.GetComponent<CurvySpline>();
         t_gen.SetActive(true);
@@ -949,8 +949,8 @@ public partial class Init : MonoBehaviour
         Screen.SetResolution(_width, _height, true);
 
         // Orbit speeds are scaled by the same divisor. At res 2 they are twice the base speeds.
-        vcc.mouseOrbit._horizontalSpeed = vcc.mouseOrbit.horizontalSpeed * (1 * res);
-        vcc.mouseOrbit._verticalSpeed = vcc.mouseOrbit.verticalSpeed * (1 * res);
+        vcc.mouseOrbit._horizontalSpeed = vcc.mouseOrbit.horizontalSpeed * res;
+        vcc.mouseOrbit._verticalSpeed = vcc.mouseOrbit.verticalSpeed * res;
 
         if (GameObject.Find("UI/Controls"))
             GameObject.Find("UI/Controls").transform.Find("SteeeringWheel/Steering Wheel").GetComponent<SteeringWheel>().SetChanges();

@@ -23,7 +23,7 @@ public partial class JobFunctions : MonoBehaviour
             ring = transform.Find("Panel/Top/Logo/Ring").GetComponent<Image>();
             // Sets the ring to the XP held before this job, so the animation in Update starts from
             // the old value.
-            ring.fillAmount = (float)Prefs.Xp / (float)Prefs.XpToLevelUp;
+            ring.fillAmount = (float)Prefs.Xp / Prefs.XpToLevelUp;
             Camera.main.GetComponent<Init>().FinishJob();
 
             // Destroy park spot
@@ -163,7 +163,7 @@ public partial class JobFunctions : MonoBehaviour
 
                   // iOS and other platforms report the same achievement under different IDs, so
                   // each report below picks one by this flag.
-                  bool isTRUEIOS = (Application.platform == RuntimePlatform.IPhonePlayer ? true : false);
+                  bool isTRUEIOS = Application.platform == RuntimePlatform.IPhonePlayer;
 
                   // Each PlayerPrefs flag is set only after a successful report. A failed report
                   // leaves the flag at 0 and is sent again after the next job.
@@ -281,12 +281,12 @@ public partial class JobFunctions : MonoBehaviour
                   }
                   else
                   {
-                        ring.fillAmount = Mathf.Lerp(ring.fillAmount, (float)xp / (float)xp2lvl, time);
+                        ring.fillAmount = Mathf.Lerp(ring.fillAmount, (float)xp / xp2lvl, time);
                         xpBefore = (int)Mathf.Lerp(xpBefore, xp, (time / 1.5f));
 
                         xpText.text = xpBefore + " / " + xp2lvl;
                         // Stops within 0.01 of the target, because Lerp never quite reaches it.
-                        if (ring.fillAmount >= ((float)xp / (float)xp2lvl) - 0.01f)
+                        if (ring.fillAmount >= ((float)xp / xp2lvl) - 0.01f)
                         {
                               xpText.text = xp + " / " + xp2lvl;
                               startAnimate = false;

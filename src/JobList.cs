@@ -540,7 +540,7 @@ public partial class JobList : MonoBehaviour
             }
             // Converts percent done to a spline position from 0 to 1, running from 1 toward 0 for
             // reversed routes. Example: reversed at 30% gives 0.7.
-            pos = ((isDirectionCorrect ? 0 : 1) - (float) perc / 100);
+            pos = ((isDirectionCorrect ? 0 : 1) - perc / 100);
             if (pos < 0) {
                 pos = pos * (-1);
             }

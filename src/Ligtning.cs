@@ -24,10 +24,10 @@ public partial class Ligtning : MonoBehaviour
     void Start()
     {
         myLight = GetComponent<Light>();
-        Lightning = GameObject.Find("Assets/Sky Dome/Lightning/1") as GameObject;
-        Lightning2 = GameObject.Find("Assets/Sky Dome/Lightning/2") as GameObject;
+        Lightning = GameObject.Find("Assets/Sky Dome/Lightning/1");
+        Lightning2 = GameObject.Find("Assets/Sky Dome/Lightning/2");
         sky = Object.FindObjectOfType<TOD_Sky>();
-        audio1 = gameObject.AddComponent<AudioSource>() as AudioSource;
+        audio1 = gameObject.AddComponent<AudioSource>();
         cc = Camera.main.GetComponent<VehicleCameraController>();
     }
 

@@ -19,7 +19,7 @@ public partial class LoadMap : MonoBehaviour
                         string item = transform.name.Replace("Load", string.Empty);
 
                         // iterate through all elements of the enum
-                        foreach (Custom.Cities city in (Custom.Cities[])System.Enum.GetValues(typeof(Custom.Cities)))
+                        foreach (Custom.Cities city in System.Enum.GetValues(typeof(Custom.Cities)))
                         {
                               // A name that matches a Custom.Cities value is looked up under
                               // Cities/; any other name is a top-level child of Map.
@@ -70,7 +70,7 @@ public partial class LoadMap : MonoBehaviour
                         string item = transform.name.Replace("Load", string.Empty);
 
                         // iterate through all elements of the enum
-                        foreach (Custom.Cities city in (Custom.Cities[])System.Enum.GetValues(typeof(Custom.Cities)))
+                        foreach (Custom.Cities city in System.Enum.GetValues(typeof(Custom.Cities)))
                         {
                               if (item == city.ToString())
                               {

@@ -11,8 +11,8 @@ public partial class ParkSpot : MonoBehaviour
 
     void Start()
     {
-        slider = GameObject.Find("UI").transform.Find("Autopark/Bg/Slider").GetComponent<Slider>() as Slider;
-        jf = GameObject.Find("UI").transform.Find("JobDone").GetComponent<JobFunctions>() as JobFunctions;
+        slider = GameObject.Find("UI").transform.Find("Autopark/Bg/Slider").GetComponent<Slider>();
+        jf = GameObject.Find("UI").transform.Find("JobDone").GetComponent<JobFunctions>();
         slider.value = .1f;
     }
 

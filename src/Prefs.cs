@@ -268,7 +268,7 @@ public class Prefs : MonoBehaviour {
 		get {
 			// Stored as the text "On" or "Off". Anything other than exactly "On", including no
 			// saved value, reads false.
-			return PlayerPrefs.GetString ("seklsln34x44", "Off") == "On" ? true : false;
+			return PlayerPrefs.GetString ("seklsln34x44", "Off") == "On";
 		}
 		set {
 			PlayerPrefs.SetString ("seklsln34x44", value == false ? "Off" : "On");
@@ -277,7 +277,7 @@ public class Prefs : MonoBehaviour {
 
 	public static bool Bloom {
 		get {
-			return PlayerPrefs.GetString ("seklsln34x4blm4", "Off") == "On" ? true : false;
+			return PlayerPrefs.GetString ("seklsln34x4blm4", "Off") == "On";
 		}
 		set {
 			PlayerPrefs.SetString ("seklsln34x4blm4", value == false ? "Off" : "On");

@@ -75,7 +75,7 @@ public class RCC_CreateAudioSource : MonoBehaviour {
         // Each call adds another filter component; calling twice on one source stacks two filters.
         AudioHighPassFilter newFilter = source.gameObject.AddComponent<AudioHighPassFilter>();
         newFilter.cutoffFrequency = freq;
-        newFilter.highpassResonanceQ = (float)level;
+        newFilter.highpassResonanceQ = level;
 
     }
 

@@ -173,7 +173,7 @@ public partial class RCC_DashboardInputs : MonoBehaviour
 		string text = ((int)this.sky.Cycle.Hour).ToString();
 		// The fraction of the hour is cut to hundredths and then turned to minutes; for example
 		// 14.5 gives "14:30".
-		double num = (double)((int)((this.sky.Cycle.Hour - Math.Floor((double)this.sky.Cycle.Hour)) * 100.0));
+		double num = (int)((this.sky.Cycle.Hour - Math.Floor(this.sky.Cycle.Hour)) * 100.0);
 		this.Hour.text = text + ":" + (num * 60.0 / 100.0).ToString("00");
 		// Each warning fires once each time the gauge falls below its mark, kept by the
 		// messageShown and isFuelRunOut flags, which clear while the gauge is above it.
@@ -209,7 +209,7 @@ public partial class RCC_DashboardInputs : MonoBehaviour
 		this.FuelGuage.transform.parent.Find("FuelRunOut").gameObject.SetActive(true);
 		if (this.currentCarController.engineRunning)
 		{
-			this.currentCarController.KillOrStartEngine(new bool?(false));
+			this.currentCarController.KillOrStartEngine(false);
 		}
 		this.isFuelRunOut = true;
 		// A DashboardButtons component must be on this same object.

@@ -57,7 +57,7 @@ public partial class RCC_MobileButtons : MonoBehaviour {
     public void SetController() {
         // Finding target vehicle.
         carController = FindObjectOfType<RCC_CarControllerV3>();
-        vc = (Camera.main.transform).GetComponent<VehicleCameraController>();
+        vc = Camera.main.transform.GetComponent<VehicleCameraController>();
         // If default setting is not mobile, disabling the script.
         if (RCC_Settings.Instance.controllerType != RCC_Settings.ControllerType.Mobile) {
 
@@ -137,7 +137,7 @@ public partial class RCC_MobileButtons : MonoBehaviour {
 
             // Steering button ramp rate. With sensitivity 0.5 it is .2 + 1.01 * .5 = .705 while
             // held, and the return rate is 1.105.
-            float input = .2f + (1 * (sensitivity + .51f) * .5f);
+            float input = .2f + ((sensitivity + .51f) * .5f);
 
             // Mobile steering buttons. Not wheel colliders, just input values.
             leftInput = Pressing(leftInput, leftButton.pressing, input, input + .4f);

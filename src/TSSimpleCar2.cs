@@ -47,7 +47,7 @@ public partial class TSSimpleCar2 : MonoBehaviour {
 		{
 			// Range 0 to 5 against 0.3 gives a trailer to about 94% of trucks, since (5 - 0.3) / 5
 			// = 0.94.
-			hasTrailer = Random.Range (0f, 5f) > 0.3f ? true : false;
+			hasTrailer = Random.Range (0f, 5f) > 0.3f;
 			
 			if (hasTrailer)
 				SetTrailer ();

@@ -37,7 +37,7 @@ public partial class TruckDetail : MonoBehaviour
             }
             GameObject truckPref = Resources.Load<GameObject>("Truck/" + Prefs.CurrentTruck);
             truckName = Prefs.CurrentTruck;
-            truck = Instantiate(truckPref, GameObject.Find("Assets/TruckDetail").transform) as GameObject;
+            truck = Instantiate(truckPref, GameObject.Find("Assets/TruckDetail").transform);
             // Made kinematic first so the body does not fall during the rest of this frame, before
             // the Destroy calls below take effect at frame end.
             truck.GetComponent<Rigidbody>().isKinematic = true;

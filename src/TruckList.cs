@@ -159,7 +159,7 @@ public partial class TruckList : MonoBehaviour
 
         // Each trailer takes one full row, so the height is the count times 150, plus 20. Four
         // trailers give 620.
-        trailerContainer.transform.Find("ScrollView/Viewport/Content").GetComponent<RectTransform>().sizeDelta = new Vector2(0, (float)Math.Ceiling((double)Trailers.Length) * 150f + 20f);
+        trailerContainer.transform.Find("ScrollView/Viewport/Content").GetComponent<RectTransform>().sizeDelta = new Vector2(0, Trailers.Length * 150f + 20f);
 
         isListSet = true;
     }
