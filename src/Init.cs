@@ -411,8 +411,7 @@ public partial class Init : MonoBehaviour
             trailer.transform.Find("Static").gameObject.SetActive(false);
 
             Quaternion saveRot = Quaternion.Euler(0, 0, 0);
-            Quaternion saveTruck = Quaternion.Euler(0, 0, 0);
-            saveTruck = truck.transform.rotation;
+            Quaternion saveTruck = truck.transform.rotation;
 
             if (Prefs.LastTrailerRotation != saveRot && RememberPosition)
                 saveRot = Prefs.LastTrailerRotation;
@@ -528,7 +527,7 @@ public partial class Init : MonoBehaviour
 
             Transform spawnpoint = GameObject.Find("Areas/DeliverAreas/" + Prefs.Job.To).transform;
             // The park spot is parented to the destination's delivery area at its ParkPoint.
-            GameObject t_job = Instantiate(Resources.Load("ParkSpot"), spawnpoint.Find("ParkPoint").position, spawnpoint.Find("ParkPoint").rotation, spawnpoint) as GameObject;
+            Instantiate(Resources.Load("ParkSpot"), spawnpoint.Find("ParkPoint").position, spawnpoint.Find("ParkPoint").rotation, spawnpoint);
             _navPath = t_Path.transform;
 
             if (setActive)
@@ -570,7 +569,6 @@ public partial class Init : MonoBehaviour
     }
     IEnumerator CalculateNavigationLength()
     {
-        WaitForSeconds shortWait = new WaitForSeconds(1);
         yield return shortWait;
 
         float _lenght = 0;
@@ -743,8 +741,7 @@ public partial class Init : MonoBehaviour
     }
     IEnumerator SetNavArrows(Transform t)
     {
-        WaitForSeconds shortWait = new WaitForSeconds(0.4f);
-        yield return shortWait;
+        yield return new WaitForSeconds(0.4f);
         foreach (Transform item in t.transform)
             item.localEulerAngles = new Vector3(0, 0, item.localEulerAngles.z - 180);
     }
@@ -769,7 +766,6 @@ public partial class Init : MonoBehaviour
     }
     public void SetTruck()
     {
-        string LoadedTruck = Prefs.CurrentTruck;
         truck = FindObjectOfType<RCC_CarControllerV3>().gameObject;
         interior = truck.transform.Find("Chassis/Head/Interior/Interior").GetComponent<MeshRenderer>().sharedMaterials[0];
         wheel = truck.transform.Find("Chassis/Head/Interior/Wheel").GetComponent<MeshRenderer>().sharedMaterials[0];
@@ -891,8 +887,7 @@ public partial class Init : MonoBehaviour
 
     IEnumerator StartAnim(float wait, GameObject item)
     {
-        WaitForSeconds shortWait = new WaitForSeconds(wait);
-        yield return shortWait;
+        yield return new WaitForSeconds(wait);
         item.GetComponent<Animation>().Play();
     }
 

@@ -111,8 +111,7 @@ public partial class RCC_DashboardInputs : MonoBehaviour
 			int num = 0;
 			// Maps the gear index plus one to the gear number shown after "D"; any index outside
 			// 0..6 shows "D0".
-			int num2 = this.currentCarController.currentGear + 1;
-			switch (num2)
+			switch (this.currentCarController.currentGear + 1)
 			{
 			case 1:
 				num = 2;
@@ -229,6 +228,5 @@ public partial class RCC_DashboardInputs : MonoBehaviour
 	{
 		yield return new WaitForSeconds(10f);
 		GameObject.Find("UI/DashBoard/Fuel/Message").gameObject.SetActive(false);
-		yield break;
 	}
 }

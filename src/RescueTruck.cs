@@ -77,7 +77,7 @@ public class RescueTruck : MonoBehaviour
                 if (distance < minDistance)
                 {
                     minDistance = distance;
-                    areaName = $"{spawn.name}";
+                    areaName = spawn.name;
                     truckSpawn = spawn.Find("TruckSpawn").transform;
                 }
             }
@@ -107,7 +107,7 @@ public class RescueTruck : MonoBehaviour
             bool isReversed = false;
             foreach (Transform group in GameObject.Find("NavigationPath").transform)
             {
-                foreach (Transform navPath in group.GetComponent<Transform>().transform)
+                foreach (Transform navPath in group)
                 {
                     float distance = Vector3.Distance(navPath.position, PlayerCar.transform.position);
                     if (distance < minDistance)

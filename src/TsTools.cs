@@ -4,13 +4,12 @@ public class TsTools : MonoBehaviour {
 
 	public static string MoneyStr(float val, bool? showDecimal = null){
 		
-		bool temp = true;
 		if (val == 0) {
 			
 			return "€ 0,00";
 		}
 		// Decimals appear only when showDecimal is true. Null and false both give whole units.
-		if (showDecimal == temp && showDecimal != null) {
+		if (showDecimal == true) {
 		
 			return "€ " + string.Format ("{0:n}", val);
 		}
