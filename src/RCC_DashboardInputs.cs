@@ -17,7 +17,7 @@ public partial class RCC_DashboardInputs : MonoBehaviour
 	private TOD_Sky sky;
 	private bool isKmh = true;
 	private string[] _kmhStrings;
-	private int x;
+	private int ticks;
 	private WaitForSeconds shortWait = new WaitForSeconds(0.1f);
 	private float RPMNeedleRotation, KMHNeedleRotation, totalConsumption;
 	private bool messageShown, isFuelRunOut;
@@ -67,12 +67,12 @@ public partial class RCC_DashboardInputs : MonoBehaviour
 		{
 			this.GetValues();
 			// Clock, fuel and rescue checks run once every 70 ticks of shortWait, not every tick.
-			if (this.x == 70)
+			if (this.ticks == 70)
 			{
 				this.GetValues2();
-				this.x = 0;
+				this.ticks = 0;
 			}
-			this.x++;
+			this.ticks++;
 			yield return this.shortWait;
 		}
 	}
@@ -108,40 +108,40 @@ public partial class RCC_DashboardInputs : MonoBehaviour
 		}
 		if (!this.currentCarController.changingGear)
 		{
-			int num = 0;
+			int gear = 0;
 			// Maps the gear index plus one to the gear number shown after "D"; any index outside
 			// 0..6 shows "D0".
 			switch (this.currentCarController.currentGear + 1)
 			{
 			case 1:
-				num = 2;
+				gear = 2;
 				break;
 			case 2:
-				num = 5;
+				gear = 5;
 				break;
 			case 3:
-				num = 6;
+				gear = 6;
 				break;
 			case 4:
-				num = 8;
+				gear = 8;
 				break;
 			case 5:
-				num = 10;
+				gear = 10;
 				break;
 			case 6:
-				num = 11;
+				gear = 11;
 				break;
 			case 7:
-				num = 12;
+				gear = 12;
 				break;
 			}
 			if (this.isInside)
 			{
-				this.GearLabelInside.text = ((this.currentCarController.direction != 1) ? "R" : ("D" + num));
+				this.GearLabelInside.text = ((this.currentCarController.direction != 1) ? "R" : ("D" + gear));
 			}
 			else
 			{
-				this.GearLabel.text = ((this.currentCarController.direction != 1) ? "R" : ("D" + num));
+				this.GearLabel.text = ((this.currentCarController.direction != 1) ? "R" : ("D" + gear));
 			}
 		}
 		else if (this.isInside)
@@ -169,11 +169,11 @@ public partial class RCC_DashboardInputs : MonoBehaviour
 
 	private void GetValues2()
 	{
-		string text = ((int)this.sky.Cycle.Hour).ToString();
+		string hours = ((int)this.sky.Cycle.Hour).ToString();
 		// The fraction of the hour is cut to hundredths and then turned to minutes; for example
 		// 14.5 gives "14:30".
-		double num = (int)((this.sky.Cycle.Hour - Math.Floor(this.sky.Cycle.Hour)) * 100.0);
-		this.Hour.text = text + ":" + (num * 60.0 / 100.0).ToString("00");
+		double hundredths = (int)((this.sky.Cycle.Hour - Math.Floor(this.sky.Cycle.Hour)) * 100.0);
+		this.Hour.text = hours + ":" + (hundredths * 60.0 / 100.0).ToString("00");
 		// Each warning fires once each time the gauge falls below its mark, kept by the
 		// messageShown and isFuelRunOut flags, which clear while the gauge is above it.
 		if (this.FuelGuage.fillAmount >= 0.3)
@@ -217,14 +217,14 @@ public partial class RCC_DashboardInputs : MonoBehaviour
 
 	private void ShowFuelMessage()
 	{
-		Transform transform = this.FuelGuage.transform.parent.Find("Message").transform;
-		transform.Find("Image/Text").GetComponent<Text>().text = "Low fuel!";
-		transform.gameObject.SetActive(true);
-		base.StartCoroutine(this._ShowFuelMessage());
+		Transform message = this.FuelGuage.transform.parent.Find("Message").transform;
+		message.Find("Image/Text").GetComponent<Text>().text = "Low fuel!";
+		message.gameObject.SetActive(true);
+		base.StartCoroutine(this.HideFuelMessage());
 		this.messageShown = true;
 	}
 
-	private IEnumerator _ShowFuelMessage()
+	private IEnumerator HideFuelMessage()
 	{
 		yield return new WaitForSeconds(10f);
 		GameObject.Find("UI/DashBoard/Fuel/Message").gameObject.SetActive(false);

@@ -70,12 +70,12 @@ public partial class TruckDamage : MonoBehaviour
 
             // Each hit removes relative speed / 800 of the gauge; a 40 m/s impact takes 0.05 off a
             // full bar of 1.
-            float ener = damage.fillAmount - (collision.relativeVelocity.magnitude / 800f);
+            float health = damage.fillAmount - (collision.relativeVelocity.magnitude / 800f);
             // A remainder of 0.05 or less snaps to 0, so a nearly empty gauge is treated as
             // wrecked rather than leaving a sliver.
-            if (ener > 0.05)
+            if (health > 0.05)
             {
-                damage.fillAmount = ener;
+                damage.fillAmount = health;
             }
             else
             {
@@ -192,12 +192,12 @@ public partial class TruckDamage : MonoBehaviour
         t.Find("Image/Text").GetComponent<Text>().text = "Engine needs to be repaired!";
         t.gameObject.SetActive(true);
 
-        StartCoroutine(_ShowFuelMessage());
+        StartCoroutine(HideEngineMessage());
         messageShown = true;
     }
 
 
-    IEnumerator _ShowFuelMessage()
+    IEnumerator HideEngineMessage()
     {
         yield return new WaitForSeconds(10f);
         GameObject.Find("UI/DashBoard/TruckDamage/Message").gameObject.SetActive(false);

@@ -13,11 +13,11 @@ public partial class WeatherTs : MonoBehaviour
     Ligtning ligtning;
     float orjCoverage, orjAttenuation, orjBrightness, orjCloudBrightness, orjFog;
     float rainMinute, duration, intensity, currentIntensity, timer, minutes;
-    bool startRain, stopRain, isWiperSet, isWiperSet1;
+    bool startRain, stopRain, isWiperSlow, isWiperFast;
     Transform wipers;
     Material rainDrops;
-    WiperAnim anim, anim1;
-    Animator anmtr1, anmtr2;
+    WiperAnim wiper1, wiper2;
+    Animator wiper1Animator, wiper2Animator;
     WaitForSeconds shortWait = new WaitForSeconds(1f);
 
     private void Awake()
@@ -48,7 +48,7 @@ public partial class WeatherTs : MonoBehaviour
 
         intensity = Random.Range(0.6f, 1f);
 
-        StartCoroutine(Update1());
+        StartCoroutine(UpdateWeather());
     }
 
     private void Start()
@@ -63,13 +63,13 @@ public partial class WeatherTs : MonoBehaviour
         rainDrops = wipers.Find("Rain")
             .GetComponent<MeshRenderer>()
             .sharedMaterial;
-        anim = wipers.Find("Wiper1")
+        wiper1 = wipers.Find("Wiper1")
             .GetComponent<WiperAnim>();
-        anim1 = wipers.Find("Wiper2")
+        wiper2 = wipers.Find("Wiper2")
             .GetComponent<WiperAnim>();
-        anmtr1 = wipers.Find("Wiper1")
+        wiper1Animator = wipers.Find("Wiper1")
             .GetComponent<Animator>();
-        anmtr2 = wipers.Find("Wiper2")
+        wiper2Animator = wipers.Find("Wiper2")
             .GetComponent<Animator>();
     }
 
@@ -102,7 +102,7 @@ public partial class WeatherTs : MonoBehaviour
         }
     }
 
-    private IEnumerator Update1()
+    private IEnumerator UpdateWeather()
     {
         while (true)
         {
@@ -135,16 +135,16 @@ public partial class WeatherTs : MonoBehaviour
                 intensity = Random.Range(0.6f, 1f);
             }
 
-            if (!isWiperSet && wiperSpeed == 1)
+            if (!isWiperSlow && wiperSpeed == 1)
             {
                 wipers.Find("Wiper1")
                     .gameObject.SetActive(true);
                 wipers.Find("Wiper2")
                     .gameObject.SetActive(true);
-                isWiperSet = true;
-                isWiperSet1 = false;
-                anmtr1.speed = 0.7f;
-                anmtr2.speed = 0.7f;
+                isWiperSlow = true;
+                isWiperFast = false;
+                wiper1Animator.speed = 0.7f;
+                wiper2Animator.speed = 0.7f;
                 GetComponent<AudioSource>()
                     .pitch = 0.7f;
                 if (!GetComponent<AudioSource>()
@@ -155,16 +155,16 @@ public partial class WeatherTs : MonoBehaviour
                 }
             }
 
-            if (!isWiperSet1 && wiperSpeed == 2)
+            if (!isWiperFast && wiperSpeed == 2)
             {
                 wipers.Find("Wiper1")
                     .gameObject.SetActive(true);
                 wipers.Find("Wiper2")
                     .gameObject.SetActive(true);
-                isWiperSet1 = true;
-                isWiperSet = false;
-                anmtr1.speed = 1f;
-                anmtr2.speed = 1f;
+                isWiperFast = true;
+                isWiperSlow = false;
+                wiper1Animator.speed = 1f;
+                wiper2Animator.speed = 1f;
                 GetComponent<AudioSource>()
                     .pitch = 1f;
                 if (!GetComponent<AudioSource>()
@@ -175,12 +175,12 @@ public partial class WeatherTs : MonoBehaviour
                 }
             }
 
-            if ((isWiperSet || isWiperSet1) && wiperSpeed == 0)
+            if ((isWiperSlow || isWiperFast) && wiperSpeed == 0)
             {
-                isWiperSet = false;
-                isWiperSet1 = false;
-                anim1.off();
-                anim.off();
+                isWiperSlow = false;
+                isWiperFast = false;
+                wiper2.off();
+                wiper1.off();
                 GetComponent<AudioSource>()
                     .Stop();
             }
