@@ -43,18 +43,18 @@ public partial class JobFunctions : MonoBehaviour
             // Show job done
             GameObject jobDone = GameObject.Find("UI").transform.Find("JobDone").gameObject;
 
-            float rewardXP = Prefs.Job.Reward;
-            float parkingXP = 100;
+            float reward = Prefs.Job.Reward;
+            float parkingReward = 100;
             float damage = 0;
             // The XP for the cargo is a sixth of the money reward, e.g. a reward of 1200 gives 200
             // XP.
-            float cargoDamageSLP = Prefs.Job.Reward / 6;
-            float autoParkRewardSLP = 100;
-            float totalDamageSLP = 0;
+            float rewardXP = Prefs.Job.Reward / 6;
+            float parkingXP = 100;
+            float damageXP = 0;
             if (isAutoPark)
             {
-                  autoParkRewardSLP = 0;
                   parkingXP = 0;
+                  parkingReward = 0;
             }
             // TrailerDamage is a health fraction where 1 means no damage. Values below 0 count as
             // 0, so the penalty is never larger than a full wreck.
@@ -67,18 +67,18 @@ public partial class JobFunctions : MonoBehaviour
                   // number. For example, health 0.5 with a reward of 1000 gives -100, and the XP
                   // penalty is a third of that, about -33.
                   damage -= (1 - trailerHealth) * (Prefs.Job.Reward / 5);
-                  totalDamageSLP = damage / 3;
+                  damageXP = damage / 3;
             }
 
-            jobDone.transform.Find("Panel/Content/Reward").GetComponent<Text>().text = TsTools.MoneyStr(rewardXP);
-            jobDone.transform.Find("Panel/Content/Park").GetComponent<Text>().text = parkingXP != 0 ? TsTools.MoneyStr(parkingXP) : "-";
+            jobDone.transform.Find("Panel/Content/Reward").GetComponent<Text>().text = TsTools.MoneyStr(reward);
+            jobDone.transform.Find("Panel/Content/Park").GetComponent<Text>().text = parkingReward != 0 ? TsTools.MoneyStr(parkingReward) : "-";
             jobDone.transform.Find("Panel/Content/Damage").GetComponent<Text>().text = TsTools.MoneyStr(damage);
-            jobDone.transform.Find("Panel/Content/Total").GetComponent<Text>().text = TsTools.MoneyStr(rewardXP + parkingXP + damage);
+            jobDone.transform.Find("Panel/Content/Total").GetComponent<Text>().text = TsTools.MoneyStr(reward + parkingReward + damage);
 
-            jobDone.transform.Find("Panel/Content/RewardXP").GetComponent<Text>().text = TsTools.NumberStr(cargoDamageSLP) + " XP";
-            jobDone.transform.Find("Panel/Content/ParkXP").GetComponent<Text>().text = autoParkRewardSLP != 0 ? TsTools.NumberStr(autoParkRewardSLP) + " XP" : "-";
-            jobDone.transform.Find("Panel/Content/DamageXP").GetComponent<Text>().text = TsTools.NumberStr(totalDamageSLP) + " XP";
-            jobDone.transform.Find("Panel/Content/TotalXP").GetComponent<Text>().text = TsTools.NumberStr(cargoDamageSLP + autoParkRewardSLP + totalDamageSLP) + " XP";
+            jobDone.transform.Find("Panel/Content/RewardXP").GetComponent<Text>().text = TsTools.NumberStr(rewardXP) + " XP";
+            jobDone.transform.Find("Panel/Content/ParkXP").GetComponent<Text>().text = parkingXP != 0 ? TsTools.NumberStr(parkingXP) + " XP" : "-";
+            jobDone.transform.Find("Panel/Content/DamageXP").GetComponent<Text>().text = TsTools.NumberStr(damageXP) + " XP";
+            jobDone.transform.Find("Panel/Content/TotalXP").GetComponent<Text>().text = TsTools.NumberStr(rewardXP + parkingXP + damageXP) + " XP";
 
             // The distance shown and added to the totals is jitted by a random value from -10 up
             // to 9 km, since the int overload of Range excludes the upper bound.
@@ -92,7 +92,7 @@ public partial class JobFunctions : MonoBehaviour
             jobDone.transform.Find("Panel/Top/Time/Text").GetComponent<Text>().text = t.Days + "d " + t.Hours + "h " + t.Minutes + "m";
             GameObject.Find("UI/DashBoard/BottomBg/CurrentJob").GetComponent<Text>().text = string.Empty;
 
-            Prefs.Money = Prefs.Money + rewardXP + parkingXP + damage;
+            Prefs.Money = Prefs.Money + reward + parkingReward + damage;
             // The values from before the job are kept in fields so Update can animate from them
             // toward the new Xp and Level.
             lvlBefore = Prefs.Level;
@@ -103,7 +103,7 @@ public partial class JobFunctions : MonoBehaviour
 
             // A penalty can make levelXP negative. In that case Xp can fall below zero, because
             // only the level-up branch wraps it.
-            int levelXP = (int)(cargoDamageSLP + autoParkRewardSLP + totalDamageSLP);
+            int levelXP = (int)(rewardXP + parkingXP + damageXP);
             // Integer division: xpBefore 900, levelXP 250 and xpToLevelUp 500 give 2 levels with
             // 150 XP left over. Every level is treated as costing the current threshold.
             if ((xpBefore + levelXP) / xpToLevelUp >= 1)
@@ -123,7 +123,7 @@ public partial class JobFunctions : MonoBehaviour
 
             Prefs.CompetedJobs++;
             Prefs.DistanceDriven += jobDistance;
-            Prefs.MoneyEarnt += rewardXP + parkingXP + damage;
+            Prefs.MoneyEarnt += reward + parkingReward + damage;
             // Resets the trailer to full health for the next job.
             Prefs.TrailerDamage = 1;
 
@@ -163,65 +163,65 @@ public partial class JobFunctions : MonoBehaviour
 
                   // iOS and other platforms report the same achievement under different IDs, so
                   // each report below picks one by this flag.
-                  bool isTRUEIOS = Application.platform == RuntimePlatform.IPhonePlayer;
+                  bool isIOS = Application.platform == RuntimePlatform.IPhonePlayer;
 
                   // Each PlayerPrefs flag is set only after a successful report. A failed report
                   // leaves the flag at 0 and is sent again after the next job.
                   if (Prefs.CompetedJobs >= 1 && PlayerPrefs.GetInt("ondsad3k3kk3xylcn", 0) == 0)
                   {
-                        Social.ReportProgress((!isTRUEIOS ? "ontheroad" : "ACHIEVEMENT_ON_THE_ROAD_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("ondsad3k3kk3xylcn", 1); } });
+                        Social.ReportProgress((!isIOS ? "ontheroad" : "ACHIEVEMENT_ON_THE_ROAD_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("ondsad3k3kk3xylcn", 1); } });
                   }
 
                   if (Prefs.CompetedJobs >= 20 && PlayerPrefs.GetInt("ask3xx45abdkl", 0) == 0)
                   {
-                        Social.ReportProgress((!isTRUEIOS ? "enthusiastic" : "ACHIEVEMENT_ENTHUSIASTIC_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("ask3xx45abdkl", 1); } });
+                        Social.ReportProgress((!isIOS ? "enthusiastic" : "ACHIEVEMENT_ENTHUSIASTIC_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("ask3xx45abdkl", 1); } });
                   }
 
                   if (Prefs.CompetedJobs >= 50 && PlayerPrefs.GetInt("asds323fftgyaner", 0) == 0)
                   {
-                        Social.ReportProgress((!isTRUEIOS ? "workaholic" : "ACHIEVEMENT_WORKAHOLIC_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("asds323fftgyaner", 1); } });
+                        Social.ReportProgress((!isIOS ? "workaholic" : "ACHIEVEMENT_WORKAHOLIC_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("asds323fftgyaner", 1); } });
                   }
 
 
                   if (Prefs.DistanceDriven >= 1000 && PlayerPrefs.GetInt("r2rkzasd23kbardak", 0) == 0)
                   {
-                        Social.ReportProgress((!isTRUEIOS ? "newbiedriver" : "ACHIEVEMENT_NEWBIE_DRIVER_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("r2rkzasd23kbardak", 1); } });
+                        Social.ReportProgress((!isIOS ? "newbiedriver" : "ACHIEVEMENT_NEWBIE_DRIVER_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("r2rkzasd23kbardak", 1); } });
                   }
 
                   if (Prefs.DistanceDriven >= 5000 && PlayerPrefs.GetInt("asd223l23llosmn2saetr", 0) == 0)
                   {
-                        Social.ReportProgress((!isTRUEIOS ? "traveler2" : "ACHIEVEMENT_TRAVELER_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("asd223l23llosmn2saetr", 1); } });
+                        Social.ReportProgress((!isIOS ? "traveler2" : "ACHIEVEMENT_TRAVELER_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("asd223l23llosmn2saetr", 1); } });
                   }
 
                   if (Prefs.DistanceDriven >= 10000 && PlayerPrefs.GetInt("asd23asmtnssmmskx34", 0) == 0)
                   {
-                        Social.ReportProgress((!isTRUEIOS ? "kingoftheroads" : "ACHIEVEMENT_KING_OF_THE_ROADS_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("asd23asmtnssmmskx34", 1); } });
+                        Social.ReportProgress((!isIOS ? "kingoftheroads" : "ACHIEVEMENT_KING_OF_THE_ROADS_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("asd23asmtnssmmskx34", 1); } });
                   }
 
                   if (Prefs.Level >= 3 && PlayerPrefs.GetInt("23mmasdm23bergksadse", 0) == 0)
                   {
-                        Social.ReportProgress((!isTRUEIOS ? "beginner" : "ACHIEVEMENT_BEGINNER_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("23mmasdm23bergksadse", 1); } });
+                        Social.ReportProgress((!isIOS ? "beginner" : "ACHIEVEMENT_BEGINNER_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("23mmasdm23bergksadse", 1); } });
                   }
 
                   if (Prefs.Level >= 7 && PlayerPrefs.GetInt("eldifsadm3m4mdsfm", 0) == 0)
                   {
-                        Social.ReportProgress((!isTRUEIOS ? "trucker2" : "ACHIEVEMENT_TRUCKER_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("eldifsadm3m4mdsfm", 1); } });
+                        Social.ReportProgress((!isIOS ? "trucker2" : "ACHIEVEMENT_TRUCKER_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("eldifsadm3m4mdsfm", 1); } });
                   }
 
                   if (Prefs.Level >= 12 && PlayerPrefs.GetInt("oyna52ma34bilader", 0) == 0)
                   {
-                        Social.ReportProgress((!isTRUEIOS ? "expert" : "ACHIEVEMENT_EXPERT_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("oyna52ma34bilader", 1); } });
+                        Social.ReportProgress((!isIOS ? "expert" : "ACHIEVEMENT_EXPERT_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("oyna52ma34bilader", 1); } });
                   }
 
                   if (Prefs.MoneyEarnt >= 200000 && PlayerPrefs.GetInt("isi423cnebak", 0) == 0)
                   {
-                        Social.ReportProgress((!isTRUEIOS ? "businessman" : "ACHIEVEMENT_BUSINESSMAN_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("isi423cnebak", 1); } });
+                        Social.ReportProgress((!isIOS ? "businessman" : "ACHIEVEMENT_BUSINESSMAN_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("isi423cnebak", 1); } });
                   }
 
 
                   if (Prefs.MoneyEarnt >= 500000 && PlayerPrefs.GetInt("hadihadi233", 0) == 0)
                   {
-                        Social.ReportProgress((!isTRUEIOS ? "wealthy" : "ACHIEVEMENT_WEALTHY_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("hadihadi233", 1); } });
+                        Social.ReportProgress((!isIOS ? "wealthy" : "ACHIEVEMENT_WEALTHY_ID"), 100.0f, (bool success) => { if (success) { PlayerPrefs.SetInt("hadihadi233", 1); } });
                   }
 
 
