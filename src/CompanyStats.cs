@@ -8,31 +8,31 @@ public class CompanyStats : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        int tb = 0;
-        int tbb = 0;
+        int trucksOwned = 0;
+        int trailersOwned = 0;
         // Fixed lists of truck and trailer keys give the "owned/total" figures. Trailers are
         // checked with the same GetTruckBought call.
-        string[] trks = new string[] { "Renault", "Daf", "Iveco", "Volvo", "Ford", "Mercedes", "Scania" };
-        string[] trlrs = new string[] { "CurtainSide", "Container", "FoodTank", "CementTank", "Refrigerated", "Woods", "FlatBed", "CarTransporter", "OpenTop", "Gooseneck", "Tipper", "Overweight" };
-        foreach (string trck in trks)
+        string[] trucks = new string[] { "Renault", "Daf", "Iveco", "Volvo", "Ford", "Mercedes", "Scania" };
+        string[] trailers = new string[] { "CurtainSide", "Container", "FoodTank", "CementTank", "Refrigerated", "Woods", "FlatBed", "CarTransporter", "OpenTop", "Gooseneck", "Tipper", "Overweight" };
+        foreach (string truck in trucks)
         {
-            if (Prefs.GetTruckBought(trck))
+            if (Prefs.GetTruckBought(truck))
             {
-                tb += 1;
+                trucksOwned += 1;
             }
         }
 
-        foreach (string trlr in trlrs)
+        foreach (string trailer in trailers)
         {
-            if (Prefs.GetTruckBought(trlr))
+            if (Prefs.GetTruckBought(trailer))
             {
-                tbb += 1;
+                trailersOwned += 1;
             }
         }
 
         transform.Find("Content/Name").GetComponent<Text>().text = Prefs.Player;
-        transform.Find("Content/Vals/TrucksVal").GetComponent<Text>().text = tb.ToString() + "/" + trks.Length.ToString();
-        transform.Find("Content/Vals/TrailersVal").GetComponent<Text>().text = tbb.ToString() + "/" + trlrs.Length.ToString();
+        transform.Find("Content/Vals/TrucksVal").GetComponent<Text>().text = trucksOwned.ToString() + "/" + trucks.Length.ToString();
+        transform.Find("Content/Vals/TrailersVal").GetComponent<Text>().text = trailersOwned.ToString() + "/" + trailers.Length.ToString();
         transform.Find("Content/Vals/JobsVal").GetComponent<Text>().text = Prefs.CompetedJobs.ToString();
         transform.Find("Content/Vals/MoneyEarnedVal").GetComponent<Text>().text = TsTools.MoneyStr(Prefs.MoneyEarnt);
         transform.Find("Content/Vals/MoneySpentVal").GetComponent<Text>().text = TsTools.MoneyStr(Prefs.MoneySpent);

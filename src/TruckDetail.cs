@@ -63,10 +63,10 @@ public partial class TruckDetail : MonoBehaviour
             truck.tag = "Untagged";
             // Moves the whole hierarchy to the "Upgrade" layer and clears tags, so the preview is
             // separate from gameplay objects that look for tagged or layered trucks.
-            int uni = LayerMask.NameToLayer("Upgrade");
+            int upgradeLayer = LayerMask.NameToLayer("Upgrade");
             foreach (Transform t in truck.GetComponentsInChildren<Transform>(true))
             {
-                t.gameObject.layer = uni;
+                t.gameObject.layer = upgradeLayer;
                 t.tag = "Untagged";
             }
 
@@ -151,8 +151,8 @@ public partial class TruckDetail : MonoBehaviour
         // Runs on every open so the Owned and Price labels follow purchases made since the last
         // visit. Every option name other than Remove and Close must parse as an int, or int.Parse
         // throws.
-        string[] ss = new string[] { "Middle", "Bottom", "Top" };
-        foreach (string s in ss)
+        string[] slots = new string[] { "Middle", "Bottom", "Top" };
+        foreach (string s in slots)
         {
             foreach (Transform child in transform.Find("Options/" + s))
             {
@@ -361,10 +361,10 @@ public partial class TruckDetail : MonoBehaviour
         // Resources path Truck/Upgrade/{type}/{item}. A missing prefab makes Instantiate fail.
         GameObject go = Instantiate(Resources.Load("Truck/Upgrade/" + type + "/" + item), truck.transform.Find("Chassis/" + (type == "Top" ? "Head/" : string.Empty) + "Upgrade/" + type)) as GameObject;
 
-        int uni = LayerMask.NameToLayer("Upgrade");
+        int upgradeLayer = LayerMask.NameToLayer("Upgrade");
         foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
         {
-            t.gameObject.layer = uni;
+            t.gameObject.layer = upgradeLayer;
         }
 
         if (type == "Bottom")
@@ -382,14 +382,14 @@ public partial class TruckDetail : MonoBehaviour
 
         // The item is the selection whether or not a placement entry matches this truck and item;
         // the entry only places it. Without one, the model stays at the prefab's default transform.
-        Custom.UpgradePos[] bps = type == "Top" ? Custom.TopItemsPos : type == "Middle" ? Custom.MiddleItemsPos : Custom.BottomItemsPos;
-        foreach (Custom.UpgradePos bp in bps)
+        Custom.UpgradePos[] placements = type == "Top" ? Custom.TopItemsPos : type == "Middle" ? Custom.MiddleItemsPos : Custom.BottomItemsPos;
+        foreach (Custom.UpgradePos placement in placements)
         {
-            if (bp.truck == Prefs.CurrentTruck && item == bp.item)
+            if (placement.truck == Prefs.CurrentTruck && item == placement.item)
             {
-                go.transform.localPosition = bp.pos;
-                go.transform.localRotation = Quaternion.Euler(bp.rot);
-                go.transform.localScale = bp.scale;
+                go.transform.localPosition = placement.pos;
+                go.transform.localRotation = Quaternion.Euler(placement.rot);
+                go.transform.localScale = placement.scale;
                 break;
             }
         }

@@ -34,25 +34,25 @@ public partial class TruckList : MonoBehaviour
         // Scroll back to the top on every open, even when the cached list is reused below.
         transform.Find("ScrollView/Viewport/Content").GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
 
-        int hl = Prefs.Level;
+        int level = Prefs.Level;
 
         // The rebuild is skipped only when the list was already built for the same level.
         // Ownership changes made by Buy and BuyTrailer are patched into the existing rows, so they
         // do not need a rebuild.
-        if (isListSet && lastLevel == hl)
+        if (isListSet && lastLevel == level)
             return;
 
-        lastLevel = hl;
+        lastLevel = level;
 
         // Destroy only takes effect at the end of the frame, so old rows still sit beside the new
         // ones until then. Row lookups by name should run only after that frame.
         foreach (Transform child in transform.Find("ScrollView/Viewport/Content"))
             Destroy(child.gameObject);
 
-        // aa is the y offset of the current row and bb is the column (1 or 2). Trucks go two per
+        // rowY is the y offset of the current row and column is 1 or 2. Trucks go two per
         // row, at x 50 and x 520, and rows step down by 210.
-        int aa = -200;
-        int bb = 1;
+        int rowY = -200;
+        int column = 1;
 
         foreach (Truck t in Trucks)
         {
@@ -62,14 +62,14 @@ public partial class TruckList : MonoBehaviour
             if (Prefs.CurrentTruck == t.Name)
                 truckObj.transform.Find("Header/Driving").gameObject.SetActive(true);
 
-            // An odd bb means the left column. With three trucks the positions are (50,-200),
+            // An odd column is the left one. With three trucks the positions are (50,-200),
             // (520,-200) and (50,-410).
-            truckObj.GetComponent<RectTransform>().anchoredPosition = new Vector2((bb % 2 != 0 ? 50 : 520), aa);
+            truckObj.GetComponent<RectTransform>().anchoredPosition = new Vector2((column % 2 != 0 ? 50 : 520), rowY);
             truckObj.transform.Find("Truck").GetComponent<Image>().sprite = t.Image;
 
             if (!Prefs.GetTruckBought(t.Name))
             {
-                if (t.Level > hl)
+                if (t.Level > level)
                 {
                     truckObj.transform.Find("Lvl").gameObject.SetActive(true);
                     truckObj.transform.Find("Lvl/Text").GetComponent<Text>().text = "Lvl " + t.Level;
@@ -92,14 +92,14 @@ public partial class TruckList : MonoBehaviour
             truckObj.GetComponent<Button>().onClick.RemoveAllListeners();
             truckObj.GetComponent<Button>().onClick.AddListener(() => ShowDetail(t.Name));
 
-            bb++;
+            column++;
 
             // After the second column, wrap back to column 1 and move down one row.
-            if (bb == 3)
+            if (column == 3)
             {
-                bb = 1;
+                column = 1;
 
-                aa += -210;
+                rowY += -210;
             }
         }
 
@@ -113,7 +113,7 @@ public partial class TruckList : MonoBehaviour
             Destroy(child.gameObject);
 
         // Trailers use a single column starting at y -140, with a 150 step between rows.
-        aa = -140;
+        rowY = -140;
 
         foreach (Truck t in Trailers)
         {
@@ -121,7 +121,7 @@ public partial class TruckList : MonoBehaviour
             obj.SetActive(true);
 
             obj.name = t.Name;
-            obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(25f, aa);
+            obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(25f, rowY);
             obj.transform.Find("Header/Text").GetComponent<Text>().text = t.Name;
             obj.transform.Find("Truck").GetComponent<Image>().sprite = t.Image;
 
@@ -131,7 +131,7 @@ public partial class TruckList : MonoBehaviour
 
             if (!Prefs.GetTruckBought(t.Name))
             {
-                if (t.Level > hl)
+                if (t.Level > level)
                 {
                     obj.transform.Find("Lvl").gameObject.SetActive(true);
                     obj.transform.Find("Lvl/Text").GetComponent<Text>().text = "Lvl " + t.Level;
@@ -152,9 +152,9 @@ public partial class TruckList : MonoBehaviour
                 obj.transform.Find("Price/Value").gameObject.SetActive(false);
             }
 
-            bb++;
+            column++;
 
-            aa += -150;
+            rowY += -150;
         }
 
         // Each trailer takes one full row, so the height is the count times 150, plus 20. Four
@@ -434,8 +434,8 @@ public partial class TruckList : MonoBehaviour
                     t.transform.Find("Static").gameObject.SetActive(true);
                     GameObject.FindWithTag("Trailer").GetComponent<RCC_TruckTrailer>().carController = t.GetComponent<RCC_CarControllerV3>();
 
-                    foreach (Transform ss in GameObject.FindWithTag("Trailer").transform.Find("Wheel Colliders").transform)
-                        ss.GetComponent<RCC_WheelCollider>().SetCarController();
+                    foreach (Transform wheel in GameObject.FindWithTag("Trailer").transform.Find("Wheel Colliders").transform)
+                        wheel.GetComponent<RCC_WheelCollider>().SetCarController();
                 }
 
                 if (GameObject.Find("Truck/Arrow"))
@@ -445,8 +445,8 @@ public partial class TruckList : MonoBehaviour
                     GameObject.Find("Truck/TrafficSpawner").transform.parent = t.transform;
 
                 if (GameObject.Find("TrafficCarsContainer"))
-                    foreach (Transform ss in GameObject.Find("TrafficCarsContainer").transform)
-                        ss.GetComponent<TSSimpleCar2>().UpdateTS();
+                    foreach (Transform car in GameObject.Find("TrafficCarsContainer").transform)
+                        car.GetComponent<TSSimpleCar2>().UpdateTS();
 
                 GameObject.Find("UI/DashBoard/TruckDamage/Radial").GetComponent<Image>().fillAmount = Prefs.TruckDamage;
 
@@ -506,13 +506,13 @@ public partial class TruckList : MonoBehaviour
     /// This builds a static preview of the truck's chassis and wheels under the menu tractor. It
     /// runs once until isNavTruckSet is cleared.
     /// </summary>
-    public void SetNavTruck(string Truck)
+    public void SetNavTruck(string truckName)
     {
         if (isNavTruckSet)
             return;
 
-        GameObject TruckObj = Resources.Load("Truck/" + Truck) as GameObject;
-        GameObject Chassis = TruckObj.transform.Find("Chassis").gameObject;
+        GameObject truckPrefab = Resources.Load("Truck/" + truckName) as GameObject;
+        GameObject Chassis = truckPrefab.transform.Find("Chassis").gameObject;
 
         // Every child except Shadow is cleared, so only one preview exists at a time.
         foreach (Transform child in GameObject.Find("Assets/MenuNavigation/Tractor").transform)
@@ -520,15 +520,15 @@ public partial class TruckList : MonoBehaviour
                 Destroy(child.gameObject);
 
         GameObject clone = new GameObject();
-        clone.name = Truck;
+        clone.name = truckName;
         clone.transform.parent = GameObject.Find("Assets/MenuNavigation/Tractor").transform;
         // The scale and the 90-degree X rotation place the model in the menu view.
         clone.transform.localScale = new Vector3(7, 7, 7);
         clone.transform.localPosition = new Vector3(0, 0, 3.94f);
         clone.transform.localRotation = Quaternion.Euler(90, 0, 0);
 
-        Instantiate(TruckObj.transform.Find("Chassis"), clone.transform);
-        Instantiate(TruckObj.transform.Find("Wheel Models"), clone.transform);
+        Instantiate(truckPrefab.transform.Find("Chassis"), clone.transform);
+        Instantiate(truckPrefab.transform.Find("Wheel Models"), clone.transform);
 
         // The physics, joint and collider parts are stripped from the copy so that it stays a
         // visual model only.
