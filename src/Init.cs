@@ -18,7 +18,7 @@ public partial class Init : MonoBehaviour
     public bool setMobileButtons;
     public bool RememberPosition;
     public TOD_Sky sky;
-    public float _navYuzde;
+    public float navPercent;
 
     VehicleCameraController vcc;
     GameObject truck;
@@ -37,8 +37,8 @@ public partial class Init : MonoBehaviour
 
     bool isInside, isInterior, startAnimate, isMapSet, isLoaded, isEngineStarted, isCamActivated, isTrailer;
     bool isColorGradingOn, isBloomOn, daySet, nightSet, isEnabled = true;
-    float clor = 1f;
-    float t, exposure, lerp;
+    float overlayAlpha = 1f;
+    float followSpeed, exposure, lastLerpValue;
     Vector3 animateTo;
     WaitForSeconds shortWait = new WaitForSeconds(1f);
 
@@ -556,7 +556,7 @@ public partial class Init : MonoBehaviour
         _percTotatlKm = 0;
         _navPercTotalLength = 0;
         _navPercFinishedLength = 0;
-        _navYuzde = 0;
+        navPercent = 0;
         StopCoroutine(CalculateLeftLength());
         NavPercImage.gameObject.SetActive(false);
         Destroy(_navPath.gameObject);
@@ -632,19 +632,19 @@ public partial class Init : MonoBehaviour
                 // toward the total in CalculateNavigationLength.
                 if (!_item.name.Contains("-"))
                 {
-                    bool t_completed = false;
+                    bool t_tracked = false;
                     NavPercentage t_navperc = new NavPercentage();
                     foreach (var item in navperc)
                     {
                         if (item.Name == _item.name)
                         {
-                            t_completed = true;
+                            t_tracked = true;
                             t_navperc = item;
                             break;
                         }
                     }
 
-                    if (t_completed && t_navperc.Completed)
+                    if (t_tracked && t_navperc.Completed)
                     {
                         _lenght += t_navperc.Lenght;
                     }
@@ -657,23 +657,23 @@ public partial class Init : MonoBehaviour
                         // reference point and the TF is mirrored below.
                         if ((t_NavPath && !t_NavPath.IsArrowsStraight) || _item.name.ToLower().Contains("enter"))
                             t_straight = false;
-                        Vector3 t_TEST = new Vector3();
+                        Vector3 t_reference = new Vector3();
                         if (t_straight)
                         {
-                            t_TEST = _item.GetChild(0).transform.position;
+                            t_reference = _item.GetChild(0).transform.position;
                         }
                         else
                         {
-                            t_TEST = _item.GetChild(_item.childCount - 1).transform.position;
+                            t_reference = _item.GetChild(_item.childCount - 1).transform.position;
                         }
-                        Vector3 t_TEST1;
-                        if (!t_completed)
+                        Vector3 t_toReference;
+                        if (!t_tracked)
                         {
-                            t_TEST1 = t_TEST - truck.transform.position;
+                            t_toReference = t_reference - truck.transform.position;
                             // A piece not yet tracked starts counting only once the truck is
                             // within 120 units of its reference point. Pieces already in navperc
                             // skip this check.
-                            if (t_TEST1.magnitude >= 120)
+                            if (t_toReference.magnitude >= 120)
                                 continue;
                         }
 
@@ -689,17 +689,17 @@ public partial class Init : MonoBehaviour
 
                         if (p > 0)
                         {
-                            if (!t_completed)
+                            if (!t_tracked)
                             {
                                 t_navperc = new NavPercentage { Name = _item.name, Completed = false, Lenght = t_spline.Length };
                                 navperc.Add(t_navperc);
-                                t_completed = true;
+                                t_tracked = true;
                             }
 
                             // NavPercentage is a class, so setting Completed here updates the same
                             // entry held in navperc. Once flagged, the piece adds its stored full
                             // length and is no longer sampled.
-                            if (t_completed)
+                            if (t_tracked)
                             {
                                 if (p >= 0.99)
                                     t_navperc.Completed = true;
@@ -717,14 +717,14 @@ public partial class Init : MonoBehaviour
             // Percent of the route covered. With a total length of 2000 and 500 covered: 100 -
             // (1500 / 2000 * 100) = 25. With Prefs.Job.Km at 80 the label then shows 80 - 80 / 100
             // * 25 = 60 KM. The total comes from CalculateNavigationLength.
-            _navYuzde = 100 - ((_navPercTotalLength - _lenght) / _navPercTotalLength * 100);
+            navPercent = 100 - ((_navPercTotalLength - _lenght) / _navPercTotalLength * 100);
 
             if (isInside)
-                KMLeftInside.text = Mathf.Floor((_percTotatlKm - _percTotatlKm / 100 * _navYuzde)) + " KM";
+                KMLeftInside.text = Mathf.Floor((_percTotatlKm - _percTotatlKm / 100 * navPercent)) + " KM";
             else
-                KMLeft.text = Mathf.Floor((_percTotatlKm - _percTotatlKm / 100 * _navYuzde)) + " KM";
+                KMLeft.text = Mathf.Floor((_percTotatlKm - _percTotatlKm / 100 * navPercent)) + " KM";
 
-            NavPercImage.fillAmount = _navYuzde / 100;
+            NavPercImage.fillAmount = navPercent / 100;
         }
 
     }
@@ -780,10 +780,10 @@ public partial class Init : MonoBehaviour
             // The alpha moves a deltaTime fraction of the way to 0 each frame. At 60 fps that is
             // about 1.7% of what remains per frame. The overlay is destroyed once alpha drops
             // below 0.05.
-            clor = Mathf.Lerp(clor, 0, Time.deltaTime);
-            Transition.GetComponent<Image>().color = new Color(0, 0, 0, clor);
+            overlayAlpha = Mathf.Lerp(overlayAlpha, 0, Time.deltaTime);
+            Transition.GetComponent<Image>().color = new Color(0, 0, 0, overlayAlpha);
 
-            if (clor < 0.05f)
+            if (overlayAlpha < 0.05f)
             {
                 Destroy(Transition);
                 isLoaded = true;
@@ -791,7 +791,7 @@ public partial class Init : MonoBehaviour
 
             // The rest of Update, including the intro camera, waits until the overlay is mostly
             // faded.
-            if (clor > 0.7f)
+            if (overlayAlpha > 0.7f)
                 return;
         }
 
@@ -809,11 +809,11 @@ public partial class Init : MonoBehaviour
                 transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(15f, truck.transform.eulerAngles.y, 0), Time.deltaTime * 4);
                 // The follow speed creeps toward 50, so the camera catches up faster the longer
                 // this phase lasts.
-                t = Mathf.Lerp(t, 50, Time.deltaTime / 100);
+                followSpeed = Mathf.Lerp(followSpeed, 50, Time.deltaTime / 100);
 
                 // The camera aims behind the truck: at the orbit distance when a trailer is
                 // attached, otherwise 10 units.
-                transform.position = Vector3.Slerp(transform.position, truck.transform.position + transform.rotation * new Vector3(0f, 1.2f, isTrailer ? -(vcc.mouseOrbit.distance + vcc.mouseOrbit._distance) : -10), Time.deltaTime * t);
+                transform.position = Vector3.Slerp(transform.position, truck.transform.position + transform.rotation * new Vector3(0f, 1.2f, isTrailer ? -(vcc.mouseOrbit.distance + vcc.mouseOrbit._distance) : -10), Time.deltaTime * followSpeed);
                 GetComponent<Camera>().fieldOfView = Mathf.Lerp(GetComponent<Camera>().fieldOfView, 60, Time.deltaTime * 1.8f);
 
                 // A Lerp never quite reaches 60, so it is snapped and control goes to the camera
@@ -897,7 +897,7 @@ public partial class Init : MonoBehaviour
         float duration = 1f;
         float timeElapsed = 0f;
         Transform t = truck.transform.Find("Chassis/Head").transform;
-        Quaternion translation = t.localRotation;
+        Quaternion savedRotation = t.localRotation;
         while (timeElapsed < duration)
         {
             Quaternion tempQ = t.localRotation;
@@ -921,7 +921,7 @@ public partial class Init : MonoBehaviour
             yield return null;
         }
 
-        t.localRotation = translation;
+        t.localRotation = savedRotation;
         // Setting this moves Update from the approach phase to the follow phase.
         isEngineStarted = true;
 
@@ -1092,7 +1092,7 @@ public partial class Init : MonoBehaviour
             // has changed since the last call.
             if (!nightSet || !daySet)
             {
-                if (lerp != sky.LerpValue)
+                if (lastLerpValue != sky.LerpValue)
                 {
                     // Exposure is 1.5 - 1.5 * LerpValue. For example, 0 gives 1.5, 0.5 gives 0.75
                     // and 1 gives 0. Values at or below 0.01 snap to 0.
@@ -1117,7 +1117,7 @@ public partial class Init : MonoBehaviour
             }
         }
 
-        lerp = sky.LerpValue;
+        lastLerpValue = sky.LerpValue;
 
         if (sky.IsNight)
         {

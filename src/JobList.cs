@@ -13,7 +13,7 @@ public partial class JobList : MonoBehaviour
 
     List<Job> jobs = new List<Job>();
     TruckList.Truck[] trailers;
-    int wfs = 3;
+    int secondsLeft = 3;
     bool canRefresh;
     string city;
     int lastJobID;
@@ -21,7 +21,7 @@ public partial class JobList : MonoBehaviour
     Transform tractor;
     OrbitMap orbitNav;
     Vector3 tracPos, newTracPos;
-    bool isDirectionCorrect, _update;
+    bool isDirectionCorrect, isPlacingTractor;
     float pos;
 
     public static IEnumerator WaitForRealTime(float delay)
@@ -43,17 +43,17 @@ public partial class JobList : MonoBehaviour
         public Sprite TrailerSprite;
     }
     /// <summary>
-    /// Counts wfs down once per real second and updates the label. At 0 it hides the block and
-    /// resets to 3, so every countdown runs 3 seconds from a full counter.
+    /// Counts secondsLeft down once per real second and updates the label. At 0 it hides the block
+    /// and resets to 3, so every countdown runs 3 seconds from a full counter.
     /// </summary>
     IEnumerator SetBlock() {
         yield return StartCoroutine(WaitForRealTime(1f));
-        wfs --;
-        this.transform.Find("Jobs/Header/Block/Text").GetComponent<Text>().text = wfs.ToString();
-        if(wfs == 0) {
+        secondsLeft --;
+        this.transform.Find("Jobs/Header/Block/Text").GetComponent<Text>().text = secondsLeft.ToString();
+        if(secondsLeft == 0) {
             this.transform.Find("Jobs/Header/Block").gameObject.SetActive(false);
             this.transform.Find("Jobs/Header/Block/Text").GetComponent<Text>().text = 3.ToString();
-            wfs = 3;
+            secondsLeft = 3;
         } else {
             StartCoroutine(SetBlock());
         }
@@ -97,16 +97,16 @@ public partial class JobList : MonoBehaviour
             // ordered by level. If the level is below every trailer, maxLevelTrailer is 0 and
             // Random.Range(0, 0) returns 0.
             rand = Random.Range(0, maxLevelTrailer);
-            int ii = 0;
+            int tries = 0;
             // Tries up to 11 times to avoid giving two jobs the same trailer, then keeps the
             // duplicate. When there are more jobs than unlocked trailers, repeats are unavoidable.
             while (levelList.Contains(rand))
             {
                 rand = Random.Range(0, maxLevelTrailer);
-                ii += 1;
-                if (ii > 10)
+                tries += 1;
+                if (tries > 10)
                 {
-                    ii = 0;
+                    tries = 0;
                     break;
                 }
             }
@@ -480,14 +480,14 @@ public partial class JobList : MonoBehaviour
         {
             string endPoint = Prefs.Job.To;
             string startPoint = Prefs.Job.From;
-            CurvySpline _CurvySpline = null;
+            CurvySpline routeSpline = null;
             isDirectionCorrect = false;
             foreach (Transform item in GameObject.Find("Assets/MenuNavigation/Navs").transform)
             {
                 if (item.name.Contains(endPoint) && item.name.Contains(startPoint))
                 {
                     item.gameObject.SetActive(true);
-                    _CurvySpline = item.GetComponent<CurvySpline>();
+                    routeSpline = item.GetComponent<CurvySpline>();
                     // Route splines are named with their start city first. When the job runs the
                     // other way, the tractor marker follows the spline backward.
                     if (item.name.StartsWith(startPoint))
@@ -503,7 +503,7 @@ public partial class JobList : MonoBehaviour
 
             GameObject.Find("Assets/MenuNavigation/Canvas/Pins/" + endPoint + "/To").gameObject.SetActive(true);
             GameObject.Find("Assets/MenuNavigation/Canvas/Pins/" + endPoint + "/Image").gameObject.SetActive(false);
-            sc.Spline = _CurvySpline;
+            sc.Spline = routeSpline;
 
             Transform endPointT = GameObject.Find("Assets/MenuNavigation/Canvas/Pins/" + endPoint).transform;
             Transform startPointT = GameObject.Find("Assets/MenuNavigation/Canvas/Pins/" + startPoint).transform;
@@ -523,7 +523,7 @@ public partial class JobList : MonoBehaviour
             // Set Make up
             Init init = Camera.main.GetComponent<Init>();
             float _km = Prefs.Job.Km;
-            float perc = init._navYuzde;
+            float perc = init.navPercent;
             // Remaining distance from percent done. Example: 200 km at 30% leaves floor(200 - 60)
             // = 140 km.
             float kmLeft = Mathf.Floor(_km - ((_km / 100) * perc));
@@ -545,7 +545,7 @@ public partial class JobList : MonoBehaviour
                 pos = pos * (-1);
             }
 
-            _update = true;
+            isPlacingTractor = true;
             this.transform.Find("Panel/NoJob").gameObject.SetActive(false);
             this.transform.Find("Panel/CurrentJob").gameObject.SetActive(true);
             foreach (TruckList.Truck item in this.transform.parent.Find("Garage/Garage").GetComponent<TruckList>().Trailers)
@@ -571,7 +571,7 @@ public partial class JobList : MonoBehaviour
     /// shown, so it never appears at a stale position.
     /// </summary>
     private void Update() {
-        if (_update) {
+        if (isPlacingTractor) {
             sc.InitialPosition = pos;
             if (isDirectionCorrect) {
                 pos += 0.00001f;
@@ -581,7 +581,7 @@ public partial class JobList : MonoBehaviour
             newTracPos = tractor.transform.position;
             if (newTracPos != tracPos) {
                 tractor.gameObject.SetActive(true);
-                _update = false;
+                isPlacingTractor = false;
             }
         }
     }

@@ -2,17 +2,17 @@ using UnityEngine;
 
 public partial class LoadMap : MonoBehaviour
 {
-      bool isins, isunl;
+      bool isInside, isUnloaded;
 
       /// <summary>
-      /// isins stops a second reload while the player stays inside; exit resets it. The trigger
+      /// isInside stops a second reload while the player stays inside; exit resets it. The trigger
       /// object's name without "Load" gives the area to activate.
       /// </summary>
       void OnTriggerEnter(Collider other)
       {
             if (other.tag == "Player")
             {
-                  if (!isins)
+                  if (!isInside)
                   {
 
                         bool isCity = false;
@@ -52,19 +52,19 @@ public partial class LoadMap : MonoBehaviour
                         if (Prefs.member)
                               GameObject.Find("Assets/Ads/Interstitial").GetComponent<InterstitialAdManager>().MapLoaded();
                   }
-                  isins = true;
-                  isunl = false;
+                  isInside = true;
+                  isUnloaded = false;
             }
       }
 
       /// <summary>
-      /// isunl stops a repeated unload until the player has entered again.
+      /// isUnloaded stops a repeated unload until the player has entered again.
       /// </summary>
       void OnTriggerExit(Collider other)
       {
             if (other.tag == "Player")
             {
-                  if (!isunl)
+                  if (!isUnloaded)
                   {
                         bool isCity = false;
                         string item = transform.name.Replace("Load", string.Empty);
@@ -80,8 +80,8 @@ public partial class LoadMap : MonoBehaviour
 
                         GameObject.Find("Map").transform.Find((isCity ? "Cities/" + item : item)).gameObject.SetActive(false);
                   }
-                  isunl = true;
-                  isins = false;
+                  isUnloaded = true;
+                  isInside = false;
             }
       }
 }
