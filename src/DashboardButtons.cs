@@ -345,18 +345,18 @@ public partial class DashboardButtons : MonoBehaviour {
                 GameObject.Find("UI/RepairGas/Bg/Pay").GetComponent<Button>().onClick.RemoveAllListeners();
                 // TruckDamage works like fuel, where 1 means fully repaired. At 0.4 the cost is
                 // (int)(0.6 * 500) = 300, and the button shows 800.
-                int cost2 = (int)((1f - Prefs.TruckDamage) * 500d);
+                int cost = (int)((1f - Prefs.TruckDamage) * 500d);
                 GameObject.Find("UI/RepairGas/Bg/Watch/Text").GetComponent<Text>().text = "Watch Video";
                 GameObject.Find("UI/RepairGas/Bg/Watch/").GetComponent<Button>().interactable = true;
-                GameObject.Find("UI/RepairGas/Bg/Pay/Text").GetComponent<Text>().text = "Pay " + TsTools.MoneyStr(cost2 + 500);
-                GameObject.Find("UI/RepairGas/Bg/Pay").GetComponent<Button>().onClick.AddListener(delegate { RepairService(false, cost2); });
+                GameObject.Find("UI/RepairGas/Bg/Pay/Text").GetComponent<Text>().text = "Pay " + TsTools.MoneyStr(cost + 500);
+                GameObject.Find("UI/RepairGas/Bg/Pay").GetComponent<Button>().onClick.AddListener(delegate { RepairService(false, cost); });
                 GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().onClick.RemoveAllListeners();
                 GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().onClick.AddListener(delegate () {
                     RewardedAdsManager adsManager = GameObject.Find("Assets/Ads/RewardedVideo").GetComponent<RewardedAdsManager>();
                     adsManager.type = "RepairService";
                     adsManager.ShowAd();
                 });
-                GameObject.Find("UI/RepairGas/Bg/Text").GetComponent<Text>().text = "Call assistance service?\n\n This will cost " + TsTools.MoneyStr(cost2) + " repair and " + TsTools.MoneyStr(500f) + " service fee \r\n\r\n Alternatively you can watch an ad video for <color=#008000ff>free</color> repair";
+                GameObject.Find("UI/RepairGas/Bg/Text").GetComponent<Text>().text = "Call assistance service?\n\n This will cost " + TsTools.MoneyStr(cost) + " repair and " + TsTools.MoneyStr(500f) + " service fee \r\n\r\n Alternatively you can watch an ad video for <color=#008000ff>free</color> repair";
                 break;
             }
             case "Quit": {
@@ -388,7 +388,7 @@ public partial class DashboardButtons : MonoBehaviour {
         // Clearing this flag lets StartStop start the engine again.
         isWreckOrFuelOut = false;
     }
-    public void RepairService(bool isRewarded, int cost2) {
+    public void RepairService(bool isRewarded, int cost) {
         // The engine is only toggled when it is off, so the repair never stops a running engine.
         if (!carController.engineRunning) {
             carController.KillOrStartEngine(isRewarded);
@@ -397,8 +397,8 @@ public partial class DashboardButtons : MonoBehaviour {
         GameObject.Find("UI").transform.Find("RepairGas").gameObject.SetActive(false);
         Prefs.TruckDamage = 1f;
         if (!isRewarded) {
-            Prefs.Money -= cost2 + 500;
-            Prefs.MoneySpent += cost2 + 500;
+            Prefs.Money -= cost + 500;
+            Prefs.MoneySpent += cost + 500;
         }
         GameObject.Find("UI/DashBoard/TruckDamage/Wreck").gameObject.SetActive(false);
         // Clearing this flag lets StartStop start the engine again.
@@ -493,10 +493,10 @@ public partial class DashboardButtons : MonoBehaviour {
         }
     }
     IEnumerator LightBlinking(float blinkingTiming) {
-        bool blickOn = true;
+        bool blinkOn = true;
         blinking = true;
         while (blinking) {
-            if (blickOn) {
+            if (blinkOn) {
                 carController.transform.Find("Sounds/Blinker").GetComponent<AudioSource>().Play();
             }
             else {
@@ -504,8 +504,8 @@ public partial class DashboardButtons : MonoBehaviour {
             }
             // Signal reads the field rather than its parameter, so a change made mid-loop takes
             // effect on the next tick.
-            Signal(signal, blickOn);
-            blickOn = !blickOn;
+            Signal(signal, blinkOn);
+            blinkOn = !blinkOn;
             signalTime++;
             // Left and right cancel themselves after 10 ticks, which is five on phases. Hazard
             // keeps blinking until it is pressed again.

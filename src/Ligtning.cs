@@ -16,7 +16,7 @@ public partial class Ligtning : MonoBehaviour
 
     private float lastStrike = 0f;
     private int nextStrike;
-    private AudioSource audio1;
+    private AudioSource thunder;
 
     /// <summary>
     /// Lightning and sky objects are looked up by path, so renaming them in the scene breaks this.
@@ -27,7 +27,7 @@ public partial class Ligtning : MonoBehaviour
         Lightning = GameObject.Find("Assets/Sky Dome/Lightning/1");
         Lightning2 = GameObject.Find("Assets/Sky Dome/Lightning/2");
         sky = Object.FindObjectOfType<TOD_Sky>();
-        audio1 = gameObject.AddComponent<AudioSource>();
+        thunder = gameObject.AddComponent<AudioSource>();
         cc = Camera.main.GetComponent<VehicleCameraController>();
     }
 
@@ -117,28 +117,28 @@ public partial class Ligtning : MonoBehaviour
         }
         // Thunder plays on the first tick of each cycle, at a fifth of the volume in the in-cab
         // AttachTo view.
-        if (lastStrike == 1 && !audio1.isPlaying)
+        if (lastStrike == 1 && !thunder.isPlaying)
         {
             if (Random.value > .5)
             {
 
-                audio1.clip = strikeSound[0];
+                thunder.clip = strikeSound[0];
 
             }
             else
             {
-                audio1.clip = strikeSound[1];
+                thunder.clip = strikeSound[1];
             }
 
             if (cc.mode == VehicleCameraController.Mode.AttachTo)
             {
-                audio1.volume = .2f;
+                thunder.volume = .2f;
             }
             else
             {
-                audio1.volume = 1f;
+                thunder.volume = 1f;
             }
-            audio1.Play();
+            thunder.Play();
 
         }
 

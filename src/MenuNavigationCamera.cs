@@ -4,7 +4,7 @@ public partial class MenuNavigationCamera : MonoBehaviour
 {
     public Color bcolor;
     bool revertFogState;
-    Color acolor;
+    Color ambientColor;
 
     /// <summary>
     /// Fog and ambient colour are turned off only for this camera's render and restored in
@@ -13,7 +13,7 @@ public partial class MenuNavigationCamera : MonoBehaviour
     void OnPreRender()
     {
         revertFogState = RenderSettings.fog;
-        acolor = RenderSettings.ambientLight;
+        ambientColor = RenderSettings.ambientLight;
         RenderSettings.fog = false;
         RenderSettings.ambientLight = bcolor;
         RenderSettings.ambientSkyColor = bcolor;
@@ -22,7 +22,7 @@ public partial class MenuNavigationCamera : MonoBehaviour
     void OnPostRender()
     {
         RenderSettings.fog = revertFogState;
-        RenderSettings.ambientLight = acolor;
-        RenderSettings.ambientSkyColor = acolor;
+        RenderSettings.ambientLight = ambientColor;
+        RenderSettings.ambientSkyColor = ambientColor;
     }
 }

@@ -55,9 +55,9 @@ public class RescueTruck : MonoBehaviour
     }
     public void Video()
     {
-        RewardedAdsManager RewardedAdsManager = GameObject.Find("Assets/Ads/RewardedVideo").GetComponent<RewardedAdsManager>();
-        RewardedAdsManager.type = "Rescue";
-        RewardedAdsManager.ShowAd();
+        RewardedAdsManager adsManager = GameObject.Find("Assets/Ads/RewardedVideo").GetComponent<RewardedAdsManager>();
+        adsManager.type = "Rescue";
+        adsManager.ShowAd();
     }
     /// <summary>
     /// When isRewarded is true the fee is skipped; HideUI always closes the menu and restores time.
@@ -100,7 +100,7 @@ public class RescueTruck : MonoBehaviour
         }
         else
         {
-            GameObject TRAILER = GameObject.FindWithTag("Trailer");
+            GameObject trailer = GameObject.FindWithTag("Trailer");
             float minDistance = 1500000f;
 
             Transform closestPath = null;
@@ -133,8 +133,8 @@ public class RescueTruck : MonoBehaviour
             PlayerCar.transform.Find("Chassis/Head").GetComponent<Rigidbody>().velocity = Vector3.zero;
             PlayerCar.transform.Find("Chassis/Head").GetComponent<Rigidbody>().Sleep();
 
-            TRAILER.GetComponent<Rigidbody>().velocity = Vector3.zero;
-            TRAILER.GetComponent<Rigidbody>().Sleep();
+            trailer.GetComponent<Rigidbody>().velocity = Vector3.zero;
+            trailer.GetComponent<Rigidbody>().Sleep();
 
             // The truck is set 3 below the path point, e.g. y 10 becomes 7.
             PlayerCar.transform.position = new Vector3(closestPath.position.x, closestPath.position.y - 3, closestPath.position.z);
@@ -146,7 +146,7 @@ public class RescueTruck : MonoBehaviour
             PlayerCar.GetComponent<Rigidbody>().WakeUp();
             PlayerCar.transform.Find("Chassis/Head").GetComponent<Rigidbody>().WakeUp();
 
-            TRAILER.GetComponent<Rigidbody>().WakeUp();
+            trailer.GetComponent<Rigidbody>().WakeUp();
 
             // This is applied after the path rotation, so a reversed path faces the opposite way.
             if (isReversed)
@@ -154,11 +154,11 @@ public class RescueTruck : MonoBehaviour
 
             // The trailer goes behind the truck's final pose, offset by its own ConnectPoint (y
             // taken as absolute) turned by yaw minus 180.
-            TRAILER.transform.rotation = PlayerCar.transform.rotation;
-            TRAILER.transform.position = PlayerCar.transform.Find("Static/ConnectPoint").transform.position + Quaternion.Euler(0, TRAILER.transform.eulerAngles.y - 180, 0) * new Vector3(0, Mathf.Abs(TRAILER.transform.Find("Static/ConnectPoint").localPosition.y), TRAILER.transform.Find("Static/ConnectPoint").localPosition.z);
+            trailer.transform.rotation = PlayerCar.transform.rotation;
+            trailer.transform.position = PlayerCar.transform.Find("Static/ConnectPoint").transform.position + Quaternion.Euler(0, trailer.transform.eulerAngles.y - 180, 0) * new Vector3(0, Mathf.Abs(trailer.transform.Find("Static/ConnectPoint").localPosition.y), trailer.transform.Find("Static/ConnectPoint").localPosition.z);
 
-            TRAILER.GetComponent<Rigidbody>().isKinematic = false;
-            TRAILER.GetComponent<ConfigurableJoint>().connectedAnchor = new Vector3(0, PlayerCar.transform.Find("Static/ConnectPoint").transform.localPosition.y, PlayerCar.transform.Find("Static/ConnectPoint").transform.localPosition.z);
+            trailer.GetComponent<Rigidbody>().isKinematic = false;
+            trailer.GetComponent<ConfigurableJoint>().connectedAnchor = new Vector3(0, PlayerCar.transform.Find("Static/ConnectPoint").transform.localPosition.y, PlayerCar.transform.Find("Static/ConnectPoint").transform.localPosition.z);
 
             // Parents of "Player Sensor" colliders within 15 of the point are deactivated.
             Collider[] cols = Physics.OverlapSphere(closestPath.position, 15);

@@ -191,81 +191,81 @@ public partial class WelcomeInit : MonoBehaviour
             int id = Prefs.TruckMiddleItem;
             // Existing children are destroyed before the new part is added. Destroy is deferred,
             // so the new child and the old ones exist together until the end of the frame.
-            foreach (Transform men in truck.transform.Find("Chassis/Upgrade/Middle").transform)
+            foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Middle").transform)
             {
-                Destroy(men.gameObject);
+                Destroy(child.gameObject);
             }
-            GameObject itm = Instantiate(Resources.Load("Truck/Upgrade/Middle/" + id), truck.transform.Find("Chassis/Upgrade/Middle").transform) as GameObject;
+            GameObject part = Instantiate(Resources.Load("Truck/Upgrade/Middle/" + id), truck.transform.Find("Chassis/Upgrade/Middle").transform) as GameObject;
             // The per-truck placement is looked up by truck name and item id. The first match
             // wins. With no match, the part keeps its prefab transform.
-            foreach (var men in Custom.MiddleItemsPos)
+            foreach (var placement in Custom.MiddleItemsPos)
             {
-                if (men.truck == truckName && id == men.item)
+                if (placement.truck == truckName && id == placement.item)
                 {
-                    itm.transform.localPosition = men.pos;
-                    itm.transform.localRotation = Quaternion.Euler(men.rot);
-                    itm.transform.localScale = men.scale;
+                    part.transform.localPosition = placement.pos;
+                    part.transform.localRotation = Quaternion.Euler(placement.rot);
+                    part.transform.localScale = placement.scale;
                     break;
                 }
             }
         }
         else
         {
-            foreach (Transform men in truck.transform.Find("Chassis/Upgrade/Middle").transform)
+            foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Middle").transform)
             {
-                Destroy(men.gameObject);
+                Destroy(child.gameObject);
             }
         }
         if (Prefs.TruckBottomItem != 0)
         {
             int id = Prefs.TruckBottomItem;
-            foreach (Transform men in truck.transform.Find("Chassis/Upgrade/Bottom").transform)
+            foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Bottom").transform)
             {
-                Destroy(men.gameObject);
+                Destroy(child.gameObject);
             }
-            GameObject itm = Instantiate(Resources.Load("Truck/Upgrade/Bottom/" + id), truck.transform.Find("Chassis/Upgrade/Bottom").transform) as GameObject;
-            foreach (var men in Custom.BottomItemsPos)
+            GameObject part = Instantiate(Resources.Load("Truck/Upgrade/Bottom/" + id), truck.transform.Find("Chassis/Upgrade/Bottom").transform) as GameObject;
+            foreach (var placement in Custom.BottomItemsPos)
             {
-                if (men.truck == truckName && id == men.item)
+                if (placement.truck == truckName && id == placement.item)
                 {
-                    itm.transform.localPosition = men.pos;
-                    itm.transform.localRotation = Quaternion.Euler(men.rot);
-                    itm.transform.localScale = men.scale;
+                    part.transform.localPosition = placement.pos;
+                    part.transform.localRotation = Quaternion.Euler(placement.rot);
+                    part.transform.localScale = placement.scale;
                     break;
                 }
             }
         }
         else
         {
-            foreach (Transform men in truck.transform.Find("Chassis/Upgrade/Bottom").transform)
+            foreach (Transform child in truck.transform.Find("Chassis/Upgrade/Bottom").transform)
             {
-                Destroy(men.gameObject);
+                Destroy(child.gameObject);
             }
         }
         if (Prefs.TruckTopItem != 0)
         {
             int id = Prefs.TruckTopItem;
-            foreach (Transform men in truck.transform.Find("Chassis/Head/Upgrade/Top").transform)
+            foreach (Transform child in truck.transform.Find("Chassis/Head/Upgrade/Top").transform)
             {
-                Destroy(men.gameObject);
+                Destroy(child.gameObject);
             }
-            GameObject itm = Instantiate(Resources.Load("Truck/Upgrade/Top/" + id), truck.transform.Find("Chassis/Head/Upgrade/Top").transform) as GameObject;
-            foreach (var men in Custom.TopItemsPos)
+            GameObject part = Instantiate(Resources.Load("Truck/Upgrade/Top/" + id), truck.transform.Find("Chassis/Head/Upgrade/Top").transform) as GameObject;
+            foreach (var placement in Custom.TopItemsPos)
             {
-                if (men.truck == truckName && id == men.item)
+                if (placement.truck == truckName && id == placement.item)
                 {
-                    itm.transform.localPosition = men.pos;
-                    itm.transform.localRotation = Quaternion.Euler(men.rot);
-                    itm.transform.localScale = men.scale;
+                    part.transform.localPosition = placement.pos;
+                    part.transform.localRotation = Quaternion.Euler(placement.rot);
+                    part.transform.localScale = placement.scale;
                     break;
                 }
             }
         }
         else
         {
-            foreach (Transform men in truck.transform.Find("Chassis/Head/Upgrade/Top").transform)
+            foreach (Transform child in truck.transform.Find("Chassis/Head/Upgrade/Top").transform)
             {
-                Destroy(men.gameObject);
+                Destroy(child.gameObject);
             }
         }
     }
@@ -389,7 +389,7 @@ public partial class WelcomeInit : MonoBehaviour
             GooglePlayGames.BasicApi.PlayGamesClientConfiguration config = new GooglePlayGames.BasicApi.PlayGamesClientConfiguration.Builder().Build();
             GooglePlayGames.PlayGamesPlatform.InitializeInstance(config);
             GooglePlayGames.PlayGamesPlatform.Activate();
-            Social.localUser.Authenticate(auf);
+            Social.localUser.Authenticate(OnSignIn);
         }
         else
         {
@@ -447,11 +447,11 @@ public partial class WelcomeInit : MonoBehaviour
         }
         GameObject.Find("UI/LeaderBoard").transform.Find("Error").gameObject.SetActive(false);
         // The child named "User" is the inactive template used for rows and must survive clearing.
-        foreach (Transform men in GameObject.Find("UI/LeaderBoard/Users").transform)
+        foreach (Transform row in GameObject.Find("UI/LeaderBoard/Users").transform)
         {
-            if (men.name != "User")
+            if (row.name != "User")
             {
-                Destroy(men.gameObject);
+                Destroy(row.gameObject);
             }
         }
         string userId = Social.localUser.id;
@@ -487,9 +487,9 @@ public partial class WelcomeInit : MonoBehaviour
     /// </summary>
     void SetLeaderList(List<string> userIds, IScore[] scores, string userId)
     {
-        float h = (GameObject.Find("UI/LeaderBoard/Users").GetComponent<RectTransform>().rect.height) - 70;
-        float ih = h / 7;
-        float y = -(ih / 2);
+        float listHeight = (GameObject.Find("UI/LeaderBoard/Users").GetComponent<RectTransform>().rect.height) - 70;
+        float rowHeight = listHeight / 7;
+        float y = -(rowHeight / 2);
         // The spinner is hidden once the users have arrived and the rows are built.
         Social.LoadUsers(userIds.ToArray(), (users) =>
         {
@@ -498,7 +498,7 @@ public partial class WelcomeInit : MonoBehaviour
             {
                 string userName = string.Empty;
                 GameObject user = Instantiate(this.user, GameObject.Find("UI/LeaderBoard/Users").transform);
-                user.GetComponent<RectTransform>().sizeDelta = new Vector2(450, ih);
+                user.GetComponent<RectTransform>().sizeDelta = new Vector2(450, rowHeight);
                 foreach (var u in users)
                 {
                     if (u.id == score.userID)
@@ -532,7 +532,7 @@ public partial class WelcomeInit : MonoBehaviour
 
                 }
                 user.SetActive(true);
-                y -= (ih + 10);
+                y -= (rowHeight + 10);
                 rank++;
                 // Stops after 7 rows even if more scores come back.
                 if (rank >= 8)
@@ -566,7 +566,7 @@ public partial class WelcomeInit : MonoBehaviour
             }
         }
     }
-    IEnumerator LoadImageLeaderBoard(IUserProfile u, RawImage i)
+    IEnumerator LoadImageLeaderBoard(IUserProfile u, RawImage image)
     {
         bool show = false;
         int tryCount = 0;
@@ -576,7 +576,7 @@ public partial class WelcomeInit : MonoBehaviour
             tryCount++;
             if (u.image != null)
             {
-                i.texture = u.image;
+                image.texture = u.image;
                 show = true;
             }
             if (tryCount >= 10)
@@ -590,7 +590,7 @@ public partial class WelcomeInit : MonoBehaviour
     /// Sign-in callback. On failure, the leaderboard shows its error state. A guest always gets the
     /// name prompt, filled with the service user name when one exists.
     /// </summary>
-    void auf(bool success)
+    void OnSignIn(bool success)
     {
         string name = string.Empty;
         if (success)
